@@ -1,0 +1,8 @@
+using System.Diagnostics;
+using Facebook.Unity;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+
+public class FBController : MonoBehaviour
+{
+}

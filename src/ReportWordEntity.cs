@@ -1,0 +1,5 @@
+public class ReportWordEntity
+{
+	public ReportWordData data;
+	public int code;
+}

@@ -1,0 +1,14 @@
+/*
+ * Confirms ad removal; the OK button only closes the dialog.
+ */
+using YKUtil;
+using EventUtil;
+using UnityEngine;
+
+public class ShopNoAdsSuccessDialog : Dialog
+{
+    public void OnOK() {
+
+		Close();
+    }
+}

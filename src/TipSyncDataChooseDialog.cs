@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no behaviour yet; ShowChooseDialog is empty.
+/// </summary>
+public class TipSyncDataChooseDialog : Dialog
+{
+    public void ShowChooseDialog()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public class UserLevelConfigResponse
+{
+    public int code;
+    public UserConfig data;
+}
