@@ -1,0 +1,194 @@
+// Stand-in for UnityEngine.Transform and RectTransform: parent, children, sibling order, Find("a/b") and positions
+// as plain values (world position = parent's world position + local position; rotation and scale compose).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World, Self }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentValue;
+        internal readonly List<Transform> children = new List<Transform>();
+        Vector3 local = Vector3.zero, scale = Vector3.one;
+        Quaternion rotationLocal = Quaternion.identity;
+
+        public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
+        public int childCount => children.Count;
+        public bool hasChanged { get; set; }
+        public Transform GetChild(int index) => children[index];
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+
+        public Vector3 localPosition { get { return local; } set { local = value; hasChanged = true; } }
+        public Vector3 position
+        {
+            get { return parentValue == null ? local : parentValue.position + local; }
+            set { localPosition = parentValue == null ? value : value - parentValue.position; }
+        }
+        public Vector3 localScale { get { return scale; } set { scale = value; hasChanged = true; } }
+        public Vector3 lossyScale => parentValue == null ? scale : Vector3.Scale(parentValue.lossyScale, scale);
+        public Quaternion localRotation { get { return rotationLocal; } set { rotationLocal = value; hasChanged = true; } }
+        public Quaternion rotation
+        {
+            get { return parentValue == null ? rotationLocal : parentValue.rotation * rotationLocal; }
+            set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+        }
+        public Vector3 localEulerAngles { get { return rotationLocal.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+        public Vector3 forward => rotation * Vector3.forward;
+
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+        public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : rotation * translation; }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
+        }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+        public void LookAt(Transform target) { LookAt(target.position); }
+        public void LookAt(Vector3 worldPosition)
+        {
+            Vector3 d = worldPosition - position;
+            rotation = Quaternion.Euler(0, 0, Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg);
+        }
+        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 d = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
+            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
+        }
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+        public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if ((object)p == parentValue) return;
+            bool wasActive = gameObject.activeInHierarchy;
+            Vector3 world = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
+            bool wasRoot = parentValue == null;
+            SetParentRaw(p);
+            if (worldPositionStays)
+            {
+                position = world;
+                rotation = worldRotation;
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(ps.x == 0 ? 0 : worldScale.x / ps.x, ps.y == 0 ? 0 : worldScale.y / ps.y, ps.z == 0 ? 0 : worldScale.z / ps.z);
+            }
+            if (p == null) SceneManagement.Scenes.Adopt(gameObject);
+            else if (wasRoot) SceneManagement.Scenes.Forget(gameObject);
+            bool nowActive = gameObject.activeInHierarchy;
+            if (!wasActive && nowActive) gameObject.Activated();
+            else if (wasActive && !nowActive) gameObject.Deactivated();
+        }
+
+        internal void SetParentRaw(Transform p)
+        {
+            if (parentValue != null) parentValue.children.Remove(this);
+            parentValue = p;
+            if (p != null) p.children.Add(this);
+        }
+
+        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
+        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
+
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform c in t.children) if (!c.destroyed && c.gameObject.name == part) { next = c; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+        public Transform FindChild(string n) => Find(n);
+
+        List<Transform> Siblings => parentValue?.children;
+        public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? SceneManagement.Scenes.RootIndex(gameObject);
+        public void SetSiblingIndex(int index)
+        {
+            var s = Siblings;
+            if (s == null) return;
+            s.Remove(this);
+            s.Insert(Math.Max(0, Math.Min(index, s.Count)), this);
+        }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        internal virtual void CopyTo(Transform other)
+        {
+            other.local = local; other.scale = scale; other.rotationLocal = rotationLocal;
+        }
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        public enum Axis { Horizontal, Vertical }
+        public enum Edge { Left, Right, Top, Bottom }
+
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+        public Vector2 anchoredPosition
+        {
+            get { return new Vector2(localPosition.x, localPosition.y); }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector2 offsetMin
+        {
+            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+            set { Vector2 d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
+        }
+        public Vector2 offsetMax
+        {
+            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
+            set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
+        }
+        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+        }
+        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+        {
+            SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
+        }
+        public void GetWorldCorners(Vector3[] corners)
+        {
+            Rect r = rect; Vector3 p = position; Vector3 s = lossyScale;
+            corners[0] = p + new Vector3(r.xMin * s.x, r.yMin * s.y);
+            corners[1] = p + new Vector3(r.xMin * s.x, r.yMax * s.y);
+            corners[2] = p + new Vector3(r.xMax * s.x, r.yMax * s.y);
+            corners[3] = p + new Vector3(r.xMax * s.x, r.yMin * s.y);
+        }
+        public void GetLocalCorners(Vector3[] corners)
+        {
+            Rect r = rect;
+            corners[0] = new Vector3(r.xMin, r.yMin); corners[1] = new Vector3(r.xMin, r.yMax);
+            corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
+        }
+        internal override void CopyTo(Transform other)
+        {
+            base.CopyTo(other);
+            var o = (RectTransform)other;
+            o.anchorMin = anchorMin; o.anchorMax = anchorMax; o.pivot = pivot; o.sizeDelta = sizeDelta;
+        }
+    }
+}
