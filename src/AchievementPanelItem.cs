@@ -49,7 +49,7 @@ public class AchievementPanelItem : MonoBehaviour
 		progressbar.fillAmount = (float)(qt.CurrentSubTaskFinishCount) / (float)(qt.totalSubTaskCount);
 		canUpdate = true;
 		SetReward();
-		if(questItem.showState == Const.Quest_ShowState_New )
+		if(questItem.showState == EventQuestItem.ShowingState.NotShowed )
 		{
 			New.SetActive (true);
 		}

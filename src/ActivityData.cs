@@ -258,7 +258,7 @@ public class ActivityItemData
     // (关卡活动中或许会出获取了明日奖励后再玩上一关就不算)
     public void IncreaseProgress(ActivityEnum activityenum, int progress)
     {
-        if (activityenum == ActivityEnum.Comb || activityenum == ActivityEnum.Level)
+        if (activityenum == ActivityEnum.Combo || activityenum == ActivityEnum.Level)
         {
             // Level and combo progress count only while the player is on the newest unlocked
             // level, so replaying an earlier level adds nothing.
@@ -278,7 +278,7 @@ public class ActivityItemData
         if (selfProgress.progressIncress && activityenum.ToString().Equals(activityType))
         {
             //Combo 单独判断，都加一
-            if (activityenum == ActivityEnum.Comb)
+            if (activityenum == ActivityEnum.Combo)
             {
                 IncreaseCombProgress(selfProgress, progress);
             }

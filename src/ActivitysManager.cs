@@ -5,7 +5,6 @@ using EventUtil;
 using UnityEngine.Networking;
 using BetaLog;
 using System.Collections.Generic;
-using Common;
 
 public class ActivitysManager : MonoBehaviour
 {

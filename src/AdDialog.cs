@@ -1,6 +1,5 @@
 using UnityEngine;
 using BetaLog;
-using UniRx.Triggers;
 
 public class AdDialog : Dialog
 {

@@ -3,7 +3,6 @@
  * false from RemoveAd so both calls act on the same set; ShowAd always returns true.
  */
 using UnityEngine;
-using DragonBones;
 
 public class AdjustPlaceScene : AdjustUI
 {

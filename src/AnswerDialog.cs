@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BetaLog;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 

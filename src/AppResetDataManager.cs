@@ -56,7 +56,7 @@ public class AppResetDataManager : MonoBehaviour
 				DownloadNetSuperData();
 				break;
 			case "PlayScene":
-				if (AppFacade.Instance.GetDataManager().LevelData.gameMode == GameMode.GAME_MODE_MAIN)
+				if (AppFacade.Instance.GetDataManager().LevelData.gameMode == LevelData.GameMode.Classic)
 				{
 					GetAppStartFrom();
 				}
@@ -115,12 +115,12 @@ public class AppResetDataManager : MonoBehaviour
 			if (loginTime == DateTime.MinValue) 
 			{
 				loginTime = DateTime.UtcNow;
-				ValrovanAnalyticsN.Getonlinetime ("in", loginTime, DateTime.MinValue);
+				ValrovanAnalyticsO.Getonlinetime ("in", loginTime, DateTime.MinValue);
 			} 
 			else if (DateTime.UtcNow.Subtract (loginOutTime).TotalSeconds > 30)
 			{
 				loginTime = DateTime.UtcNow;
-				ValrovanAnalyticsN.Getonlinetime ("in",  loginTime, DateTime.MinValue );
+				ValrovanAnalyticsO.Getonlinetime ("in",  loginTime, DateTime.MinValue );
 			}
 			// Counted on every focus-in, even when no "in" is logged; the 5-second startup
 			// fallback only checks that this is nonzero.
@@ -132,7 +132,7 @@ public class AppResetDataManager : MonoBehaviour
 			loginOutTime = DateTime.UtcNow;
 			// Reports the pair of the last logged "in" time and this "out" time, so the session
 			// start is kept across short gaps.
-			ValrovanAnalyticsN.Getonlinetime ("out", loginTime, loginOutTime);
+			ValrovanAnalyticsO.Getonlinetime ("out", loginTime, loginOutTime);
 		}
 
 	}

@@ -84,7 +84,7 @@ public class AppsflyerManager:MonoBehaviour
         {
             FixOldPlayer(conversion);
             AppFacade.Instance.GetDataManager().BusinessData.TaggingPlayer();
-            ValrovanAnalyticsN.SendAFjson(conversion);
+            ValrovanAnalyticsO.SendAFjson(conversion);
         }
 
         else
@@ -102,7 +102,7 @@ public class AppsflyerManager:MonoBehaviour
             {
                 StartCoroutine(WaitForHandlePlayerWord());
             }
-            ValrovanAnalyticsN.SendAFjson(conversion);
+            ValrovanAnalyticsO.SendAFjson(conversion);
         }
 
     }

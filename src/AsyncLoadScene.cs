@@ -9,7 +9,6 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using DragonBones;
 using Spine.Unity;
 using Spine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json.Linq;
-using ExtensionMethods;
 
 using Object = UnityEngine.Object;
 public class BQAnalyse {

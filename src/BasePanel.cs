@@ -3,6 +3,7 @@
  * OnDestroy hooks.
  */
 using UnityEngine;
+using Com.BDFramework.BeatyEliminate;
 
 public class BasePanel : MonoBehaviour {
 

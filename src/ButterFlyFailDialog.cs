@@ -72,7 +72,7 @@ public class ButterFlyFailDialog : InGameDialog
 		BQAnalyReport.Output(0, 1, 0, 0, 0, 0, PropStatisticsData.RewardLocation.coinRebirth.ToString(), string.Empty, string.Empty, string.Empty, false);
 		if (LevelMaster.instance != null)
 		{
-			BQAnalyReport.HintConsumeNew(LevelMaster.instance.gamePtr.GetCheckoutSchedule(), m_Cost, "Rebirth", LevelMaster.instance.gamePtr.GetButterflySchedule());
+			BQAnalyReport.HintConsumeNew(LevelMaster.instance.gamePtr.GetCheckoutSchedule(), m_Cost, "Rebirth", LevelMaster.instance.gamePtr.GetButterflySchedule(), 100);
 		}
 		LevelMaster.instance.JoinHighestUIGroup(trailPar.transform);
 		// The trail particle flies to the moves label, then is returned to its parent and reset so

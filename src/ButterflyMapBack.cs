@@ -4,12 +4,7 @@
  * runs QuitButterFly and returns true.
  */
 using UnityEngine;
-using Utils;
-using ObviLia.Network.API;
 using UnityEngine.SceneManagement;
-using ObviLia.Account;
-using ObviLia.Asset;
-using ObviLia.Storage;
 
 public class ButterflyMapBack : MonoBehaviour {
 

@@ -1,7 +1,7 @@
 /*
  * Button that requests Facebook read permissions on click and logs the outcome. From Start until
  * OnDestroy it also listens to FBEvents, and a login-success event starts a friends fetch through
- * FBSdkAgent.
+ * FBGraph.
  */
 using System.Collections.Generic;
 using Facebook.Unity;
@@ -48,7 +48,7 @@ public class ButtonFBLogin : MyButton
     void FBLoginSuccess()
     {
         BetaLog.Log.Info("FB login success");
-        FBSdkAgent.GetFriends();
+        FBGraph.GetFriends();
     }
 
     void FBLoginFailed(string error)

@@ -6,7 +6,6 @@
  * row and Viewport by the same amount each frame. Tapping an unlocked level spends a heart and
  * loads that level.
  */
-using GDEvents;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using DragonBones;
 using zcode.AssetBundlePacker;
 public class CheckWord : MonoBehaviour {
 

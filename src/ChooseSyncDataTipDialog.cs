@@ -75,7 +75,7 @@ public class ChooseSyncDataTipDialog : Dialog
         }
         else
         {
-            AppFacade.Instance.GetDataSyncManager().UploadLocal();
+            AppFacade.Instance.GetDataSyncManager().UploadLocal(false, null);
             Close();
             Log.Info("登录奖励 use local");  
             // Only the local path reports the FbLoginDialogShowQueue task as done. The cloud path

@@ -6,6 +6,7 @@
  */
 using UnityEngine;
 using System;
+using Com.BDFramework.BeatyEliminate;
 
 public class DailyItem : MonoBehaviour {
     public GameObject New;

@@ -367,7 +367,7 @@ public class DailyQuestController:CommonController
             
             foreach (QuestItem item in showItems)
             {
-                if (item.showState == EventQuestItem.ShowingState.NeverShow)
+                if (item.showState == EventQuestItem.ShowingState.NotShowed)
                 {
                     res = true;
                     break;
@@ -405,7 +405,7 @@ public class DailyQuestController:CommonController
         bool res = false;
         foreach (QuestItem item in showItems)
         {
-            if (item.showState == EventQuestItem.ShowingState.NeverShow)
+            if (item.showState == EventQuestItem.ShowingState.NotShowed)
             {
                 res = true;
                 break;
@@ -420,7 +420,7 @@ public class DailyQuestController:CommonController
         bool updated = false;
         foreach (QuestItem item in showItems)
         {
-            if (item.showState == EventQuestItem.ShowingState.NeverShow)
+            if (item.showState == EventQuestItem.ShowingState.NotShowed)
             {
                 item.showState = EventQuestItem.ShowingState.Showed;
                 updated = true;

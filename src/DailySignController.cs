@@ -8,6 +8,7 @@ using DG.Tweening;
 using BetaLog;
 using EventUtil;
 using Newtonsoft.Json;
+using Com.BDFramework.BeatyEliminate;
 
 /// <summary>
 /// Drives the daily check-in list: builds one item per day of the current round, marks each

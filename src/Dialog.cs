@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using ZENVEDEX;
 
 
 /// <summary>
@@ -105,7 +104,7 @@ public class Dialog : MonoBehaviour
         }
     }
 
-    private void OnDestroy()
+    protected virtual void OnDestroy()
     {
         // Must match the priority used in Start, or the listener stays registered after the object
         // is gone.

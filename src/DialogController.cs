@@ -79,8 +79,8 @@ public class DialogController : MonoBehaviour
 		}
 		if (current != null)
 		{
-			// With a dialog open, DESTROY_NEW throws the new dialog away instead of showing it.
-			if (option == DialogShow.DESTROY_NEW)
+			// With a dialog open, DONT_SHOW_IF_OTHERS_SHOWING throws the new dialog away instead of showing it.
+			if (option == DialogShow.DONT_SHOW_IF_OTHERS_SHOWING)
 			{
 				UnityEngine.Object.Destroy(dialog.gameObject);
 				return;

@@ -42,7 +42,7 @@ public class DialogData
     /// <summary>
     /// Dialog's field default uses this with 0 coins and no IAP item.
     /// </summary>
-    public DialogData(int _coin, IapItem item = null)
+    public DialogData(int _coin = 0, IapItem item = null)
     {
         coin = _coin;
         iapitem = item;

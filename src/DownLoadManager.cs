@@ -35,7 +35,7 @@ public class DownLoadManager : MonoBehaviour
 
     private void Start()
     {
-        ValrovanAnalyticsN.SendUserRegist();
+        ValrovanAnalyticsO.SendUserRegist();
     }
 
     public void PostForm(string url, WWWForm formData, EventHandlerHTTPString stringCallback, EventHandlerOnError errorCallback)
@@ -43,7 +43,7 @@ public class DownLoadManager : MonoBehaviour
         StartCoroutine(RunPostFormCoroutine(url, formData, stringCallback, errorCallback));
     }
 
-    public void GetString(string url, EventHandlerHTTPString stringCallback, EventHandlerOnError errorCallback)
+    public void GetString(string url, EventHandlerHTTPString stringCallback, EventHandlerOnError errorCallback = null)
     {
         StartCoroutine(RunGetStringCoroutine(url, stringCallback, errorCallback));
     }

@@ -21,7 +21,7 @@ public class EventController:CommonController
             bool res = false;
             foreach (var key in CurrentItems.Keys)
             {
-                if (CurrentItems[key] != null && CurrentItems[key].showState == EventQuestItem.ShowingState.NeverShow)
+                if (CurrentItems[key] != null && CurrentItems[key].showState == EventQuestItem.ShowingState.NotShowed)
                 {
                     res = true;
                 }

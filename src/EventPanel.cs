@@ -3,12 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using Coffee.UIEffects;
 using UnityEngine.UI;
-using BetaAnalyticsProto;
-using FenvoVan;
-using Coffee.UIExtensions;
-using CommandSimplify;
 
 public class EventPanel : BasePanel
 {

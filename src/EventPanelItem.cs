@@ -1,11 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BetaAnalyticsProto;
-using FenvoVan;
 using System;
 using System.Collections.Generic;
-using CommandSimplify;
-using FenvoVan.ConfigHub.EventQuest;
 using BetaLog;
 
 public class EventPanelItem : MonoBehaviour
@@ -63,7 +59,7 @@ public class EventPanelItem : MonoBehaviour
         // destroyed.
         eventitem.SetTimeText(TimeText);
 
-        if(eventitem.showState == EventQuestItem.EventQuestItemExpireState.New)
+        if(eventitem.showState == EventQuestItem.ShowingState.NotShowed)
         {
             New.SetActive(true);
         }

@@ -11,7 +11,7 @@ public class EventQuestItem
 {
     public enum DifficultyDegree
     {
-        Common,
+        Normal,
         Special
     }
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Com.BDFramework.BeatyEliminate;
 
 /// <summary>
 /// Map-screen events button: shows the open-event count, cycles promotion images and controls the

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Com.BDFramework.BeatyEliminate;
 
 /// <summary>
 /// Sign-in prompt. The gift preview shows only until the sign-in gift has been claimed.

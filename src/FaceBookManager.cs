@@ -50,15 +50,25 @@ public class FaceBookManager : MonoBehaviour
 
     void OnFirebaseInitSuccess()
     {
-
+        RequestFirebaseData();
     }
 
     public void Init(System.Action FBInitCallback)
     {
+        this.FBInitCallback = FBInitCallback;
+        if (FB.IsInitialized)
+            InitCallback();
+        else
+            FB.Init(InitCallback);
     }
 
     private void InitCallback()
     {
+        if (FB.IsInitialized)
+            FB.ActivateApp();
+        RequestFirebaseData();
+        if (FBInitCallback != null)
+            FBInitCallback();
     }
 
     #region Function

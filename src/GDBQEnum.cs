@@ -26,6 +26,9 @@ public enum GDBQ_ItemType
     freehint3 = 5,
     buyhearts = 6,
     buymoves = 7,
+    hint101 = 101,
+    hint102 = 102,
+    hint103 = 103,
 }
 
 public enum GDBQ_RewardType
@@ -56,4 +59,8 @@ public enum GDBQ_ShopType
     tipGift = 3,
     tipTimeGift = 4,
     restore = 5,
+    package = 6,
+    sale_package = 7,
+    timeGift = 8,
+    sale_timeGift = 9,
 }

@@ -5,7 +5,6 @@
  * for the win dialog and for the start of play.
  */
 using DG.Tweening;
-using System.Potion.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Com.BDFramework.BeatyEliminate;
 
 #pragma warning disable
 

@@ -5,6 +5,7 @@ using EventUtil;
 using BetaLog;
 using DG.Tweening;
 using Random = UnityEngine.Random;
+using Com.BDFramework.BeatyEliminate;
 
 /// <summary>
 /// Switches between the global panel (index 0) and the friends panel (index 1). Each is created on

@@ -3,10 +3,7 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using EventUtil;
-using Config.tile;
-using Config;
 using System.Collections.Generic;
-using Common;
 
 public class HalloweenFullWinDialog : MonoBehaviour
 {

@@ -2,7 +2,6 @@
  * Start registers onBackPressed and OnDestroy removes it; the enable flag gates only the back key,
  * since a direct QuitToMap call always runs.
  */
-using Game;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

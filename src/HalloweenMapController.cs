@@ -134,7 +134,7 @@ public class HalloweenMapController : MonoBehaviour
 		// With zero lives, the buy-life dialog opens in place of the level start dialog.
 		if (butterflyLife <= 0)
 		{
-			var dialog = DialogController.instance.ShowDialog(DialogType.HalloweenBuyLifeDialog);
+			DialogController.instance.ShowDialog(DialogType.HalloweenBuyLifeDialog);
 			return;
 		}
 

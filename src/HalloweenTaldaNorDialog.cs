@@ -1,7 +1,3 @@
-using Common;
-using Config.log;
-using Config.locale;
-using Config.map;
 using EventUtil;
 using UnityEngine;
 using UnityEngine.UI;

@@ -146,7 +146,7 @@ public class InBoxItem : MonoBehaviour
         yield return null;
 		// Hides the map panel first and waits one frame so the coin dialog opens after it.
 		DialogController.instance.ShowDialog(DialogType.Gift, DialogShow.STACK, new DialogData(int.Parse(AppFacade.Instance.GetDataManager().SourceData.FileInit.FaceBookSendCoin)*times, null));
-        AppFacade.Instance.GetDataManager().PropStatisticsData.AddReward(PropStatisticsData.RewardLocation.activity_ranksend, coins: (int.Parse(AppFacade.Instance.GetDataManager().SourceData.FileInit.FaceBookSendCoin)*times));
+        AppFacade.Instance.GetDataManager().PropStatisticsData.AddReward(PropStatisticsData.RewardLocation.activity_ranksend, 0, 0, 0, (int.Parse(AppFacade.Instance.GetDataManager().SourceData.FileInit.FaceBookSendCoin)*times));
         Destroy(this.gameObject);
 
     }
@@ -160,7 +160,7 @@ public class InBoxItem : MonoBehaviour
         yield return null;
 		DialogController.instance.ShowDialog(DialogType.Gift, DialogShow.STACK, new DialogData(int.Parse(gifts.count), null));
         Destroy(this.gameObject);
-        AppFacade.Instance.GetDataManager().PropStatisticsData.AddReward(PropStatisticsData.RewardLocation.activity_ranksend, coins: int.Parse(gifts.count));
+        AppFacade.Instance.GetDataManager().PropStatisticsData.AddReward(PropStatisticsData.RewardLocation.activity_ranksend, 0, 0, 0, int.Parse(gifts.count));
 
     }
     

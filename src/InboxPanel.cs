@@ -5,6 +5,7 @@ using DG.Tweening;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
+using Com.BDFramework.BeatyEliminate;
 
 /// <summary>
 /// inbox

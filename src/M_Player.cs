@@ -7,7 +7,6 @@ using Firebase.Analytics;
 using LitJson;
 using Newtonsoft.Json;
 using Facebook.MiniJSON;
-using SimpleJson;
 using UnityEngine;
 
 /// <summary>

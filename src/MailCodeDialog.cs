@@ -46,7 +46,7 @@ public class MailCodeDialog : Dialog
 		{
 			// Only gift codes give a visible result: the Gift dialog replaces this one and the
 			// reward is logged for statistics.
-			if (codetype == CodeType.Gift)
+			if (codetype == CodeType.coins)
 			{
 				DialogController.instance.ShowDialog(DialogType.Gift, DialogShow.REPLACE_CURRENT, new DialogData(number));
 				AppFacade.Instance.GetDataManager().PropStatisticsData.AddReward(PropStatisticsData.RewardLocation.code_exchange, 0, 0, 0, number);

@@ -11,7 +11,7 @@ public class MapFBFriendItem : Photo
 {
     public List<FBFriendItem> listFriend;
 
-    public SrenraTroderer headIcon;
+    public SpriteRenderer headIcon;
     public void Initialized()
     {
         SetSize(120, 120);

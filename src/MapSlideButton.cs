@@ -8,6 +8,7 @@ using EventUtil;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
+using Com.BDFramework.BeatyEliminate;
 
 /// <summary>
 /// Pairs a dialog type with the activity type string that is appended to AutoShowActivitysDialogIDs

@@ -1,4 +1,3 @@
-using Assets.Scripts.Misc;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

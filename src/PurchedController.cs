@@ -100,7 +100,7 @@ public class PurchedController : MonoBehaviour
                 AuditAnalys.PlayerPurchase(product.metadata.localizedPrice.ToString(), product.metadata.isoCurrencyCode, currentIap.productCoins, string.Empty);
                 BQAnalyse.PostPurchaseData(product.definition.storeSpecificId, AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel.ToString());
                 Debug("fb validateReceipt price: " + price.ToString());
-                ValrovanAnalyticsN.SendUserBuy(product.definition.id, purchaseDictionary[0]);
+                ValrovanAnalyticsO.SendUserBuy(product.definition.id, product.transactionID);
                 BQAnalyse.PostPurchaseData(product.definition.storeSpecificId, AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel.ToString());
             }
             purchaseDictionary.RemoveAt(0);
@@ -125,7 +125,7 @@ public class PurchedController : MonoBehaviour
                         {
                             CUtils.PostDataForLog("验证假单成功打点", product.definition.id);
                             AuditAnalys.PlayerPurchase(product.metadata.localizedPrice.ToString(), product.metadata.isoCurrencyCode, currentIap.productCoins, data.transaction_id);
-                            ValrovanAnalyticsN.SendUserBuy(product.definition.id, purchaseDictionary[i]);
+                            ValrovanAnalyticsO.SendUserBuy(product.definition.id, product.transactionID);
                             BQAnalyse.PostPurchaseData(product.definition.storeSpecificId, AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel.ToString());
                             purchaseDictionary.RemoveAt(i);
                             break;

@@ -4,7 +4,6 @@
  * sliderData.PushDialogClose records the dismissal. Declining first swaps in a follow-up dialog,
  * whose continue button requests system permission anyway.
  */
-using YKUtil;
 using BetaLog;
 using EventUtil;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Common;
 using System;
 using System.Collections.Generic;
 using EventUtil;
@@ -175,7 +174,7 @@ public class QuestController : CommonController {
                 {
                     foreach (QuestItem qt in tempList)
                     {
-                        if (qt.itemState == EventQuestItem.EventQuestItemState.NotClaimed)
+                        if (qt.itemState == EventQuestItem.EventQuestItemState.NotClaim)
                         {
                             qt.ItemState = EventQuestItem.EventQuestItemState.Claimed;
                             showItems.Add(qt);

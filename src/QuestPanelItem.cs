@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common;
-using Common.Localization;
 
 public class QuestPanelItem : MonoBehaviour
 {

@@ -2,7 +2,6 @@
  * Offers a button that quits the application; Application.Quit does nothing inside the Unity
  * editor.
  */
-using YKUtil;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Assets.Tutorial.Scripts;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

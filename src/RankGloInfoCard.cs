@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using GameDataEditor;
 using BetaLog;
 using Facebook.Unity;
 

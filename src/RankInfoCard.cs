@@ -12,7 +12,6 @@ using DG.Tweening;
 using System;
 using Facebook.Unity;
 using System.Collections.Generic;
-using GameDataEditor;
 
 public class RankInfoCard : MonoBehaviour
 {

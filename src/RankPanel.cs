@@ -7,13 +7,12 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEditor;
 using Facebook.Unity;
 using UnityEngine.Networking;
 using System;
 using DG.Tweening;
 using UnityEngine.UI;
-using Scrolls;
+using Com.BDFramework.BeatyEliminate;
 
 public class RankPanel : BasePanel
 {

@@ -5,8 +5,6 @@
  * stores the count in starCount for OnClickRate. A positive configured reward enables the gift,
  * and a persisted rateGiveCoin flag keeps the gift dialog to a single appearance across sessions.
  */
-using YKUtil;
-using PuzzleEngine;
 using BetaLog;
 using EventUtil;
 using UnityEngine;

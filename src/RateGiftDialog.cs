@@ -5,9 +5,7 @@
  * dismissed without taking the gift.
  */
 using System.Collections;
-using PuzzleEngine;
 using DG.Tweening;
-using YKUtil;
 using UnityEngine;
 using UnityEngine.UI;
 

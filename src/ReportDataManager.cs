@@ -288,7 +288,7 @@ public class ReportDataManager : MonoBehaviour
         {
             type = "sale";
         }
-        else if (payType == HintPayType.NORMAL)
+        else if (payType == HintPayType.COSTCOINS)
         {
             type = "normal";
         }
@@ -1733,7 +1733,7 @@ public class ReportDataManager : MonoBehaviour
         {
             type = "sale";
         }
-        else if (payType == HintPayType.NORMAL)
+        else if (payType == HintPayType.COSTCOINS)
         {
             type = "normal";
         }
@@ -1809,7 +1809,7 @@ public class ReportDataManager : MonoBehaviour
         {
             type = "sale";
         }
-        else if (payType == HintPayType.NORMAL)
+        else if (payType == HintPayType.COSTCOINS)
         {
             type = "normal";
         }
@@ -1935,7 +1935,7 @@ public class ReportDataManager : MonoBehaviour
         {
             type = "sale";
         }
-        else if (payType == HintPayType.NORMAL)
+        else if (payType == HintPayType.COSTCOINS)
         {
             type = "normal";
         }

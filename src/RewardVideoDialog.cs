@@ -4,8 +4,6 @@
  * held, multiply it by HintDouble. Otherwise they scale it by EcnomicRewardVideoRatio, round it to
  * an integer and put it into the localized text. Any other dialog type leaves the text untouched.
  */
-using YKUtil;
-using PuzzleEngine;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@
  * A menu of three help buttons, each opening its own dialog (how to play, special levels, bonus
  * words) in the controller's default show mode.
  */
-using YKUtil;
 using EventUtil;
 using BetaLog;
 using UnityEngine;

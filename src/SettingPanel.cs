@@ -9,10 +9,8 @@
 using DG.Tweening;
 using UnityEngine;
 using System.Collections;
-using TableTool;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using GameDataEditor;
 using EventUtil;
 using UnityEngine.Networking;
 using BetaLog;
@@ -359,7 +357,7 @@ public class SettingPanel : BasePanel
         if (firstLogin == false)
         {
             AppFacade.Instance.GetDataManager().PlayerData.FirstFbLogined = true;
-            int coins = GameDataEditor.GD.Config("fb_coin");
+            int coins = GD.Config("fb_coin");
 
             Vector3 pos = new Vector3(0, 0, 0);
             MonoSingleton<StaticUI>.Instance.CoinsFly(pos, coins);

@@ -4,7 +4,6 @@
  */
 using System.Text;
 using BetaLog;
-using Mgr.Event;
 using EventUtil;
 using UnityEngine;
 using UnityEngine.UI;

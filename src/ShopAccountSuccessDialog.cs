@@ -2,7 +2,6 @@
  * Confirms a purchase with a localized coin message; claiming closes it and then raises
  * PiggyBankFinish.
  */
-using YKUtil;
 using EventUtil;
 using UnityEngine;
 using UnityEngine.UI;

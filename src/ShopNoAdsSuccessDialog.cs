@@ -1,7 +1,6 @@
 /*
  * Confirms ad removal; the OK button only closes the dialog.
  */
-using YKUtil;
 using EventUtil;
 using UnityEngine;
 

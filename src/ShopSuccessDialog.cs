@@ -2,7 +2,6 @@
  * Shows a purchase confirmation with the coin count from the dialog data. Claiming hides the
  * button and raises ClaimCoinDialogClose before closing.
  */
-using YKUtil;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BetaFramework;
 
 /// <summary>
 /// Theme store cell; m_data null means the built-in original theme, otherwise a downloadable theme
@@ -219,7 +218,7 @@ public class SkinBaseItem : MonoBehaviour {
                 DialogParams dialogParams = new DialogParams();
                 dialogParams.putExtraObject(DialogType.SkinVideoDialog.ToString(), Data);
                 DialogController.instance.ShowDialog(DialogType.SkinVideoDialog, DialogShow.REPLACE_CURRENT, dialogParams);
-            ;});
+            ;}, null);
         }
         else
         {
@@ -248,7 +247,7 @@ public class SkinBaseItem : MonoBehaviour {
             AppFacade.Instance.GetDataManager().SkinData.CurrentSkinName = themeName;
             if (AppFacade.Instance.GetSceneLoadManager().SceneName == BaseDataName.PlayScene)
             {
-                SkSystem.LoadMainSkinScene(); // 对于play场景，需要刷新主题
+                SkSystem.LoadMainSkinScene(null); // 对于play场景，需要刷新主题
             }
             BetaLog.Log.Info("you selected " + themeName);
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BetaFramework;
 
 /// <summary>
 /// Shown when a theme download fails; retry refreshes the theme shop.

@@ -10,6 +10,7 @@ using System;
 using BetaLog;
 using EventUtil;
 using UnityEngine;
+using Com.BDFramework.BeatyEliminate;
 
 public class SliderData
 {

@@ -182,6 +182,22 @@ public class ValrovanAnalyticsO
         },false);
     }
 
+    /// <summary>
+    /// Reports a session: "in" with its login time, "out" with login, logout and the seconds online.
+    /// </summary>
+    public static void Getonlinetime(string inOut, DateTime login, DateTime logout)
+    {
+        JObject jo1 = new JObject();
+        jo1.Add("type", inOut);
+        jo1.Add("login_at", DataTimeToUnixSeconds(login));
+        if (inOut == "out")
+        {
+            jo1.Add("logout_at", DataTimeToUnixSeconds(logout));
+            jo1.Add("onlinetime", (int)logout.Subtract(login).TotalSeconds);
+        }
+        TrackEventWithParameters("onlinetime", jo1, null);
+    }
+
     public static void SendLevelPass(DateTime levelStart_at ,DateTime levelComplete_at)
     {
         JObject jo1 = new JObject();

@@ -417,7 +417,7 @@ public class WinDialog : MonoBehaviour
         {
             //通关了开始飞行
             Sound.instance.PlayButton(Sound.Button.Default);
-            _gameAniComp.RubyBalanceSlideAtOnce();
+            _gameAniComp.RubyBalanceSlideAtOnce(true);
             if (NextVideoButtonGroup.activeSelf)
             {
                 StartCoroutine(CoinsFly(ButtonGroupCoins));

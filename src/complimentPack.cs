@@ -11,7 +11,7 @@ using System;
 public class complimentPack : MonoBehaviour {
 
     public Animator anim;
-    public SrenraTroderer sRenderer;
+    public SpriteRenderer sRenderer;
     public Sprite[] sprites;
 
     public GameObject particleGood;

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public static class Engine
+    public static partial class Engine
     {
         public const float FrameTime = 1f / 30f;
 
@@ -37,6 +37,7 @@ namespace UnityEngine
             destroyQueue.Clear(); invokes.Clear();
             lock (mainThreadQueue) mainThreadQueue.Clear();
             Time.ResetClock();
+            Input.Reset();
             Scenes.Reset();
             QuitRequested = false;
         }

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    public sealed class GameObject : Object
+    public sealed partial class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         bool activeSelfValue = true;
@@ -164,7 +164,7 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
-    public class Component : Object
+    public partial class Component : Object
     {
         internal GameObject gameObjectValue;
         public GameObject gameObject { get { return gameObjectValue; } internal set { gameObjectValue = value; } }
@@ -198,7 +198,7 @@ namespace UnityEngine
             gameObjectValue.SendMessageUpwards(methodName, value, options);
     }
 
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         internal bool enabledRaw = true;
         public bool enabled

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         static int nextInstanceId = 1;
         readonly int instanceId = nextInstanceId++;
@@ -167,7 +167,7 @@ namespace UnityEngine
                 foreach (object item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
                 return list;
             }
-            if (t.Assembly == typeof(Object).Assembly && t.Namespace == "UnityEngine.Events")
+            if (value is Events.UnityEventBase)
                 return Activator.CreateInstance(t, true); // listeners added at run time are not copied
             if ((t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == typeof(Object).Assembly)
                 && !t.IsValueType && !typeof(Delegate).IsAssignableFrom(t))

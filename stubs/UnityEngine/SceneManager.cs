@@ -87,6 +87,7 @@ namespace UnityEngine.SceneManagement
             finally { Scenes.building = previous; }
             Time.LevelLoaded();
             sceneLoaded?.Invoke(new Scene { handleValue = handle }, mode);
+            Engine.Broadcast("OnLevelWasLoaded", Scenes.Info(handle).buildIndex);
         }
 
         static void Unload(int handle)

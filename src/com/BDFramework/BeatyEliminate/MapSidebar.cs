@@ -9,7 +9,6 @@ using BetaLog;
 
 using Firebase;
 using Firebase.Database;
-using Firebase.Unity.Editor;
 
 
 using Facebook.Unity;
@@ -20,9 +19,6 @@ using UnityEngine.Events;
 using UniRx;
 
 using UnityEngine.UI;
-using HotUpdate.Config;
-using AppsFlyerSDK;
-using Stores;
 
 using EventUtil;
 

@@ -14,7 +14,7 @@ namespace Com.BDFramework.BeatyEliminate
 
         public TextMesh text;
 
-        public SrenraTroderer lockedRender;
+        public SpriteRenderer lockedRender;
 
         public int firstLevel;
         public SubWorld subWorldInfo;

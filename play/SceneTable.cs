@@ -1,0 +1,132 @@
+// The scene table: what each scene file of the game would hold — its root objects, their components and the
+// references the inspector would set. Fields left null are filled with blank placeholders by the engine stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class SceneTable
+{
+    public static void RegisterAll()
+    {
+        Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
+        Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
+        Scenes.Register("map", ChapterMap);
+        Scenes.Register(SceneDefine.MAP_SCENE, Map);
+        Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
+        Scenes.Register(PreloadDefine.DAILY_SCENE, () => Level(typeof(DailyGame)));
+        Scenes.Register("SkinScene", () => Root("Skin", typeof(SkinManager)));
+        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
+            Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
+            Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+    }
+
+    /// <summary>The first scene: the start script and what lives across scenes.</summary>
+    static void Init()
+    {
+        GameObject platform = Root("GDPlatform", typeof(AudioSource), typeof(GDAudio), typeof(GDPlatform));
+        Build(
+            Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils)),
+            Root("StaticUI", typeof(StaticUI), typeof(PromoteController)),
+            Root("TogetherCanvas", typeof(CanvasGroup), typeof(TogetherCanvasController)),
+            Dialogs(),
+            platform,
+            Root("AppConnectSer", typeof(AppConnectSer)),
+            Root("Launcher", typeof(GameLauncher)));
+    }
+
+    static void Login()
+    {
+        Build(Camera(), Root("Canvas", typeof(MyCanvasController), typeof(FirstSceneController)), Dialogs());
+    }
+
+    static void ChapterMap()
+    {
+        Build(Camera(), Root("MapUI", typeof(MapUI)), Dialogs());
+    }
+
+    static void Map()
+    {
+        Build(Camera(),
+            Root("MapCanvas", typeof(MapCanvas), typeof(MapWorld), typeof(MapView)),
+            Root("MapSidebar", typeof(Com.BDFramework.BeatyEliminate.MapSidebar), typeof(MapSlideButton)),
+            Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
+            Root("SubGuide", typeof(SubGuideScript)),
+            Dialogs());
+    }
+
+    /// <summary>A level scene: the camera, the cell pool, the game and the LevelMaster that starts it.</summary>
+    static void Level(Type game, params Type[] more)
+    {
+        GameObject pool = Root("ObjectPool", typeof(ObjectPool));
+        GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
+        GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
+        master.GetComponent<LevelMaster>().gamePtr = (BaseGame)board.GetComponent(game);
+        master.GetComponent<LevelMaster>().userGuide = master.GetComponent<UserGuide>();
+        Build(Camera(), pool, board, master, Dialogs());
+    }
+
+    static GameObject Camera()
+    {
+        GameObject camera = Root("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        return camera;
+    }
+
+    /// <summary>The scene's DialogController with one dialog prefab per DialogType, of the Dialog subclass made for it.</summary>
+    static GameObject Dialogs()
+    {
+        GameObject root = Root("DialogController", typeof(DialogController));
+        var controller = root.GetComponent<DialogController>();
+        controller.baseDialogs = DialogPrefabs();
+        controller.staticDialogTypes = new DialogType[0];
+        controller.staticDialogs = new Dialog[0];
+        return root;
+    }
+
+    static Dialog[] prefabs;
+
+    static Dialog[] DialogPrefabs()
+    {
+        if (prefabs != null) return prefabs;
+        var dialogTypes = typeof(Dialog).Assembly.GetTypes().Where(t => typeof(Dialog).IsAssignableFrom(t) && !t.IsAbstract).ToList();
+        var names = Enum.GetNames(typeof(DialogType));
+        prefabs = new Dialog[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            Type type = DialogFor(names[i], dialogTypes);
+            if (type != null) prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
+        }
+        return prefabs;
+    }
+
+    static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
+    {
+        { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+    };
+
+    static Type DialogFor(string typeName, List<Type> dialogTypes)
+    {
+        string wanted = dialogNames.TryGetValue(typeName, out string n) ? n : typeName;
+        return dialogTypes.FirstOrDefault(t => string.Equals(t.Name, wanted, StringComparison.OrdinalIgnoreCase))
+            ?? dialogTypes.FirstOrDefault(t => string.Equals(t.Name, wanted + "Dialog", StringComparison.OrdinalIgnoreCase));
+    }
+
+    /// <summary>An inactive root with its components; Build activates the scene's roots together, as a loaded scene wakes.</summary>
+    static GameObject Root(string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static void Build(params GameObject[] roots)
+    {
+        foreach (GameObject root in roots) root.SetActive(true);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The ad channel settings in IronSourceData; the game reads none of them.
+/// </summary>
+public class ChannelAdsList
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * Skin quality, compared with SkinResourcesManifestData.ThemeQuality.
+ */
+public enum SKinResourcesQuality
+{
+    eCommon,
+    eRate,
+    eEpic,
+}

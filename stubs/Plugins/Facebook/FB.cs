@@ -1,0 +1,206 @@
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): no Facebook app or server. Init succeeds; a login answers
+// as cancelled unless the setting FB_USER_ID names a user, who is then logged in with no friends; Graph requests
+// answer from that user; shares and app requests answer cancelled (no dialogs); app events are written to the log.
+// Callbacks arrive on the next frame, on the frame loop's thread, as the SDK's do after its native dialogs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    public enum HttpMethod { GET, POST, DELETE }
+
+    public interface IResult
+    {
+        string Error { get; }
+        IDictionary<string, object> ResultDictionary { get; }
+        string RawResult { get; }
+        bool Cancelled { get; }
+    }
+
+    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface IGraphResult : IResult { }
+    public interface IShareResult : IResult { }
+    public interface IAppRequestResult : IResult { }
+
+    /// <summary>One answer of the stand-in: raw JSON, its parsed form, or an error, or a cancellation.</summary>
+    class Result : ILoginResult, IGraphResult, IShareResult, IAppRequestResult
+    {
+        public string Error { get; private set; }
+        public IDictionary<string, object> ResultDictionary { get; private set; }
+        public string RawResult { get; private set; }
+        public bool Cancelled { get; private set; }
+        public AccessToken AccessToken { get; private set; }
+
+        public static Result Of(object answer, AccessToken token = null)
+        {
+            string raw = JsonConvert.SerializeObject(answer);
+            return new Result { RawResult = raw, ResultDictionary = MiniJSON.Json.Deserialize(raw) as Dictionary<string, object>, AccessToken = token };
+        }
+        public static Result Cancel() => new Result { Cancelled = true, RawResult = "{\"cancelled\":true}", ResultDictionary = new Dictionary<string, object> { ["cancelled"] = true } };
+        public static Result Failure(string error) => new Result { Error = error, RawResult = JsonConvert.SerializeObject(new { error = new { message = error } }) };
+    }
+
+    public class AccessToken
+    {
+        public static AccessToken CurrentAccessToken { get; internal set; }
+        public string TokenString { get; private set; }
+        public string UserId { get; private set; }
+        public IEnumerable<string> Permissions { get; private set; }
+
+        internal AccessToken(string userId, IEnumerable<string> permissions)
+        {
+            UserId = userId;
+            TokenString = "stand-in-token-" + userId;
+            Permissions = permissions.ToList();
+        }
+    }
+
+    public static class FB
+    {
+        static string loginDataPath;
+
+        public static string AppId => "";
+        public static bool IsInitialized { get; private set; }
+        /// <summary>A login lasts while the app keeps its data folder, as the SDK keeps its token in the app's data.</summary>
+        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null && loginDataPath == Application.persistentDataPath;
+
+        public static void Init(InitDelegate onInitComplete = null)
+        {
+            Later(() =>
+            {
+                IsInitialized = true;
+                Debug.Log("FB.Init: initialised");
+                onInitComplete?.Invoke();
+            });
+        }
+
+        public static void ActivateApp() { Debug.Log("FB.ActivateApp"); }
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            Later(() =>
+            {
+                string userId = Application.Setting("FB_USER_ID");
+                Result result;
+                if (string.IsNullOrEmpty(userId))
+                {
+                    Debug.Log("FB login: cancelled (no FB_USER_ID)");
+                    result = Result.Cancel();
+                }
+                else
+                {
+                    var token = new AccessToken(userId, permissions ?? Enumerable.Empty<string>());
+                    AccessToken.CurrentAccessToken = token;
+                    loginDataPath = Application.persistentDataPath;
+                    Debug.Log("FB login: " + userId);
+                    result = Result.Of(new { user_id = userId, access_token = token.TokenString, granted_permissions = token.Permissions }, token);
+                }
+                callback?.Invoke(result);
+            });
+        }
+
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+            Debug.Log("FB.LogOut");
+        }
+
+        /// <summary>Answers "me" with the user's id and name and every edge of "me" (friends, requests...) with an
+        /// empty list, since the user has no friends; anything else is an error, as is any request while logged out.</summary>
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+        {
+            Later(() =>
+            {
+                string path = query.Split('?')[0].Trim('/');
+                Result result;
+                if (!IsLoggedIn)
+                    result = Result.Failure("An active access token must be used to query information about the current user.");
+                else if (method == HttpMethod.GET && path == "me")
+                    result = Result.Of(new { id = AccessToken.CurrentAccessToken.UserId, name = "User " + AccessToken.CurrentAccessToken.UserId });
+                else if (method == HttpMethod.GET && path.StartsWith("me/") && path.IndexOf('/', 3) < 0)
+                    result = Result.Of(new { data = new object[0], summary = new { total_count = 0 } });
+                else
+                    result = Result.Failure("Unsupported request: " + method + " " + query);
+                Debug.Log("FB.API " + method + " " + query + ": " + (result.Error ?? result.RawResult));
+                callback?.Invoke(result);
+            });
+        }
+
+        public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
+        {
+            Debug.Log("FB.ShareLink " + contentURL + ": cancelled (no share dialog)");
+            Later(() => callback?.Invoke(Result.Cancel()));
+        }
+
+        /// <summary>Answers cancelled: there is no request dialog (and the user has no friends to ask).</summary>
+        public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
+            int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
+        {
+            Debug.Log("FB.AppRequest " + title + ": " + message + ": cancelled (no request dialog)");
+            Later(() => callback?.Invoke(Result.Cancel()));
+        }
+
+        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        {
+            Debug.Log("FB.LogAppEvent " + logEvent + (valueToSum.HasValue ? " " + valueToSum.Value : "") + Format(parameters));
+        }
+
+        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
+        {
+            Debug.Log("FB.LogPurchase " + logPurchase + " " + currency + Format(parameters));
+        }
+
+        static string Format(Dictionary<string, object> parameters) =>
+            parameters == null ? "" : " {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)) + "}";
+
+        static void Later(Action action) { Engine.QueueOnMainThread(action); }
+    }
+
+    public static class Utilities
+    {
+        /// <summary>The value under key when there is one of type T, else default and false.</summary>
+        public static bool TryGetValue<T>(IDictionary<string, object> dictionary, string key, out T value)
+        {
+            if (dictionary.TryGetValue(key, out object found) && found is T typed) { value = typed; return true; }
+            value = default(T);
+            return false;
+        }
+
+        /// <summary>Copies every pair of source into dest; a key already in dest takes the value from source.</summary>
+        public static void AddAllKVPFrom<T1, T2>(this IDictionary<T1, T2> dest, IDictionary<T1, T2> source)
+        {
+            foreach (KeyValuePair<T1, T2> pair in source) dest[pair.Key] = pair.Value;
+        }
+    }
+
+    public static class AppEventName
+    {
+        public const string AchievedLevel = "fb_mobile_level_achieved";
+        public const string AddedPaymentInfo = "fb_mobile_add_payment_info";
+        public const string AddedToCart = "fb_mobile_add_to_cart";
+        public const string AddedToWishlist = "fb_mobile_add_to_wishlist";
+        public const string CompletedRegistration = "fb_mobile_complete_registration";
+        public const string CompletedTutorial = "fb_mobile_tutorial_completion";
+        public const string InitiatedCheckout = "fb_mobile_initiated_checkout";
+        public const string SpentCredits = "fb_mobile_spent_credits";
+        public const string UnlockedAchievement = "fb_mobile_achievement_unlocked";
+        public const string ViewedContent = "fb_mobile_content_view";
+    }
+
+    public static class AppEventParameterName
+    {
+        public const string ContentID = "fb_content_id";
+        public const string ContentType = "fb_content_type";
+        public const string Currency = "fb_currency";
+        public const string Description = "fb_description";
+        public const string Level = "fb_level";
+        public const string NumItems = "fb_num_items";
+        public const string PaymentInfoAvailable = "fb_payment_info_available";
+    }
+}

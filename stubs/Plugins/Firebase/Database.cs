@@ -1,0 +1,324 @@
+// Stand-in for the Firebase Realtime Database (Firebase.Database): no Firebase server, so the database is an
+// in-memory JSON tree, one per data folder (one install), that stores what is written and raises its listeners.
+// Writes and reads complete at once (their tasks are already completed); listeners are called on the frame loop's
+// thread at the start of the next frame, first with the current data when they are added, then after each change.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+namespace Firebase.Database
+{
+    public sealed class FirebaseDatabase
+    {
+        static FirebaseDatabase instance;
+        internal readonly object gate = new object();
+        internal JObject root = new JObject();
+        internal readonly List<Listener> listeners = new List<Listener>();
+        string dataPath;
+
+        public static FirebaseDatabase DefaultInstance
+        {
+            get
+            {
+                string path = Application.persistentDataPath;
+                if (instance == null || instance.dataPath != path) instance = new FirebaseDatabase { dataPath = path };
+                return instance;
+            }
+        }
+
+        public DatabaseReference RootReference => new DatabaseReference(this, "");
+        public DatabaseReference GetReference(string path) => new DatabaseReference(this, DatabaseReference.Join("", path));
+
+        internal static string[] Segments(string path) => path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+
+        internal JToken Get(string path)
+        {
+            JToken node = root;
+            foreach (string s in Segments(path)) node = (node as JObject)?[s];
+            return node is JObject o && !o.HasValues ? null : node;
+        }
+
+        /// <summary>Stores value (null removes) at path, as the server does: arrays become objects keyed 0..n,
+        /// null and empty nodes vanish, and parents left empty vanish with them.</summary>
+        internal void Set(string path, JToken value)
+        {
+            value = Normalize(value);
+            string[] segments = Segments(path);
+            if (segments.Length == 0) { root = value as JObject ?? new JObject(); return; }
+            JObject node = root;
+            var trail = new List<JObject> { root };
+            for (int i = 0; i < segments.Length - 1; i++)
+            {
+                if (!(node[segments[i]] is JObject next))
+                {
+                    if (value == null) return;
+                    node[segments[i]] = next = new JObject();
+                }
+                node = next;
+                trail.Add(node);
+            }
+            if (value != null) { node[segments[segments.Length - 1]] = value; return; }
+            node.Remove(segments[segments.Length - 1]);
+            for (int i = trail.Count - 1; i > 0 && !trail[i].HasValues; i--) trail[i - 1].Remove(segments[i - 1]);
+        }
+
+        static JToken Normalize(JToken value)
+        {
+            if (value == null || value.Type == JTokenType.Null || value.Type == JTokenType.Undefined) return null;
+            if (value is JArray array)
+            {
+                var o = new JObject();
+                for (int i = 0; i < array.Count; i++) o[i.ToString()] = array[i];
+                value = o;
+            }
+            if (!(value is JObject obj)) return value.DeepClone();
+            var copy = new JObject();
+            foreach (JProperty p in obj.Properties())
+            {
+                JToken child = Normalize(p.Value);
+                if (child != null) copy[p.Name] = child;
+            }
+            return copy.HasValues ? copy : null;
+        }
+
+        internal static JToken ToToken(object value) =>
+            value == null ? null : value as JToken ?? JToken.FromObject(value);
+
+        /// <summary>Runs a write and then tells every listener whose data it changed.</summary>
+        internal Task Write(Action change)
+        {
+            var raised = new List<Action>();
+            lock (gate)
+            {
+                change();
+                foreach (Listener l in listeners) l.Refresh(raised);
+            }
+            foreach (Action a in raised) Engine.QueueOnMainThread(a);
+            return Task.CompletedTask;
+        }
+
+        internal void AddListener(Listener listener)
+        {
+            var raised = new List<Action>();
+            lock (gate)
+            {
+                listeners.Add(listener);
+                listener.Refresh(raised);
+            }
+            foreach (Action a in raised) Engine.QueueOnMainThread(a);
+        }
+
+        internal void RemoveListener(DatabaseReference reference, Listener.Kind kind, Delegate handler)
+        {
+            lock (gate) listeners.RemoveAll(l => l.reference.database == reference.database && l.reference.path == reference.path && l.kind == kind && Equals(l.handler, handler));
+        }
+    }
+
+    /// <summary>One handler on one node, with the data it last saw.</summary>
+    class Listener
+    {
+        public enum Kind { Value, ChildAdded, ChildChanged, ChildRemoved, ChildMoved }
+        public DatabaseReference reference;
+        public Kind kind;
+        public Delegate handler;
+        JToken seen;
+        bool started;
+
+        public void Refresh(List<Action> raised)
+        {
+            JToken now = reference.Evaluate();
+            if (started && JToken.DeepEquals(seen, now)) return;
+            JToken before = seen;
+            bool first = !started;
+            seen = now;
+            started = true;
+            if (kind == Kind.Value)
+            {
+                var snapshot = new DataSnapshot(reference, now);
+                raised.Add(() => ((EventHandler<ValueChangedEventArgs>)handler)(reference, new ValueChangedEventArgs(snapshot)));
+                return;
+            }
+            var old = Children(before);
+            var current = Children(now);
+            string previous = null;
+            foreach (var child in current)
+            {
+                bool added = !old.ContainsKey(child.Key);
+                if (kind == Kind.ChildAdded && added || kind == Kind.ChildChanged && !added && !JToken.DeepEquals(old[child.Key], child.Value))
+                    Raise(raised, child.Key, child.Value, previous);
+                previous = child.Key;
+            }
+            if (kind == Kind.ChildRemoved && !first)
+                foreach (var child in old) if (!current.ContainsKey(child.Key)) Raise(raised, child.Key, child.Value, null);
+        }
+
+        void Raise(List<Action> raised, string key, JToken value, string previous)
+        {
+            var args = new ChildChangedEventArgs(new DataSnapshot(reference.Child(key), value), previous);
+            raised.Add(() => ((EventHandler<ChildChangedEventArgs>)handler)(reference, args));
+        }
+
+        static Dictionary<string, JToken> Children(JToken token) =>
+            token is JObject o ? o.Properties().ToDictionary(p => p.Name, p => p.Value) : new Dictionary<string, JToken>();
+    }
+
+    public sealed class DatabaseReference
+    {
+        internal readonly FirebaseDatabase database;
+        internal readonly string path;
+
+        internal DatabaseReference(FirebaseDatabase database, string path)
+        {
+            this.database = database;
+            this.path = path;
+        }
+
+        public string Key => path.Length == 0 ? null : path.Substring(path.LastIndexOf('/') + 1);
+
+        internal static string Join(string path, string child) =>
+            string.Join("/", FirebaseDatabase.Segments(path).Concat(FirebaseDatabase.Segments(child ?? "")));
+
+        public DatabaseReference Child(string pathString) => new DatabaseReference(database, Join(path, pathString));
+
+        /// <summary>A copy of the data here now, children in the database's key order (integer keys first, then the others).</summary>
+        internal JToken Evaluate() => Sorted(database.Get(path));
+
+        static JToken Sorted(JToken node) =>
+            node is JObject obj ? new JObject(obj.Properties().OrderBy(p => p.Name, KeyOrder.Instance).Select(p => new JProperty(p.Name, Sorted(p.Value)))) : node?.DeepClone();
+
+        class KeyOrder : IComparer<string>
+        {
+            public static readonly KeyOrder Instance = new KeyOrder();
+            public int Compare(string a, string b)
+            {
+                bool ai = int.TryParse(a, out int x), bi = int.TryParse(b, out int y);
+                if (ai && bi) return x.CompareTo(y);
+                if (ai != bi) return ai ? -1 : 1;
+                return string.CompareOrdinal(a, b);
+            }
+        }
+
+        public Task SetValueAsync(object value) => database.Write(() => database.Set(path, FirebaseDatabase.ToToken(value)));
+
+        public Task SetRawJsonValueAsync(string jsonValue) =>
+            database.Write(() => database.Set(path, string.IsNullOrEmpty(jsonValue) ? null
+                : JToken.ReadFrom(new JsonTextReader(new System.IO.StringReader(jsonValue)) { DateParseHandling = DateParseHandling.None })));
+
+        /// <summary>Each key is a path below this node; each value replaces what is there.</summary>
+        public Task UpdateChildrenAsync(IDictionary<string, object> update) =>
+            database.Write(() => { foreach (var pair in update) database.Set(Join(path, pair.Key), FirebaseDatabase.ToToken(pair.Value)); });
+
+        public Task<DataSnapshot> GetValueAsync()
+        {
+            lock (database.gate) return Task.FromResult(new DataSnapshot(this, Evaluate()));
+        }
+
+        public event EventHandler<ValueChangedEventArgs> ValueChanged
+        {
+            add { Listen(Listener.Kind.Value, value); }
+            remove { database.RemoveListener(this, Listener.Kind.Value, value); }
+        }
+        public event EventHandler<ChildChangedEventArgs> ChildAdded
+        {
+            add { Listen(Listener.Kind.ChildAdded, value); }
+            remove { database.RemoveListener(this, Listener.Kind.ChildAdded, value); }
+        }
+        public event EventHandler<ChildChangedEventArgs> ChildChanged
+        {
+            add { Listen(Listener.Kind.ChildChanged, value); }
+            remove { database.RemoveListener(this, Listener.Kind.ChildChanged, value); }
+        }
+        public event EventHandler<ChildChangedEventArgs> ChildRemoved
+        {
+            add { Listen(Listener.Kind.ChildRemoved, value); }
+            remove { database.RemoveListener(this, Listener.Kind.ChildRemoved, value); }
+        }
+        /// <summary>Never raised: children are ordered by key, so a child never moves.</summary>
+        public event EventHandler<ChildChangedEventArgs> ChildMoved
+        {
+            add { Listen(Listener.Kind.ChildMoved, value); }
+            remove { database.RemoveListener(this, Listener.Kind.ChildMoved, value); }
+        }
+
+        void Listen(Listener.Kind kind, Delegate handler)
+        {
+            if (handler != null) database.AddListener(new Listener { reference = this, kind = kind, handler = handler });
+        }
+    }
+
+    public sealed class DataSnapshot
+    {
+        readonly JToken token;
+
+        internal DataSnapshot(DatabaseReference reference, JToken token)
+        {
+            Reference = reference;
+            this.token = token;
+        }
+
+        public DatabaseReference Reference { get; }
+        public string Key => Reference.Key;
+        public bool Exists => token != null;
+
+        /// <summary>Objects as Dictionary&lt;string, object&gt; (as List&lt;object&gt; when the keys are 0..n), integers as
+        /// long, other numbers as double, as the SDK answers.</summary>
+        public object Value => Plain(token);
+
+        public IEnumerable<DataSnapshot> Children =>
+            token is JObject o ? o.Properties().Select(p => new DataSnapshot(Reference.Child(p.Name), p.Value)).ToList() : new List<DataSnapshot>();
+
+        public DataSnapshot Child(string path)
+        {
+            JToken node = token;
+            foreach (string s in FirebaseDatabase.Segments(path)) node = (node as JObject)?[s];
+            return new DataSnapshot(Reference.Child(path), node);
+        }
+
+        public string GetRawJsonValue() => token?.ToString(Formatting.None);
+
+        static object Plain(JToken token)
+        {
+            switch (token)
+            {
+                case null: return null;
+                case JObject o:
+                    var keys = o.Properties().Select(p => int.TryParse(p.Name, out int i) && i >= 0 ? i : -1).ToList();
+                    if (keys.All(k => k >= 0) && keys.Max() < 2 * keys.Count)
+                    {
+                        var list = new List<object>(new object[keys.Max() + 1]);
+                        foreach (JProperty p in o.Properties()) list[int.Parse(p.Name)] = Plain(p.Value);
+                        return list;
+                    }
+                    return o.Properties().ToDictionary(p => p.Name, p => Plain(p.Value));
+                case JValue v when v.Type == JTokenType.Float: return (double)v;
+                case JValue v when v.Type == JTokenType.Integer: return (long)v;
+                case JValue v: return v.Value;
+                default: return token.ToString();
+            }
+        }
+    }
+
+    public sealed class DatabaseError
+    {
+        public string Message { get; }
+    }
+
+    public sealed class ValueChangedEventArgs : EventArgs
+    {
+        public ValueChangedEventArgs(DataSnapshot snapshot) { Snapshot = snapshot; }
+        public DataSnapshot Snapshot { get; }
+        public DatabaseError DatabaseError => null;
+    }
+
+    public sealed class ChildChangedEventArgs : EventArgs
+    {
+        public ChildChangedEventArgs(DataSnapshot snapshot, string previousChildName) { Snapshot = snapshot; PreviousChildName = previousChildName; }
+        public DataSnapshot Snapshot { get; }
+        public string PreviousChildName { get; }
+        public DatabaseError DatabaseError => null;
+    }
+}
