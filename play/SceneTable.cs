@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -51,12 +52,27 @@ public static class SceneTable
 
     static void Map()
     {
+        GameObject canvas = Root("MapCanvas", typeof(MapCanvas), typeof(MapView));
+        // The map art of a sub-world path, by its MapNum: the first sub-world's path has 12 level markers, the others 18.
+        canvas.AddComponent<MapWorld>().mapList = new[] { MapLocationPrefab("Location12", 12), MapLocationPrefab("Location18", 18) };
         Build(Camera(),
-            Root("MapCanvas", typeof(MapCanvas), typeof(MapWorld), typeof(MapView)),
+            canvas,
             Root("MapSidebar", typeof(Com.BDFramework.BeatyEliminate.MapSidebar), typeof(MapSlideButton)),
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
             Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+    }
+
+    /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
+    static MapLocation MapLocationPrefab(string name, int levels)
+    {
+        GameObject location = Engine.NewPrefab(name, null, typeof(MapLocation));
+        for (int i = 0; i < levels; i++)
+            Engine.NewPrefab("Level" + (i + 1), location.transform, typeof(SpriteRenderer), typeof(MapLevel)).transform.localPosition = new Vector3(0, 2 * i, 0);
+        var map = location.GetComponent<MapLocation>();
+        map.previousLocationConnector.localPosition = new Vector3(0, -1, 0);
+        map.nextLocationConnector.localPosition = new Vector3(0, 2 * levels - 1, 0);
+        return map;
     }
 
     /// <summary>A level scene: the camera, the cell pool, the game and the LevelMaster that starts it.</summary>
@@ -65,8 +81,6 @@ public static class SceneTable
         GameObject pool = Root("ObjectPool", typeof(ObjectPool));
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
-        master.GetComponent<LevelMaster>().gamePtr = (BaseGame)board.GetComponent(game);
-        master.GetComponent<LevelMaster>().userGuide = master.GetComponent<UserGuide>();
         Build(Camera(), pool, board, master, Dialogs());
     }
 
@@ -127,6 +141,31 @@ public static class SceneTable
 
     static void Build(params GameObject[] roots)
     {
+        Wire(roots);
         foreach (GameObject root in roots) root.SetActive(true);
+    }
+
+    /// <summary>Points each field that refers to an object the scene (or a scene kept loaded) holds on a root at that
+    /// object, as the scene file links them, instead of a blank placeholder of its own.</summary>
+    static void Wire(GameObject[] roots)
+    {
+        var rootComponents = Engine.Roots().Concat(roots).Distinct()
+            .SelectMany(r => r.GetComponents<MonoBehaviour>()).Where(c => c.GetType().Assembly == typeof(LevelMaster).Assembly).ToList();
+        foreach (GameObject root in roots)
+            foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
+                for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!typeof(Component).IsAssignableFrom(f.FieldType) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                            || f.IsDefined(typeof(HideInInspector), false)) continue;
+                        var value = f.GetValue(mb) as Component;
+                        bool placeholder = value != null && value.transform.parent == mb.transform && value.gameObject.name == f.Name;
+                        MonoBehaviour linked = rootComponents.FirstOrDefault(c => f.FieldType.IsInstanceOfType(c) && c != mb);
+                        if ((value == null || placeholder) && linked != null)
+                        {
+                            f.SetValue(mb, linked);
+                            if (placeholder) UnityEngine.Object.DestroyImmediate(value.gameObject);
+                        }
+                    }
     }
 }

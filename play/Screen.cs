@@ -25,6 +25,8 @@ static class Screen
                 case Image image when image.enabled && image.sprite != null && image.sprite.name != "": shown.Append(" sprite=" + image.sprite.name); break;
                 case Toggle toggle: shown.Append(" isOn=" + toggle.isOn); break;
                 case InputField input: shown.Append(" input=\"" + input.text + "\""); break;
+                case TextMesh mesh when !string.IsNullOrEmpty(mesh.text): shown.Append(" text=\"" + mesh.text + "\""); break;
+                case SpriteRenderer sprite when sprite.enabled && sprite.sprite != null && sprite.sprite.name != "": shown.Append(" sprite=" + sprite.sprite.name); break;
                 case Button button when !button.interactable: shown.Append(" (disabled)"); break;
             }
         }

@@ -32,7 +32,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene and queued work and sets the clock to zero (tests start from here).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+            foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); registered.Clear(); behaviours.Clear(); coroutines.Clear();
             destroyQueue.Clear(); invokes.Clear();
             lock (mainThreadQueue) mainThreadQueue.Clear();
@@ -63,6 +63,18 @@ namespace UnityEngine
 
         internal static Scene SceneOf(GameObject go) => Scenes.Of(go.transform.root.gameObject);
         internal static void KeepOnLoad(GameObject root) { Scenes.Keep(root); }
+
+        /// <summary>For the host's scene table: a prefab (an asset GameObject in no scene, woken only when instantiated)
+        /// with the components, made a child of parent when parent is a prefab too.</summary>
+        public static GameObject NewPrefab(string name, Transform parent, params Type[] components)
+        {
+            var go = new GameObject(name, false);
+            if (parent != null) go.transform.SetParentRaw(parent);
+            go.SetActiveSilently(false);
+            foreach (Type t in components) go.AddComponent(t);
+            go.SetActiveSilently(true);
+            return go;
+        }
 
         /// <summary>Runs an action on the frame loop's thread at the start of the next frame (for work finished on other threads).</summary>
         public static void QueueOnMainThread(Action action) { lock (mainThreadQueue) mainThreadQueue.Enqueue(action); }

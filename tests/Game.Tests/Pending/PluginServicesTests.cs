@@ -14,16 +14,25 @@ namespace Game.Tests
         [Fact]
         public void ARewardedVideoCompletesAtOnceAndCountsTheWatchedVideo()
         {
+            GD.Start();
             DataManager data = AppFacade.Instance.AddManager<DataManager>("DataManager");
             AdManager ads = AppFacade.Instance.AddManager<AdManager>("AdManager");
             Engine.RunFrames(1);
-            ads.Init();
-            int watched = data.PlayerData.VideoTotalShowTimes;
+            try
+            {
+                ads.Init();
+                int watched = data.PlayerData.VideoTotalShowTimes;
 
-            ads.ShowRewardVideo(AdManager.REWARD_PiggyBank);
-            Engine.RunFrames(5);
+                ads.ShowRewardVideo(AdManager.REWARD_PiggyBank);
+                Engine.RunFrames(5);
 
-            Assert.Equal(watched + 1, data.PlayerData.VideoTotalShowTimes);
+                Assert.Equal(watched + 1, data.PlayerData.VideoTotalShowTimes);
+            }
+            finally
+            {
+                // Its OnDestroy leaves the plug-in's static events, which outlive this test.
+                UnityEngine.Object.DestroyImmediate(ads);
+            }
         }
 
         [Fact]
@@ -35,7 +44,8 @@ namespace Game.Tests
             try
             {
                 Environment.SetEnvironmentVariable("FB_USER_ID", null);
-                var button = new GameObject("FBLogin").AddComponent<ButtonFBLogin>();
+                new GameObject("Managers").AddComponent<Sound>();
+                var button = new GameObject("FBLogin", typeof(UnityEngine.UI.Button)).AddComponent<ButtonFBLogin>();
                 Engine.RunFrames(1);
 
                 button.OnButtonClick();

@@ -1,27 +1,40 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The play scene as the program joins it: LevelMaster loads the level and starts ClassicGame, the
-    /// pan lays out the level's letters, a drag over them goes through LineDrawer and Pan to the game.
-    /// The level comes from the butterfly word data, the one level source that is not DES-encoded.
+    /// The play scene as the program joins it: LevelMaster loads the classic level and starts ClassicGame,
+    /// the pan lays out the level's letters, a drag over them goes through LineDrawer and Pan to the game.
+    /// The level is built here, its word fields DES-encoded as the word library ships them.
     /// </summary>
     public class PlayTests : EngineTest
     {
         // CAT runs across from (0,0) and COW down from (0,0): they share the C. ACT is a bonus word.
-        static ButterflyLevel Level()
+        static ClassicWordLib WordLib()
         {
-            var level = new ButterflyLevel { word = "CATOW" };
-            level.answerLayout = new AnswerLayout { row = 3, col = 3 };
-            level.answerLayout.answers.Add(new AnswerInfo { word = "CAT", firstLetterRow = 0, firstLetterCol = 0, isHorizontal = 1 });
-            level.answerLayout.answers.Add(new AnswerInfo { word = "COW", firstLetterRow = 0, firstLetterCol = 0, isHorizontal = 0 });
-            level.answers.Add("CAT");
-            level.answers.Add("COW");
-            level.bonuswords.Add("ACT");
-            return level;
+            var layout = new AnswerLayout { row = 3, col = 3 };
+            layout.answers.Add(new AnswerInfo { word = "CAT", firstLetterRow = 0, firstLetterCol = 0, isHorizontal = 1 });
+            layout.answers.Add(new AnswerInfo { word = "COW", firstLetterRow = 0, firstLetterCol = 0, isHorizontal = 0 });
+            var level = new ClassicGameLevel
+            {
+                word = "CATOW",
+                answers = DESEncrypt.DesEncrypt(DESEncrypt.Key, "CAT|COW"),
+                bonusWords = DESEncrypt.DesEncrypt(DESEncrypt.Key, "ACT"),
+                answerLayout = DESEncrypt.DesEncrypt(DESEncrypt.Key, Newtonsoft.Json.JsonConvert.SerializeObject(layout)),
+                cellType = 1,
+            };
+            var subWorld = new SubWorld();
+            // Level 0 of two, so that finishing it moves on within the sub-world.
+            subWorld.gamelevellist.Add(level);
+            subWorld.gamelevellist.Add(level);
+            var world = new World();
+            world.subworldlist.Add(subWorld);
+            var lib = new ClassicWordLib();
+            lib.worldlist.Add(world);
+            return lib;
         }
 
         static ClassicGame StartLevel()
@@ -30,11 +43,16 @@ namespace Game.Tests
             camera.AddComponent<Camera>();
             new GameObject("Sound", typeof(AudioSource), typeof(Sound));
             new GameObject("ObjectPool").AddComponent<ObjectPool>();
+            DialogController dialogs = new GameObject("DialogController").AddComponent<DialogController>();
+            dialogs.baseDialogs = new Dialog[0];
+            dialogs.staticDialogTypes = new DialogType[0];
 
+            AppFacade.Instance.AddManager<DownLoadManager>("DownloadManager");
+            AppFacade.Instance.AddManager<SceneLoadManager>("SceneLoadManager");
             DataManager data = AppFacade.Instance.AddManager<DataManager>("DataManager");
-            // Level 1 of the list, so that neither first-level guide (levels 0 and 2) takes over the pan.
-            data.WordData.butterflyLevelData = new ButterflyLevelData(new List<ButterflyLevel> { Level(), Level() });
-            data.LevelData.gameMode = LevelData.GameMode.ButterFly;
+            data.WordData.wordLib = WordLib();
+            data.LevelData.gameMode = LevelData.GameMode.Classic;
+            // Past the first butterfly level, so that its catch guide (butterfly level 0) does not take over the pan.
             data.LevelData.ButterFlyLevelIndex = 1;
 
             ClassicGame game = new GameObject("ClassicGame").AddComponent<ClassicGame>();
@@ -43,6 +61,13 @@ namespace Game.Tests
             LevelMaster master = new GameObject("LevelMaster").AddComponent<LevelMaster>();
             master.gamePtr = game;
             master.userGuide = game._userguid;
+            // The scene wires every LevelMaster field (hints, guide) to its one LevelMaster; the blank ones the
+            // stand-in made would each start a copy of the level whose pan takes the same drags.
+            foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
+                foreach (FieldInfo f in mb.GetType().GetFields())
+                    if (f.FieldType == typeof(LevelMaster)) f.SetValue(mb, master);
+            foreach (LevelMaster copy in Object.FindObjectsOfType<LevelMaster>())
+                if (copy != master) Object.DestroyImmediate(copy.gameObject);
             Engine.RunFrames(2);
             return game;
         }
@@ -114,11 +139,19 @@ namespace Game.Tests
         [Fact]
         public void FindingEveryAnswerFinishesTheLevel()
         {
+            // A replay of level 0 with level 1 unlocked: finishing the frontier level also reads the butterfly
+            // config, which comes from the shipped asset bundles.
+            AppFacade.Instance.AddManager<DataManager>("DataManager").LevelData.UnlockedLevel = 1;
             ClassicGame game = StartLevel();
             game._pan.CheckWord("CAT");
             game._pan.CheckWord("COW");
             Engine.RunFrames(1);
             Assert.True(game.IsGameFinish());
+            LevelData levelData = AppFacade.Instance.GetDataManager().LevelData;
+            Assert.Equal(1, levelData.CurrentLevel);
+
+            Engine.RunFrames(60);
+            Assert.True(game.winDialog.gameObject.activeSelf);
         }
     }
 
