@@ -70,7 +70,10 @@ namespace Game.Tests
         [Fact]
         public void WatchingAnEmptyUserTableCreatesThePlayersRecord()
         {
+            AppFacade.Instance.AddManager<DownLoadManager>("DownloadManager");
+            AppFacade.Instance.AddManager<ResourceManager>("ResourceManager").Initialize();
             AppFacade.Instance.AddManager<DataManager>("DataManager");
+            WordStockUtils.LoadResourceWordLib();
             SynchroScript.Init();
             // Firebase's dependency check answers through a task continuation, which FireBaseGragh hands back to the frame loop.
             Assert.True(SpinWait.SpinUntil(() => { Engine.Step(); return FireBaseGragh.data != null; }, 5000));
