@@ -40,9 +40,14 @@ public static class SceneTable
             Root("Launcher", typeof(GameLauncher)));
     }
 
+    /// <summary>The home screen; its play button (wired in the scene) opens the classic map.</summary>
     static void Login()
     {
-        Build(Camera(), Root("Canvas", typeof(MyCanvasController), typeof(FirstSceneController)), Dialogs());
+        GameObject canvas = Root("Canvas", typeof(MyCanvasController), typeof(FirstSceneController));
+        var play = new GameObject("Play", typeof(UnityEngine.UI.Button));
+        play.transform.SetParent(canvas.transform, false);
+        play.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE));
+        Build(Camera(), canvas, Dialogs());
     }
 
     static void ChapterMap()
@@ -55,9 +60,14 @@ public static class SceneTable
         GameObject canvas = Root("MapCanvas", typeof(MapCanvas), typeof(MapView));
         // The map art of a sub-world path, by its MapNum: the first sub-world's path has 12 level markers, the others 18.
         canvas.AddComponent<MapWorld>().mapList = new[] { MapLocationPrefab("Location12", 12), MapLocationPrefab("Location18", 18) };
+        canvas.GetComponent<MapView>().SlideSliceNum = new int[3];
+        GameObject sidebar = Root("MapSidebar", typeof(Com.BDFramework.BeatyEliminate.MapSidebar), typeof(MapSlideButton));
+        // The sidebar's seven case buttons (the panels it slides out, daily sign the seventh).
+        sidebar.GetComponent<Com.BDFramework.BeatyEliminate.MapSidebar>().SlideCaseButtonList = Enumerable.Range(0, 7)
+            .Select(i => Child(sidebar, "Case" + i, typeof(SlideCaseButton)).GetComponent<SlideCaseButton>()).ToArray();
         Build(Camera(),
             canvas,
-            Root("MapSidebar", typeof(Com.BDFramework.BeatyEliminate.MapSidebar), typeof(MapSlideButton)),
+            sidebar,
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
             Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
@@ -75,13 +85,16 @@ public static class SceneTable
         return map;
     }
 
-    /// <summary>A level scene: the camera, the cell pool, the game and the LevelMaster that starts it.</summary>
+    /// <summary>A level scene: the camera, the cell pool, the game and the LevelMaster that starts it, and the skin of
+    /// its skill buttons unless a skin scene loaded with it brings one (SkinScene, for the butterfly game).</summary>
     static void Level(Type game, params Type[] more)
     {
+        GameObject skin = SkinManager.instance == null ? PlayScene.Skin() : null;
         GameObject pool = Root("ObjectPool", typeof(ObjectPool));
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
-        Build(Camera(), pool, board, master, Dialogs());
+        PlayScene.Wire(pool, board, master);
+        Build(new[] { skin, Camera(), pool, board, master, Dialogs() }.Where(r => r != null).ToArray());
     }
 
     static GameObject Camera()
@@ -113,7 +126,9 @@ public static class SceneTable
         for (int i = 0; i < names.Length; i++)
         {
             Type type = DialogFor(names[i], dialogTypes);
-            if (type != null) prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
+            if (type == null) continue;
+            prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
+            if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
         }
         return prefabs;
     }
@@ -139,9 +154,25 @@ public static class SceneTable
         return go;
     }
 
+    static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
     static void Build(params GameObject[] roots)
     {
         Wire(roots);
+        // Every dialog is drawn on its own Canvas; quest and event windows animate their frame with their own Animator.
+        foreach (GameObject root in roots)
+        {
+            foreach (Dialog dialog in root.GetComponentsInChildren<Dialog>(true))
+                if (dialog.GetComponent<Canvas>() == null) dialog.gameObject.AddComponent<Canvas>();
+            foreach (EventQuestWindowParent window in root.GetComponentsInChildren<EventQuestWindowParent>(true))
+                if (window.GetComponent<Animator>() == null) window.gameObject.AddComponent<Animator>();
+        }
         foreach (GameObject root in roots) root.SetActive(true);
     }
 

@@ -47,6 +47,7 @@ public class AppConnectSer : MonoBehaviour
         //本地与线上配置, 商业化数据
         DownloadAdsData();
         DownloadNetSuperData();
+        DownloadEcnomicData();
     }
 
 

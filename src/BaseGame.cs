@@ -274,7 +274,7 @@ public class BaseGame : MonoBehaviour
         gameAniComp.TaldaNorOpt();
         _skillManager.InitStatus(this);
         _comboManager.Init(this);
-        _userguid.SetUserGuidElements(wordList, gameLevelData.butterflyLevel.answers);
+        _userguid.SetUserGuidElements(wordList, gameLevelData.butterflyLevel?.answers);
     }
 
     /// <summary>

@@ -393,9 +393,10 @@ public static class CUtils
     /// </summary>
     public static ClassicWordLib GetWordLibWithLanguage()
     {
+        // A word group without a library of its own plays the language's library.
         string group = AppFacade.Instance.GetDataManager().PlayerData.PlayerWordGroup;
         string name = "wordlib_" + Language.settings.defaultLangCode.ToLower();
-        if (!string.IsNullOrEmpty(group) && group != Const.DefaultWordGroups)
+        if (!string.IsNullOrEmpty(group) && group != Const.DefaultWordGroups && HasWordLib(name + "_" + group.ToLower()))
             name += "_" + group.ToLower();
         return LoadWordLib<ClassicWordLib>(name);
     }
@@ -403,6 +404,10 @@ public static class CUtils
     public static ButterFlyWordLib GetButterFlyWordLib() => LoadWordLib<ButterFlyWordLib>("ButterFly");
 
     public static ButterFlyWordLib GetHalloweenWordLib() => LoadWordLib<ButterFlyWordLib>("Halloween");
+
+    static bool HasWordLib(string name) =>
+        zcode.AssetBundlePacker.ResourcesManager.Load<ClassicWordLib>(WordLibBundleFolder + name + ".asset") != null
+        || Resources.Load<TextAsset>(WordLibResourceFolder + name) != null;
 
     /// <summary>From the packed bundles when they hold it, else from Resources.</summary>
     static T LoadWordLib<T>(string name) where T : WordLib

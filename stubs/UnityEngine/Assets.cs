@@ -197,7 +197,7 @@ namespace UnityEngine
             if (type == null || type == typeof(Object))
             {
                 byte[] any = file(null);
-                return any != null ? new TextAsset(any, name) : (Object)Prefab(name, null);
+                return any != null ? new TextAsset(any, name) : (Object)ChildComponents(Prefab(name, PrefabComponents(file)), file);
             }
             if (type == typeof(TextAsset))
             {
@@ -214,18 +214,53 @@ namespace UnityEngine
                 asset.name = name;
                 return asset;
             }
-            if (type == typeof(GameObject)) return Prefab(name, null);
+            if (type == typeof(GameObject)) return ChildComponents(Prefab(name, PrefabComponents(file)), file);
             if (typeof(Component).IsAssignableFrom(type))
-                return type.IsAbstract || type.IsInterface ? null : Prefab(name, type).GetComponent(type);
+                return type.IsAbstract || type.IsInterface ? null
+                    : ChildComponents(Prefab(name, PrefabComponents(file).Where(t => t != type).Prepend(type).ToArray()), file).GetComponent(type);
             return Blank(type, name);
         }
 
+        /// <summary>The components a prefab's root carries: a prefab file (name.prefab) lists the type names, one a line;
+        /// without one the prefab is a blank GameObject.</summary>
+        static Type[] PrefabComponents(Func<string, byte[]> file)
+        {
+            return PrefabLines(file).Where(l => l.Length == 1).Select(l => ComponentType(l[0])).Where(t => t != null).ToArray();
+        }
+
+        /// <summary>A "Child/Path TypeName" line of a prefab file gives that child of the root (a placeholder of one of
+        /// the root's fields) the component.</summary>
+        static GameObject ChildComponents(GameObject prefab, Func<string, byte[]> file)
+        {
+            foreach (string[] line in PrefabLines(file).Where(l => l.Length == 2))
+            {
+                Transform child = prefab.transform.Find(line[0]);
+                Type type = ComponentType(line[1]);
+                if (child != null && type != null) child.gameObject.AddComponent(type);
+            }
+            return prefab;
+        }
+
+        static IEnumerable<string[]> PrefabLines(Func<string, byte[]> file)
+        {
+            byte[] data = file(".prefab");
+            if (data == null) return new string[0][];
+            return Encoding.UTF8.GetString(data).Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0)
+                .Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        static Type ComponentType(string name)
+        {
+            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+            return type != null && typeof(Component).IsAssignableFrom(type) ? type : null;
+        }
+
         /// <summary>A prefab placeholder: an asset GameObject in no scene (not found by Find, no Awake) until it is instantiated.</summary>
-        internal static GameObject Prefab(string name, Type component)
+        internal static GameObject Prefab(string name, params Type[] components)
         {
             var go = new GameObject(name, false);
             go.SetActiveSilently(false);
-            if (component != null) go.AddComponent(component);
+            foreach (Type component in components) go.AddComponent(component);
             go.SetActiveSilently(true);
             return go;
         }

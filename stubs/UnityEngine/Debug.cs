@@ -17,6 +17,7 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception, exception.StackTrace); }
+        public static void LogException(Exception exception, Object context) { Write(LogType.Exception, "in " + context + ": " + exception, exception.StackTrace); }
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }

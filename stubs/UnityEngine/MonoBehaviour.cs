@@ -71,7 +71,7 @@ namespace UnityEngine
                 object result = m.Invoke(this, args);
                 if (result is IEnumerator routine && !destroyed) StartCoroutine(routine);
             }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, this); }
             return true;
         }
 

@@ -86,7 +86,13 @@ namespace UnityEngine.SceneManagement
             catch (Exception e) { Debug.LogException(e); }
             finally { Scenes.building = previous; }
             Time.LevelLoaded();
-            sceneLoaded?.Invoke(new Scene { handleValue = handle }, mode);
+            // As in Unity, an exception in one handler is logged and the others still run.
+            if (sceneLoaded != null)
+                foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+                {
+                    try { handler(new Scene { handleValue = handle }, mode); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
             Engine.Broadcast("OnLevelWasLoaded", Scenes.Info(handle).buildIndex);
         }
 
@@ -95,7 +101,12 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject root in Scenes.RootsOf(handle)) Engine.DestroyNow(root);
             Scenes.Info(handle).loaded = false;
             if (Scenes.active == handle) Scenes.active = Scenes.Loaded().FirstOrDefault();
-            sceneUnloaded?.Invoke(new Scene { handleValue = handle });
+            if (sceneUnloaded != null)
+                foreach (UnityAction<Scene> handler in sceneUnloaded.GetInvocationList())
+                {
+                    try { handler(new Scene { handleValue = handle }); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
         }
     }
 

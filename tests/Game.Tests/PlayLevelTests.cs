@@ -1,0 +1,82 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The first classic level played as the host plays it: the game starts, the home screen opens the map, a tap on the
+    /// first level marker loads PlayScene from the host's scene table, and drags over the pan's letters go through
+    /// Input, LineDrawer and Pan to ClassicGame; the win dialog's Next loads the next level, which the saved progress
+    /// keeps for the next run.
+    /// </summary>
+    public class PlayLevelTests : EngineTest
+    {
+        static void Click(string path)
+        {
+            EventSystem.Click(GameObject.Find(path));
+            Engine.RunFrames(120);
+        }
+
+        /// <summary>Mouse down on the first letter, over the others, up on the last, a frame each, as play's drag.</summary>
+        static void Drag(Pan pan, string word)
+        {
+            Vector3[] points = word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
+            foreach (Vector3 point in points)
+            {
+                Input.SetPointer(true, point);
+                Engine.RunFrames(1);
+            }
+            Input.SetPointer(false, points[points.Length - 1]);
+            Engine.RunFrames(2);
+        }
+
+        static string Letters(ClassicGame game) => string.Concat(game._pan.panLettersList.Select(l => l.letter));
+
+        [Fact]
+        public void PlayingTheFirstLevelFillsTheGridCountsTheBonusWordRefusesAWrongOneAndLoadsTheNextLevel()
+        {
+            SceneTable.RegisterAll();
+            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
+            DataManager data = AppFacade.Instance.GetDataManager();
+            int balance = data.CurrencyData.CurrentBalance;
+            Click("Canvas/Play");
+            Click("Map/Location12/Level1");
+            ClassicGame game = Object.FindObjectOfType<ClassicGame>();
+            Assert.Equal("ERCA", Letters(game));
+
+            Drag(game._pan, "CARE");
+            Drag(game._pan, "ACRE");
+            Drag(game._pan, "ACE");
+            Drag(game._pan, "AEC");
+            Engine.RunFrames(30);
+            Assert.Equal(new[] { "CARE", "ACRE" }, game.GetWordList().Where(w => w.hasFind).Select(w => w.answer));
+            Assert.All(game.GetWordList().Where(w => w.hasFind).SelectMany(w => w.cellList), c => Assert.Equal(c.letter, c.letterText.text));
+            Assert.Equal(1, game.bonusWordCount);
+            Assert.Equal(1, data.PlayerData.WordWrongTimes);
+
+            Drag(game._pan, "RACE");
+            Engine.RunFrames(150);
+            Assert.True(game.IsGameFinish());
+            Assert.True(game.winDialog.gameObject.activeSelf);
+            // The first level pays no coins (no coin word, not a sub-world's last level); its words go to the score.
+            Assert.Equal(balance, data.CurrencyData.CurrentBalance);
+            Assert.Equal(data.ScoreData.All_PlayerScore.ToString(), game.winDialog.TotalText.text);
+
+            game.winDialog.SendMessage("NextClick");
+            Engine.RunFrames(60);
+            ClassicGame next = Object.FindObjectOfType<ClassicGame>();
+            Assert.NotSame(game, next);
+            Assert.Equal("EMLT", Letters(next));
+
+            // A new run reads the saved progress.
+            Engine.Reset();
+            LevelData levelData = AppFacade.Instance.AddManager<DataManager>("DataManager").LevelData;
+            Assert.Equal(new[] { 0, 0, 1 }, new[] { levelData.CurrentWorld, levelData.CurrentSubWorld, levelData.CurrentLevel });
+            Assert.Equal(1, levelData.UnlockedLevel);
+        }
+    }
+}
