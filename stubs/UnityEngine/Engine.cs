@@ -29,9 +29,11 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit; the host loop ends when it sees it.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Forgets every object, scene and queued work and sets the clock to zero (tests start from here).</summary>
+        /// <summary>Ends the run as a player that shuts down does (every object destroyed, with OnDisable and OnDestroy),
+        /// forgets every scene and queued work and sets the clock to zero (tests start from here).</summary>
         public static void Reset()
         {
+            foreach (GameObject go in Roots()) DestroyNow(go);
             foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); registered.Clear(); behaviours.Clear(); coroutines.Clear();
             destroyQueue.Clear(); invokes.Clear();
