@@ -3,7 +3,7 @@
  * and its hidden place: at once, or moving over duration, the panel moves after its own delay so
  * that the panels come in one after another.
  */
-using System.Collections;
+using DG.Tweening;
 using UnityEngine;
 
 public class AnimationStatus : MonoBehaviour
@@ -14,7 +14,7 @@ public class AnimationStatus : MonoBehaviour
     public float delay;
     public float duration = 0.3f;
 
-    private Coroutine moving;
+    private Tweener moving;
 
     public void ShowAtOnce()
     {
@@ -65,31 +65,12 @@ public class AnimationStatus : MonoBehaviour
     private void Move(Vector3 target, float wait)
     {
         StopMoving();
-        moving = StartCoroutine(MoveCor(target, wait));
+        moving = animTransform.DOLocalMove(target, duration).SetDelay(wait);
     }
 
     private void StopMoving()
     {
-        if (moving != null)
-        {
-            StopCoroutine(moving);
-            moving = null;
-        }
-    }
-
-    private IEnumerator MoveCor(Vector3 target, float wait)
-    {
-        if (wait > 0)
-        {
-            yield return new WaitForSeconds(wait);
-        }
-        Vector3 from = animTransform.localPosition;
-        for (float t = 0; t < duration; t += Time.deltaTime)
-        {
-            animTransform.localPosition = Vector3.Lerp(from, target, t / duration);
-            yield return null;
-        }
-        animTransform.localPosition = target;
+        moving.Kill();
         moving = null;
     }
 }

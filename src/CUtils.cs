@@ -43,7 +43,7 @@ public static class CUtils
 
     public static string GetStringPlayerPrefs(string key, string defaultValue) => CPlayerPrefs.GetString(key, defaultValue);
 
-    public static T GetPlayerDataPlayerPrefs<T>(string key) => XUtils.GetPlayerDataPlayerPrefs<T>(key);
+    public static T GetPlayerDataPlayerPrefs<T>(string key) where T : class => XUtils.GetPlayerDataPlayerPrefs<T>(key);
 
     /// <summary>The friends saved as JSON under the key, by id; empty when none are saved.</summary>
     public static Dictionary<string, FBFriendItem> GetFireBaseDictionary(string key)

@@ -32,7 +32,7 @@ public class ConfigLoadUtils
     /// <summary>Posts the form to the configuration service (the sandbox one when the console says so).</summary>
     public void PostServerConfig(WWWForm form, Action<bool, string> callback)
     {
-        string url = ConsoleManager._instacne != null && ConsoleManager._instacne.UseTestURL ? Const.TEXTURL : Const.OFFICIALURL;
+        string url = ConsoleManager._instacne.UseTestURL ? Const.TEXTURL : Const.OFFICIALURL;
         Start(() => new WWW(url, form), callback, host, 0);
     }
 

@@ -8,22 +8,20 @@ using UnityEngine;
 public static class CryptoPlayerPrefsX
 {
     public static void SetStringArray(string key, string[] value) { CPlayerPrefs.SetString(key, JsonConvert.SerializeObject(value ?? new string[0])); }
-    public static string[] GetStringArray(string key) => Get<string>(key);
-
-    public static void SetIntArray(string key, int[] value) { CPlayerPrefs.SetString(key, JsonConvert.SerializeObject(value ?? new int[0])); }
-
-    static T[] Get<T>(string key)
+    public static string[] GetStringArray(string key)
     {
         string json = CPlayerPrefs.GetString(key, null);
-        if (string.IsNullOrEmpty(json)) return new T[0];
+        if (string.IsNullOrEmpty(json)) return new string[0];
         try
         {
-            return JsonConvert.DeserializeObject<T[]>(json) ?? new T[0];
+            return JsonConvert.DeserializeObject<string[]>(json) ?? new string[0];
         }
         catch (JsonException)
         {
             Debug.LogError("CryptoPlayerPrefsX: " + key + " holds no array");
-            return new T[0];
+            return new string[0];
         }
     }
+
+    public static void SetIntArray(string key, int[] value) { CPlayerPrefs.SetString(key, JsonConvert.SerializeObject(value ?? new int[0])); }
 }

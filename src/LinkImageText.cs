@@ -1,6 +1,7 @@
 /*
- * A text whose rich text holds links (<a href=name>...</a>); a click on a link raises onHrefClick
- * with the link's name.
+ * A text whose rich text holds links (<a href=name>...</a>). onHrefClick is the event that a click on a
+ * link raises with the link's name; finding the link under a click takes the text's drawn layout, so
+ * nothing raises it here.
  */
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using BetaLog;
 using Firebase.Analytics;
 using LitJson;
 using Newtonsoft.Json;
-using Facebook.MiniJSON;
 using UnityEngine;
 
 /// <summary>

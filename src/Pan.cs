@@ -97,10 +97,7 @@ public class Pan : MonoBehaviour
     /// </summary>
     public void CheckWord(string word)
     {
-        if (wordCollector != null)
-        {
-            wordCollector.CollectReportWord(word);
-        }
+        wordCollector.CollectReportWord(word);
         game.AnswerCheckQueue(word);
     }
 
@@ -136,10 +133,7 @@ public class Pan : MonoBehaviour
 
     public void ReportWordList(string word)
     {
-        if (wordCollector != null)
-        {
-            wordCollector.ReportWordList(word);
-        }
+        wordCollector.ReportWordList(word);
     }
 
     /// <summary>

@@ -19,9 +19,6 @@ public static class PerGameInitial
     public static void FindExtraWord()
     {
         AppFacade.Instance.GetDataManager().PlayerData.ExtraProgress++;
-        if (LevelMaster.instance != null)
-        {
-            LevelMaster.instance.gamePtr.bonusWordCount++;
-        }
+        LevelMaster.instance.gamePtr.bonusWordCount++;
     }
 }

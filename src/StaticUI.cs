@@ -5,7 +5,7 @@
  * coin cost and adds the lives on arrival; a heart flight that spends one takes the life at once.
  */
 using System;
-using System.Collections;
+using DG.Tweening;
 using UnityEngine;
 
 public class StaticUI : MonoSingleton<StaticUI>
@@ -57,7 +57,7 @@ public class StaticUI : MonoSingleton<StaticUI>
     public void CoinsFly(Vector3 from, int coins = 0, Action onArrive = null)
     {
         Sound.instance.Play(Sound.Others.GetCoin);
-        StartCoroutine(Fly(coinFlyTemplate, from, coinTarget.position, () =>
+        Fly(coinFlyTemplate, from, coinTarget.position, () =>
         {
             if (coins > 0)
             {
@@ -67,7 +67,7 @@ public class StaticUI : MonoSingleton<StaticUI>
             {
                 onArrive();
             }
-        }));
+        });
     }
 
     /// <summary>
@@ -79,11 +79,11 @@ public class StaticUI : MonoSingleton<StaticUI>
         {
             AppFacade.Instance.GetDataManager().CurrencyData.DebitBalance(cost);
         }
-        StartCoroutine(Fly(heartFlyTemplate, from, to, () =>
+        Fly(heartFlyTemplate, from, to, () =>
         {
             AppFacade.Instance.GetDataManager().PlayerData.LifeCount += addNum;
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.LifeCountChange);
-        }));
+        });
     }
 
     /// <summary>
@@ -93,22 +93,21 @@ public class StaticUI : MonoSingleton<StaticUI>
     {
         AppFacade.Instance.GetDataManager().PlayerData.LifeCount--;
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.LifeCountChange);
-        StartCoroutine(Fly(heartFlyTemplate, from, to, onArrive));
+        Fly(heartFlyTemplate, from, to, onArrive);
     }
 
-    private IEnumerator Fly(GameObject template, Vector3 from, Vector3 to, Action onArrive)
+    private void Fly(GameObject template, Vector3 from, Vector3 to, Action onArrive)
     {
         GameObject flyer = Instantiate(template, transform);
+        flyer.transform.position = from;
         flyer.SetActive(true);
-        for (float t = 0; t < FLY_TIME; t += Time.deltaTime)
+        flyer.transform.DOMove(to, FLY_TIME).OnComplete(() =>
         {
-            flyer.transform.position = Vector3.Lerp(from, to, t / FLY_TIME);
-            yield return null;
-        }
-        Destroy(flyer);
-        if (onArrive != null)
-        {
-            onArrive();
-        }
+            Destroy(flyer);
+            if (onArrive != null)
+            {
+                onArrive();
+            }
+        });
     }
 }

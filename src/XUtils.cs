@@ -10,7 +10,6 @@ using System.Globalization;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -64,58 +63,20 @@ public static class XUtils
         return middle + normal * bend;
     }
 
-    /// <summary>The object saved as JSON under the key, or default when there is none.</summary>
-    public static T GetPlayerDataPlayerPrefs<T>(string key)
+    /// <summary>The object saved as JSON under the key, or null when there is none.</summary>
+    public static T GetPlayerDataPlayerPrefs<T>(string key) where T : class
     {
-        string json = CPlayerPrefs.GetString(key, null);
-        if (string.IsNullOrEmpty(json)) return default(T);
-        T value = default(T);
-        return ReadFromString(ref value, json) ? value : default(T);
+        T value = null;
+        ReadFromString(ref value, CPlayerPrefs.GetString(key, null));
+        return value;
     }
 
-    public static bool ReadFromString<T>(ref T value, string text)
-    {
-        try
-        {
-            value = JsonConvert.DeserializeObject<T>(text);
-            return value != null;
-        }
-        catch (JsonException e)
-        {
-            Debug.LogError("XUtils.ReadFromString " + typeof(T).Name + ": " + e.Message);
-            return false;
-        }
-    }
+    /// <summary>JSON of saved values and manifests, read and written as ResourcesManifest does.</summary>
+    public static bool ReadFromString<T>(ref T value, string text) where T : class => ResourcesManifest.ReadFromString(ref value, text);
 
-    public static bool ReadFromFile<T>(ref T value, string fileName)
-    {
-        if (!File.Exists(fileName)) return false;
-        try
-        {
-            return ReadFromString(ref value, File.ReadAllText(fileName, Encoding.UTF8));
-        }
-        catch (IOException e)
-        {
-            Debug.LogError("XUtils.ReadFromFile " + fileName + ": " + e.Message);
-            return false;
-        }
-    }
+    public static bool ReadFromFile<T>(ref T value, string fileName) where T : class => ResourcesManifest.ReadFromFile(ref value, fileName);
 
-    public static bool WriteToFile(object value, string fileName)
-    {
-        try
-        {
-            string folder = Path.GetDirectoryName(fileName);
-            if (!string.IsNullOrEmpty(folder)) Directory.CreateDirectory(folder);
-            File.WriteAllText(fileName, JsonConvert.SerializeObject(value, Formatting.Indented), Encoding.UTF8);
-            return true;
-        }
-        catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is JsonException)
-        {
-            Debug.LogError("XUtils.WriteToFile " + fileName + ": " + e.Message);
-            return false;
-        }
-    }
+    public static bool WriteToFile(object value, string fileName) => ResourcesManifest.WriteToFile(value, fileName);
 
     public static bool IsValidDate(string text) => !string.IsNullOrEmpty(text) &&
         DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime _);

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum SystemLanguage
     {
@@ -47,16 +47,10 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isMobilePlatform => true;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isFocused => true;
         public static string version => "1.0.0";
-        public static string unityVersion => "2019.4.0f1";
         public static string identifier => "com.example.wordgame";
-        public static string productName => "Word Game";
-        public static string companyName => "";
-        public static string installerName => "com.android.vending";
+        public static string installerName => "";
         public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
 
         public static SystemLanguage systemLanguage =>
             Enum.TryParse(Setting("GAME_LANGUAGE"), true, out SystemLanguage language) ? language : SystemLanguage.English;
@@ -67,6 +61,5 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
         public static void Quit() { Engine.Broadcast("OnApplicationQuit"); Engine.QuitRequested = true; }
-        public static void Quit(int exitCode) { Quit(); }
     }
 }

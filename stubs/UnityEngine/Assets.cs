@@ -171,10 +171,7 @@ namespace UnityEngine
     }
 
     /// <summary>Blank clips (art is not shipped) are empty.</summary>
-    public sealed class AudioClip : Object
-    {
-        public float length => 0;
-    }
+    public sealed class AudioClip : Object { }
 
     public sealed class AnimationClip : Object
     {

@@ -63,7 +63,6 @@ namespace UnityEngine
         /// <summary>Root objects, in creation order.</summary>
         public static GameObject[] Roots() => objects.Where(g => !g.destroyed && g.transform.parent == null).ToArray();
 
-        internal static Scene SceneOf(GameObject go) => Scenes.Of(go.transform.root.gameObject);
         internal static void KeepOnLoad(GameObject root) { Scenes.Keep(root); }
 
         /// <summary>For the host's scene table: a prefab (an asset GameObject in no scene, woken only when instantiated)
@@ -131,19 +130,19 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in LiveBehaviours()) if (mb.gameObject.activeInHierarchy) mb.Call(message, args);
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, System.Collections.IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, System.Collections.IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             co.Advance();
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())
-                if (co.owner == (object)owner && (which == null || which(co))) co.Stop();
+                if (co.owner == (object)owner) co.Stop();
         }
 
         static void ResumeCoroutines(bool endOfFrame)
@@ -162,13 +161,10 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = target, method = method, at = Time.time + delay, repeat = repeat });
         }
 
-        internal static void CancelInvokes(MonoBehaviour target, string method)
+        internal static void CancelInvokes(MonoBehaviour target)
         {
-            invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.target == (object)target);
         }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
 
         static void RunInvokes()
         {
@@ -233,22 +229,17 @@ namespace UnityEngine
 
     public static class Time
     {
-        static float elapsed, elapsedUnscaled, levelLoadTime;
+        static float elapsed, elapsedUnscaled;
         static int frames;
         public static float timeScale { get; set; } = 1;
         public static float deltaTime => Engine.FrameTime * timeScale;
         public static float unscaledDeltaTime => Engine.FrameTime;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => elapsed;
-        public static float unscaledTime => elapsedUnscaled;
         public static float realtimeSinceStartup => elapsedUnscaled;
-        public static float timeSinceLevelLoad => elapsed - levelLoadTime;
         public static int frameCount => frames;
 
         internal static void Advance() { frames++; elapsed += deltaTime; elapsedUnscaled += unscaledDeltaTime; }
-        internal static void LevelLoaded() { levelLoadTime = elapsed; }
-        internal static void ResetClock() { elapsed = elapsedUnscaled = levelLoadTime = 0; frames = 0; timeScale = 1; }
+        internal static void ResetClock() { elapsed = elapsedUnscaled = 0; frames = 0; timeScale = 1; }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -258,7 +249,6 @@ namespace UnityEngine
         public bool isDone => finished;
         public virtual float progress => finished ? 1 : allowSceneActivation ? 0 : 0.9f;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish() { finished = true; completed?.Invoke(this); }
     }

@@ -7,8 +7,8 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Return = 13, Escape = 27 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {

@@ -4,7 +4,6 @@
 // no properties, dictionaries or references to Unity objects.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

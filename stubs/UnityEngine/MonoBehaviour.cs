@@ -11,8 +11,6 @@ namespace UnityEngine
     {
         internal bool awakeCalled, startCalled, onEnableState;
 
-        public bool useGUILayout { get; set; }
-
         internal void BecameActive()
         {
             if (!awakeCalled)
@@ -28,7 +26,7 @@ namespace UnityEngine
         internal void BecameInactive()
         {
             if (onEnableState) { onEnableState = false; Call("OnDisable"); }
-            Engine.StopCoroutines(this, null);
+            Engine.StopCoroutines(this);
         }
 
         internal void EnabledChanged(bool value)
@@ -41,8 +39,8 @@ namespace UnityEngine
         {
             if (onEnableState) { onEnableState = false; Call("OnDisable"); }
             if (awakeCalled) Call("OnDestroy");
-            Engine.StopCoroutines(this, null);
-            Engine.CancelInvokes(this, null);
+            Engine.StopCoroutines(this);
+            Engine.CancelInvokes(this);
         }
 
         static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
@@ -90,30 +88,14 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Engine.StartCoroutine(this, routine, null);
-        }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var routine = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
-            if (!gameObject.activeInHierarchy) return null;
-            return Engine.StartCoroutine(this, routine, methodName);
+            return Engine.StartCoroutine(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-
-        public static void print(object message) { Debug.Log(message); }
+        public void CancelInvoke() { Engine.CancelInvokes(this); }
     }
 
     public class YieldInstruction { }
@@ -142,13 +124,6 @@ namespace UnityEngine
         public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
@@ -160,8 +135,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingFor;
         internal int yieldFrame;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: ints, floats and strings kept in one JSON file, PlayerPrefs.json in
+// Stand-in for UnityEngine.PlayerPrefs: ints and strings kept in one JSON file, PlayerPrefs.json in
 // Application.persistentDataPath, written on every change so that a later run finds them. The file is read
 // again whenever the data folder changes or the file changed since this process last read or wrote it.
 using System;
@@ -16,20 +16,14 @@ namespace UnityEngine
         static string loadedFile;
         static DateTime loadedStamp;
 
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static float GetFloat(string key) => GetFloat(key, 0);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static bool HasKey(string key) { lock (gate) return Current().ContainsKey(key); }
         public static void DeleteKey(string key) { lock (gate) if (Current().Remove(key)) Write(); }
-        public static void DeleteAll() { lock (gate) { Current().Clear(); Write(); } }
         public static void Save() { lock (gate) { Current(); Write(); } }
 
         static T Get<T>(string key, T defaultValue)
@@ -56,7 +50,6 @@ namespace UnityEngine
                     switch (pair.Value.Type)
                     {
                         case JTokenType.Integer: values[pair.Key] = pair.Value.Value<int>(); break;
-                        case JTokenType.Float: values[pair.Key] = pair.Value.Value<float>(); break;
                         case JTokenType.String: values[pair.Key] = pair.Value.Value<string>(); break;
                     }
             loadedFile = file;

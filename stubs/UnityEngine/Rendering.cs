@@ -6,8 +6,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+    public enum RenderMode { ScreenSpaceOverlay, WorldSpace }
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear }
 
     public struct LayerMask
     {
@@ -112,8 +112,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < positions.Length && i < points.Length; i++) points[i] = positions[i];
         }
-
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class TextMesh : Component
@@ -144,13 +142,12 @@ namespace UnityEngine
         public bool ignoreParentGroups { get; set; }
     }
 
-    /// <summary>A particle system: playing from the start (as playOnAwake does) and when told, stopped when told; nothing is emitted.</summary>
+    /// <summary>A particle system: it keeps the settings the code sets; nothing is emitted.</summary>
     public sealed class ParticleSystem : Component
     {
-        bool playing = true, unscaledTime;
+        bool unscaledTime;
         float simulationSpeed = 1;
 
-        public bool isPlaying => playing && gameObject.activeInHierarchy;
         public bool useAutoRandomSeed { get; set; } = true;
         public MainModule main => new MainModule(this);
 
@@ -162,30 +159,10 @@ namespace UnityEngine
             public float simulationSpeed { get { return system.simulationSpeed; } set { system.simulationSpeed = value; } }
         }
 
-        public void Play() { Play(true); }
-        public void Play(bool withChildren)
-        {
-            playing = true;
-            if (withChildren) foreach (ParticleSystem child in Children()) child.Play(false);
-        }
-
-        public void Stop() { Stop(true, ParticleSystemStopBehavior.StopEmitting); }
-        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
-        {
-            playing = false;
-            if (withChildren) foreach (ParticleSystem child in Children()) child.Stop(false, stopBehavior);
-        }
-
-        /// <summary>Fast-forwards the system by t seconds, which leaves it paused, as Unity does.</summary>
-        public void Simulate(float t, bool withChildren, bool restart, bool fixedTimeStep)
-        {
-            playing = false;
-            if (withChildren) foreach (ParticleSystem child in Children()) child.Simulate(t, false, restart, fixedTimeStep);
-        }
-
-        IEnumerable<ParticleSystem> Children()
-        {
-            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p;
-        }
+        public void Play() { }
+        public void Play(bool withChildren) { }
+        public void Stop() { }
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { }
+        public void Simulate(float t, bool withChildren, bool restart, bool fixedTimeStep) { }
     }
 }

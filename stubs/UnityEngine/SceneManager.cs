@@ -14,12 +14,7 @@ namespace UnityEngine.SceneManagement
         internal int handleValue;
         public int handle => handleValue;
         public string name => Scenes.Info(handleValue)?.name;
-        public string path => name;
-        public int buildIndex => Scenes.Info(handleValue)?.buildIndex ?? -1;
         public bool isLoaded => Scenes.Info(handleValue)?.loaded ?? false;
-        public int rootCount => GetRootGameObjects().Length;
-        public bool IsValid() => Scenes.Info(handleValue) != null;
-        public GameObject[] GetRootGameObjects() => Scenes.RootsOf(handleValue);
         public static bool operator ==(Scene a, Scene b) => a.handleValue == b.handleValue;
         public static bool operator !=(Scene a, Scene b) => a.handleValue != b.handleValue;
         public override bool Equals(object obj) => obj is Scene s && s == this;
@@ -30,27 +25,15 @@ namespace UnityEngine.SceneManagement
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount => Scenes.Loaded().Length;
         public static Scene GetActiveScene() => new Scene { handleValue = Scenes.active };
         public static Scene GetSceneAt(int index) => new Scene { handleValue = Scenes.Loaded()[index] };
         public static Scene GetSceneByName(string name) =>
             new Scene { handleValue = Scenes.Loaded().FirstOrDefault(h => Scenes.Info(h).name == name) };
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            Scene old = GetActiveScene();
-            Scenes.active = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(Scenes.NameOf(sceneBuildIndex)); }
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(Scenes.NameOf(sceneBuildIndex));
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (sceneName == null || !Scenes.builders.ContainsKey(sceneName))
@@ -85,7 +68,6 @@ namespace UnityEngine.SceneManagement
             try { Scenes.builders[sceneName](); }
             catch (Exception e) { Debug.LogException(e); }
             finally { Scenes.building = previous; }
-            Time.LevelLoaded();
             // As in Unity, an exception in one handler is logged and the others still run.
             if (sceneLoaded != null)
                 foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
@@ -132,8 +114,6 @@ namespace UnityEngine.SceneManagement
             builders[name] = build;
         }
 
-        internal static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < buildOrder.Count ? buildOrder[buildIndex] : null;
-
         internal static void Reset()
         {
             infos.Clear(); sceneOfRoot.Clear(); rootOrder.Clear(); pending.Clear();
@@ -165,7 +145,6 @@ namespace UnityEngine.SceneManagement
         internal static void Forget(GameObject go) { sceneOfRoot.Remove(go); rootOrder.Remove(go); }
         internal static void Keep(GameObject root) { Adopt(root); sceneOfRoot[root] = DontDestroyOnLoadHandle; }
         internal static int RootIndex(GameObject root) => rootOrder.IndexOf(root);
-        internal static Scene Of(GameObject root) => new Scene { handleValue = sceneOfRoot.TryGetValue(root, out int h) ? h : 0 };
         internal static GameObject[] RootsOf(int handle) => rootOrder.Where(g => !g.destroyed && sceneOfRoot[g] == handle).ToArray();
 
         internal static void RunPendingLoads()

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class AppsFlyer
 {
-    const string OrganicConversionData = "{\"af_status\":\"Organic\",\"af_message\":\"organic install\",\"is_first_launch\":true}";
+    const string OrganicConversionData = "{\"af_status\":\"Organic\"}";
 
     static string validateObject, validateFailureMethod;
 

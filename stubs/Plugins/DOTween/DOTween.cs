@@ -251,9 +251,6 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
             new Tweener(null, duration, t => { int from = getter(); return e => setter((int)Math.Round(from + (endValue - from) * e)); });
-
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            new Tweener(null, duration, t => { float from = getter(); return e => setter(from + (endValue - from) * e); });
     }
 
     /// <summary>The settings and callbacks chained on tweens.</summary>

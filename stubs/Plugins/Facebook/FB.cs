@@ -13,50 +13,41 @@ namespace Facebook.Unity
     public delegate void InitDelegate();
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public interface IResult
     {
         string Error { get; }
-        IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
         bool Cancelled { get; }
     }
 
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface ILoginResult : IResult { }
     public interface IGraphResult : IResult { }
     public interface IShareResult : IResult { }
     public interface IAppRequestResult : IResult { }
 
-    /// <summary>One answer of the stand-in: raw JSON, its parsed form, or an error, or a cancellation.</summary>
+    /// <summary>One answer of the stand-in: raw JSON, or an error, or a cancellation.</summary>
     class Result : ILoginResult, IGraphResult, IShareResult, IAppRequestResult
     {
         public string Error { get; private set; }
-        public IDictionary<string, object> ResultDictionary { get; private set; }
         public string RawResult { get; private set; }
         public bool Cancelled { get; private set; }
-        public AccessToken AccessToken { get; private set; }
 
-        public static Result Of(object answer, AccessToken token = null)
-        {
-            string raw = JsonConvert.SerializeObject(answer);
-            return new Result { RawResult = raw, ResultDictionary = MiniJSON.Json.Deserialize(raw) as Dictionary<string, object>, AccessToken = token };
-        }
-        public static Result Cancel() => new Result { Cancelled = true, RawResult = "{\"cancelled\":true}", ResultDictionary = new Dictionary<string, object> { ["cancelled"] = true } };
+        public static Result Of(object answer) => new Result { RawResult = JsonConvert.SerializeObject(answer) };
+        public static Result Cancel() => new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" };
         public static Result Failure(string error) => new Result { Error = error, RawResult = JsonConvert.SerializeObject(new { error = new { message = error } }) };
     }
 
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
-        public string TokenString { get; private set; }
         public string UserId { get; private set; }
         public IEnumerable<string> Permissions { get; private set; }
 
         internal AccessToken(string userId, IEnumerable<string> permissions)
         {
             UserId = userId;
-            TokenString = "stand-in-token-" + userId;
             Permissions = permissions.ToList();
         }
     }
@@ -99,7 +90,7 @@ namespace Facebook.Unity
                     AccessToken.CurrentAccessToken = token;
                     loginDataPath = Application.persistentDataPath;
                     Debug.Log("FB login: " + userId);
-                    result = Result.Of(new { user_id = userId, access_token = token.TokenString, granted_permissions = token.Permissions }, token);
+                    result = Result.Of(new { user_id = userId, granted_permissions = token.Permissions });
                 }
                 callback?.Invoke(result);
             });
@@ -113,7 +104,7 @@ namespace Facebook.Unity
 
         /// <summary>Answers "me" with the user's id and name and every edge of "me" (friends, requests...) with an
         /// empty list, since the user has no friends; anything else is an error, as is any request while logged out.</summary>
-        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
         {
             Later(() =>
             {
@@ -121,10 +112,10 @@ namespace Facebook.Unity
                 Result result;
                 if (!IsLoggedIn)
                     result = Result.Failure("An active access token must be used to query information about the current user.");
-                else if (method == HttpMethod.GET && path == "me")
+                else if (path == "me")
                     result = Result.Of(new { id = AccessToken.CurrentAccessToken.UserId, name = "User " + AccessToken.CurrentAccessToken.UserId });
-                else if (method == HttpMethod.GET && path.StartsWith("me/") && path.IndexOf('/', 3) < 0)
-                    result = Result.Of(new { data = new object[0], summary = new { total_count = 0 } });
+                else if (path.StartsWith("me/") && path.IndexOf('/', 3) < 0)
+                    result = Result.Of(new { data = new object[0] });
                 else
                     result = Result.Failure("Unsupported request: " + method + " " + query);
                 Debug.Log("FB.API " + method + " " + query + ": " + (result.Error ?? result.RawResult));
@@ -151,9 +142,9 @@ namespace Facebook.Unity
             Debug.Log("FB.LogAppEvent " + logEvent + (valueToSum.HasValue ? " " + valueToSum.Value : "") + Format(parameters));
         }
 
-        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
+        public static void LogPurchase(float logPurchase, string currency = null)
         {
-            Debug.Log("FB.LogPurchase " + logPurchase + " " + currency + Format(parameters));
+            Debug.Log("FB.LogPurchase " + logPurchase + " " + currency);
         }
 
         static string Format(Dictionary<string, object> parameters) =>

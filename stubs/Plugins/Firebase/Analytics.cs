@@ -26,34 +26,31 @@ namespace Firebase.Messaging
 {
     public sealed class FirebaseMessage
     {
-        public string From { get; internal set; }
+        public string From { get; }
     }
 
     public sealed class TokenReceivedEventArgs : EventArgs
     {
-        public string Token { get; internal set; }
+        public string Token { get; }
     }
 
     public sealed class MessageReceivedEventArgs : EventArgs
     {
-        public FirebaseMessage Message { get; internal set; }
+        public FirebaseMessage Message { get; }
     }
 
     public static class FirebaseMessaging
     {
-        static EventHandler<TokenReceivedEventArgs> tokenReceived;
-        static EventHandler<MessageReceivedEventArgs> messageReceived;
-
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived
         {
-            add { tokenReceived += value; Debug.Log("FirebaseMessaging: token listener added (no push service, no token arrives)"); }
-            remove { tokenReceived -= value; }
+            add { Debug.Log("FirebaseMessaging: token listener added (no push service, no token arrives)"); }
+            remove { }
         }
 
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived
         {
-            add { messageReceived += value; Debug.Log("FirebaseMessaging: message listener added"); }
-            remove { messageReceived -= value; }
+            add { Debug.Log("FirebaseMessaging: message listener added"); }
+            remove { }
         }
     }
 }

@@ -138,28 +138,25 @@ namespace Firebase.Database
             started = true;
             if (kind == Kind.Value)
             {
-                var snapshot = new DataSnapshot(reference, now);
+                var snapshot = new DataSnapshot(now);
                 raised.Add(() => ((EventHandler<ValueChangedEventArgs>)handler)(reference, new ValueChangedEventArgs(snapshot)));
                 return;
             }
             var old = Children(before);
             var current = Children(now);
-            string previous = null;
             foreach (var child in current)
             {
                 bool added = !old.ContainsKey(child.Key);
                 if (kind == Kind.ChildAdded && added || kind == Kind.ChildChanged && !added && !JToken.DeepEquals(old[child.Key], child.Value))
-                    Raise(raised, child.Key, child.Value, previous);
-                previous = child.Key;
+                    Raise(raised);
             }
             if (kind == Kind.ChildRemoved && !first)
-                foreach (var child in old) if (!current.ContainsKey(child.Key)) Raise(raised, child.Key, child.Value, null);
+                foreach (var child in old) if (!current.ContainsKey(child.Key)) Raise(raised);
         }
 
-        void Raise(List<Action> raised, string key, JToken value, string previous)
+        void Raise(List<Action> raised)
         {
-            var args = new ChildChangedEventArgs(new DataSnapshot(reference.Child(key), value), previous);
-            raised.Add(() => ((EventHandler<ChildChangedEventArgs>)handler)(reference, args));
+            raised.Add(() => ((EventHandler<ChildChangedEventArgs>)handler)(reference, new ChildChangedEventArgs()));
         }
 
         static Dictionary<string, JToken> Children(JToken token) =>
@@ -176,8 +173,6 @@ namespace Firebase.Database
             this.database = database;
             this.path = path;
         }
-
-        public string Key => path.Length == 0 ? null : path.Substring(path.LastIndexOf('/') + 1);
 
         internal static string Join(string path, string child) =>
             string.Join("/", FirebaseDatabase.Segments(path).Concat(FirebaseDatabase.Segments(child ?? "")));
@@ -214,7 +209,7 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync()
         {
-            lock (database.gate) return Task.FromResult(new DataSnapshot(this, Evaluate()));
+            lock (database.gate) return Task.FromResult(new DataSnapshot(Evaluate()));
         }
 
         public event EventHandler<ValueChangedEventArgs> ValueChanged
@@ -254,71 +249,18 @@ namespace Firebase.Database
     {
         readonly JToken token;
 
-        internal DataSnapshot(DatabaseReference reference, JToken token)
-        {
-            Reference = reference;
-            this.token = token;
-        }
+        internal DataSnapshot(JToken token) { this.token = token; }
 
-        public DatabaseReference Reference { get; }
-        public string Key => Reference.Key;
         public bool Exists => token != null;
 
-        /// <summary>Objects as Dictionary&lt;string, object&gt; (as List&lt;object&gt; when the keys are 0..n), integers as
-        /// long, other numbers as double, as the SDK answers.</summary>
-        public object Value => Plain(token);
-
-        public IEnumerable<DataSnapshot> Children =>
-            token is JObject o ? o.Properties().Select(p => new DataSnapshot(Reference.Child(p.Name), p.Value)).ToList() : new List<DataSnapshot>();
-
-        public DataSnapshot Child(string path)
-        {
-            JToken node = token;
-            foreach (string s in FirebaseDatabase.Segments(path)) node = (node as JObject)?[s];
-            return new DataSnapshot(Reference.Child(path), node);
-        }
-
         public string GetRawJsonValue() => token?.ToString(Formatting.None);
-
-        static object Plain(JToken token)
-        {
-            switch (token)
-            {
-                case null: return null;
-                case JObject o:
-                    var keys = o.Properties().Select(p => int.TryParse(p.Name, out int i) && i >= 0 ? i : -1).ToList();
-                    if (keys.All(k => k >= 0) && keys.Max() < 2 * keys.Count)
-                    {
-                        var list = new List<object>(new object[keys.Max() + 1]);
-                        foreach (JProperty p in o.Properties()) list[int.Parse(p.Name)] = Plain(p.Value);
-                        return list;
-                    }
-                    return o.Properties().ToDictionary(p => p.Name, p => Plain(p.Value));
-                case JValue v when v.Type == JTokenType.Float: return (double)v;
-                case JValue v when v.Type == JTokenType.Integer: return (long)v;
-                case JValue v: return v.Value;
-                default: return token.ToString();
-            }
-        }
-    }
-
-    public sealed class DatabaseError
-    {
-        public string Message { get; }
     }
 
     public sealed class ValueChangedEventArgs : EventArgs
     {
         public ValueChangedEventArgs(DataSnapshot snapshot) { Snapshot = snapshot; }
         public DataSnapshot Snapshot { get; }
-        public DatabaseError DatabaseError => null;
     }
 
-    public sealed class ChildChangedEventArgs : EventArgs
-    {
-        public ChildChangedEventArgs(DataSnapshot snapshot, string previousChildName) { Snapshot = snapshot; PreviousChildName = previousChildName; }
-        public DataSnapshot Snapshot { get; }
-        public string PreviousChildName { get; }
-        public DatabaseError DatabaseError => null;
-    }
+    public sealed class ChildChangedEventArgs : EventArgs { }
 }

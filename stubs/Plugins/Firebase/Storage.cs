@@ -20,13 +20,6 @@ namespace Firebase.Storage
         }
     }
 
-    public sealed class StorageMetadata
-    {
-        internal StorageMetadata(string path, long size) { Path = path; SizeBytes = size; }
-        public string Path { get; }
-        public long SizeBytes { get; }
-    }
-
     public sealed class StorageReference
     {
         readonly string bucket;
@@ -40,18 +33,18 @@ namespace Firebase.Storage
         public StorageReference Child(string pathString) =>
             new StorageReference(bucket, (Path + "/" + pathString.Trim('/')).Trim('/'));
 
-        Task<StorageMetadata> Store(byte[] bytes)
+        Task Store(byte[] bytes)
         {
             Directory.CreateDirectory(System.IO.Path.GetDirectoryName(FilePath));
             File.WriteAllBytes(FilePath, bytes);
             Debug.Log("Firebase Storage: stored " + Path + " (" + bytes.Length + " bytes)");
-            return Task.FromResult(new StorageMetadata(Path, bytes.Length));
+            return Task.CompletedTask;
         }
 
-        public Task<StorageMetadata> PutFileAsync(string filePath)
+        public Task PutFileAsync(string filePath)
         {
             try { return Store(File.ReadAllBytes(filePath.StartsWith("file://") ? new Uri(filePath).LocalPath : filePath)); }
-            catch (IOException e) { return Task.FromException<StorageMetadata>(e); }
+            catch (IOException e) { return Task.FromException(e); }
         }
 
         public Task<Uri> GetDownloadUrlAsync() =>

@@ -12,7 +12,7 @@ public static class IronSourceAdUnits
     public const string BANNER = "banner";
 }
 
-public enum IronSourceBannerPosition { TOP = 1, BOTTOM = 2 }
+public enum IronSourceBannerPosition { BOTTOM = 2 }
 
 public sealed class IronSourceBannerSize
 {
@@ -24,30 +24,13 @@ public sealed class IronSourceBannerSize
 
 public sealed class IronSourcePlacement
 {
-    readonly string placementName, rewardName;
-    readonly int rewardAmount;
-
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
-    {
-        this.placementName = placementName;
-        this.rewardName = rewardName;
-        this.rewardAmount = rewardAmount;
-    }
-
     /// <summary>The network that served the ad: here always the stand-in's own.</summary>
     public string getPlatform() => "ironSource";
-    public override string ToString() => placementName + " : " + rewardName + " : " + rewardAmount;
 }
 
 public sealed class IronSourceError
 {
-    readonly int code;
-    readonly string description;
-
-    public IronSourceError(int errorCode, string errorDescription) { code = errorCode; description = errorDescription; }
-
     public string getPlatform() => "ironSource";
-    public override string ToString() => code + " : " + description;
 }
 
 public static class IronSourceEvents
@@ -87,7 +70,7 @@ public sealed class IronSource
     public void showRewardedVideo()
     {
         Debug.Log("IronSource.showRewardedVideo");
-        var placement = new IronSourcePlacement("DefaultRewardedVideo", "reward", 1);
+        var placement = new IronSourcePlacement();
         Engine.QueueOnMainThread(() => IronSourceEvents.RewardedVideoShown(placement));
     }
 

@@ -11,8 +11,6 @@ namespace UnityEngine.Purchasing.Security
 
     public interface IPurchaseReceipt
     {
-        string transactionID { get; }
-        string productID { get; }
         DateTime purchaseDate { get; }
     }
 

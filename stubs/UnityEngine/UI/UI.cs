@@ -156,7 +156,7 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, PreferredSize }
 
         [SerializeField] FitMode m_VerticalFit;
         public FitMode verticalFit { get { return m_VerticalFit; } set { m_VerticalFit = value; } }
