@@ -62,8 +62,8 @@ namespace Game.Tests
             Engine.RunFrames(150);
             Assert.True(game.IsGameFinish());
             Assert.True(game.winDialog.gameObject.activeSelf);
-            // The first level pays no coins (no coin word, not a sub-world's last level); its words go to the score.
-            Assert.Equal(balance, data.CurrencyData.CurrentBalance);
+            // The first level's last word is its coin word: a coin for each of its cells; its words go to the score.
+            Assert.Equal(balance + game.GetWordList().Last().cellList.Count, data.CurrencyData.CurrentBalance);
             Assert.Equal(data.ScoreData.All_PlayerScore.ToString(), game.winDialog.TotalText.text);
 
             game.winDialog.SendMessage("NextClick");
