@@ -17,7 +17,7 @@ public static class SceneTable
         Scenes.Register(SceneDefine.MAP_SCENE, Map);
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
         Scenes.Register(PreloadDefine.DAILY_SCENE, () => Level(typeof(DailyGame)));
-        Scenes.Register("SkinScene", () => Root("Skin", typeof(SkinManager)));
+        Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
         Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
             Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
