@@ -1,9 +1,5 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -25,39 +21,20 @@ namespace Game.Tests
             Assert.Null(data.SourceData);
             Assert.False(data.ProcessData.GetMainConfig);
 
-            string request = null;
-            var listener = new HttpListener();
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            Task.Run(() =>
-            {
-                HttpListenerContext ctx = listener.GetContext();
-                request = ctx.Request.Url.AbsolutePath + " " + new StreamReader(ctx.Request.InputStream).ReadToEnd();
-                byte[] body = Encoding.UTF8.GetBytes("{\"code\":0,\"data\":{\"ItemQueue\":\"COIN,HINT\",\"EventShow\":true}}");
-                ctx.Response.OutputStream.Write(body, 0, body.Length);
-                ctx.Response.Close();
-            });
-            try
+            string request;
+            using (var server = new LocalServer(path => (200, Encoding.UTF8.GetBytes("{\"code\":0,\"data\":{\"ItemQueue\":\"COIN,HINT\",\"EventShow\":true}}"))))
             {
                 answer = null;
                 new ServerConfigLoadUtils().GetServerConfig(WWWFormUtils.GetMainForm(), ok => answer = ok);
                 Assert.True(Engine.RunUntil(() => answer != null, 300));
-            }
-            finally
-            {
-                listener.Stop();
+                request = server.requests[0];
             }
 
             Assert.True(answer.Value);
             Assert.Equal("COIN,HINT", data.SourceData.ItemQueue);
             Assert.True(data.SourceData.EventShow);
             Assert.True(data.ProcessData.GetMainConfig);
-            Assert.StartsWith("/api/wordMania/initConfig ", request);
+            Assert.StartsWith("POST /api/wordMania/initConfig ", request);
             Assert.Contains("configName=AdsConfig", request);
         }
 
