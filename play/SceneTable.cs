@@ -23,6 +23,7 @@ public static class SceneTable
             Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
         Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
             Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
+        Scenes.Register("TestMain", TestMain);
         Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
     }
 
@@ -30,14 +31,43 @@ public static class SceneTable
     static void Init()
     {
         GameObject platform = Root("GDPlatform", typeof(AudioSource), typeof(GDAudio), typeof(GDPlatform));
+        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils));
+        UnityEngine.Object.DontDestroyOnLoad(managers);
         Build(
-            Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils)),
-            Root("StaticUI", typeof(StaticUI), typeof(PromoteController)),
+            managers,
+            StaticUI(),
             Root("TogetherCanvas", typeof(CanvasGroup), typeof(TogetherCanvasController)),
             Dialogs(),
             platform,
             Root("AppConnectSer", typeof(AppConnectSer)),
             Root("Launcher", typeof(GameLauncher)));
+    }
+
+    /// <summary>The UI kept across scenes: the loading transitions, whose clips' events load the next scene (the
+    /// butterfly and Halloween start clips, at their end) or turn the loading screen's raycaster off (its finish clip),
+    /// and the coin balance icon that reward coins fly to.</summary>
+    static GameObject StaticUI()
+    {
+        GameObject root = Root("StaticUI", typeof(StaticUI), typeof(PromoteController));
+        var ui = root.GetComponent<StaticUI>();
+        ui.butterflyMapLoading.ButterFlyLoadingAnimator = LoadingAnimator(ui.butterflyMapLoading, ui.butterflyMapLoading.ButterFlyLoadingAnimator);
+        ui.halloweenMapLoading.ButterFlyLoadingAnimator = LoadingAnimator(ui.halloweenMapLoading, ui.halloweenMapLoading.ButterFlyLoadingAnimator);
+        var raycaster = ui.loadingScript.transform.Find("graphRay").GetComponent<UnityEngine.UI.GraphicRaycaster>();
+        ui.loadingScript.animator.AddClipEvent("finish", ui.loadingScript.finishAnimation.length, () => raycaster.enabled = false);
+        var coins = Child(root, "CoinBalance", typeof(CanvasGroup), typeof(AdsOnSaleIconCtrl)).GetComponent<AdsOnSaleIconCtrl>();
+        UnityEngine.Object.DestroyImmediate(coins.ShopCoinOverrideTransform.gameObject); // set by the shop while it shows
+        coins.ShopCoinOverrideTransform = null;
+        return root;
+    }
+
+    /// <summary>A transition's animator, on the transition's object as its clip events need: the start clip calls
+    /// PlayLoadingStartAnimend when it ends (a state lasts 1 s in the stand-in).</summary>
+    static Animator LoadingAnimator(MonoBehaviour transition, Animator placeholder)
+    {
+        UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
+        var animator = transition.gameObject.AddComponent<Animator>();
+        animator.AddClipEvent("start", 1f, () => transition.SendMessage("PlayLoadingStartAnimend"));
+        return animator;
     }
 
     /// <summary>The home screen; its play button (wired in the scene) opens the classic map.</summary>
@@ -48,6 +78,22 @@ public static class SceneTable
         play.transform.SetParent(canvas.transform, false);
         play.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE));
         Build(Camera(), canvas, Dialogs());
+    }
+
+    /// <summary>A scene of its own (started with --scene TestMain): the UIWarpContent list under TestMain, 1920 high,
+    /// whose row template shows a Text and the Add and Sub buttons.</summary>
+    static void TestMain()
+    {
+        GameObject root = Root("TestMain", typeof(TestMain));
+        var list = Child(root, "UIWarpContent", typeof(RectTransform), typeof(UIWarpContent)).GetComponent<UIWarpContent>();
+        ((RectTransform)list.transform).sizeDelta = new Vector2(1080, 1920);
+        GameObject row = Child(list.gameObject, "Row");
+        Child(row, "Text", typeof(UnityEngine.UI.Text));
+        Child(row, "Add", typeof(UnityEngine.UI.Button));
+        Child(row, "Sub", typeof(UnityEngine.UI.Button));
+        UnityEngine.Object.DestroyImmediate(list.goItemPrefab);
+        list.goItemPrefab = row;
+        Build(Camera(), root);
     }
 
     static void ChapterMap()

@@ -1,5 +1,8 @@
-// The host's view of the screen: nothing is drawn, so it lists the active objects with what they show.
+// The host's view of the screen: nothing is drawn, so it lists the active objects with what they show. Of active
+// siblings with the same name, the second and later are printed "Name#2", "Name#3"..., as the host's paths name them.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,8 +12,8 @@ static class Screen
     public static void Print()
     {
         Console.WriteLine("== screen: scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        foreach (GameObject root in Engine.Roots())
-            if (root.activeInHierarchy) Print(root.transform, root.name);
+        Transform[] roots = Engine.Roots().Where(r => r.activeSelf).Select(r => r.transform).ToArray();
+        foreach (Transform root in roots) Print(root, Name(root, roots));
         Console.WriteLine("== end of screen");
     }
 
@@ -31,7 +34,14 @@ static class Screen
             }
         }
         if (shown.Length > 0) Console.WriteLine(path + shown);
-        foreach (Transform child in t)
-            if (child.gameObject.activeSelf) Print(child, path + "/" + child.name);
+        Transform[] children = t.Cast<Transform>().Where(c => c.gameObject.activeSelf).ToArray();
+        foreach (Transform child in children) Print(child, path + "/" + Name(child, children));
+    }
+
+    /// <summary>The object's name, with "#n" when it is the n-th (n > 1) of the active siblings of that name.</summary>
+    public static string Name(Transform t, IEnumerable<Transform> activeSiblings)
+    {
+        int n = activeSiblings.TakeWhile(s => s != t).Count(s => s.name == t.name) + 1;
+        return n == 1 ? t.name : t.name + "#" + n;
     }
 }

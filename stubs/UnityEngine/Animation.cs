@@ -2,6 +2,8 @@
 // and AnimationState) and for AnimationCurve/Keyframe. Nothing moves: an Animator keeps the parameters and the state
 // the code sets (triggers, bools, integers, the state played) and counts the played state's time as it
 // would run; there is no controller, so a state has no motion and lasts 1 s, as an empty state does in Unity.
+// The clips' events are scene data: the host's scene table declares what a trigger's or state's clip does after how
+// long (AddClipEvent), and the animator does it on simulated time while it is active, as Unity fires clip events.
 // A curve is evaluated as Unity does, by cubic Hermite interpolation between its keys with their tangents.
 using System;
 using System.Collections.Generic;
@@ -14,10 +16,22 @@ namespace UnityEngine
 
         readonly HashSet<string> triggers = new HashSet<string>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly List<(string name, float time, Action action)> clipEvents = new List<(string, float, Action)>();
         string state = "";
         float enteredAt, startTime;
 
-        public void SetTrigger(string name) { triggers.Add(name); }
+        /// <summary>For the host's scene table (not Unity's API): what the clip that the trigger or state of this name
+        /// plays does, time seconds after it starts (an animation event calling a method, or a property it keys).</summary>
+        public void AddClipEvent(string triggerOrState, float time, Action action) { clipEvents.Add((triggerOrState, time, action)); }
+
+        void StartClip(string name)
+        {
+            foreach (var e in clipEvents)
+                if (e.name == name)
+                    Engine.After(e.time, () => { if (isActiveAndEnabled) e.action(); });
+        }
+
+        public void SetTrigger(string name) { triggers.Add(name); StartClip(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
@@ -28,6 +42,7 @@ namespace UnityEngine
             state = stateName ?? "";
             startTime = normalizedTime;
             enteredAt = Time.time;
+            StartClip(state);
         }
 
         /// <summary>Blends into the state over the given share of its length; nothing moves, so the state starts at once.</summary>

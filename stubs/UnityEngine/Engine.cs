@@ -19,6 +19,8 @@ namespace UnityEngine
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly Queue<Action> mainThreadQueue = new Queue<Action>();
 
+        static readonly List<(float at, Action action)> timed = new List<(float, Action)>();
+
         class Invocation { public MonoBehaviour target; public string method; public float at; public float repeat; }
 
         /// <summary>Called for every component added with AddComponent, before its Awake (the inspector placeholders hook in here).</summary>
@@ -36,7 +38,7 @@ namespace UnityEngine
             foreach (GameObject go in Roots()) DestroyNow(go);
             foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); registered.Clear(); behaviours.Clear(); coroutines.Clear();
-            destroyQueue.Clear(); invokes.Clear();
+            destroyQueue.Clear(); invokes.Clear(); timed.Clear();
             lock (mainThreadQueue) mainThreadQueue.Clear();
             Time.ResetClock();
             Input.Reset();
@@ -105,6 +107,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in LiveBehaviours())
                 if (mb.startCalled && mb.isActiveAndEnabled) mb.Call("Update");
             RunInvokes();
+            foreach (var t in timed.Where(t => t.at <= Time.time).ToArray()) { timed.Remove(t); Guard(t.action); }
             ResumeCoroutines(false);
             foreach (MonoBehaviour mb in LiveBehaviours())
                 if (mb.startCalled && mb.isActiveAndEnabled) mb.Call("LateUpdate");
@@ -155,6 +158,9 @@ namespace UnityEngine
                 if (co.Ready(endOfFrame)) co.Advance();
             }
         }
+
+        /// <summary>Runs an action on the frame loop after delay seconds of simulated time (the stand-in's own timers).</summary>
+        internal static void After(float delay, Action action) { timed.Add((Time.time + delay, action)); }
 
         internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
         {

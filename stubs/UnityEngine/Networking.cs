@@ -5,6 +5,7 @@
 // result is handed to the frame loop (Engine.QueueOnMainThread), where the request completes; while one is out,
 // each frame waits up to its own length in real time, so simulated time does not run ahead of the network.
 // Asset bundles with a version are kept in Unity's cache (Caching) and read back from it without the network.
+// Requests that the code makes with .NET's own System.Net.WebRequest go to GAME_SERVER_URL the same way (ServerRoute).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +29,19 @@ namespace UnityEngine.Networking
 
 #pragma warning disable CA2255 // the stand-in hooks into the frame loop when the engine assembly loads
         [ModuleInitializer]
-        internal static void Hook() { Engine.FrameEnded += PaceFrame; }
+        internal static void Hook()
+        {
+            Engine.FrameEnded += PaceFrame;
+            System.Net.WebRequest.RegisterPrefix("http://", new ServerRoute());
+            System.Net.WebRequest.RegisterPrefix("https://", new ServerRoute());
+        }
+
+        /// <summary>Makes a System.Net.WebRequest for the code's url on GAME_SERVER_URL, or fails as offline.</summary>
+        sealed class ServerRoute : System.Net.IWebRequestCreate
+        {
+            public System.Net.WebRequest Create(Uri uri) => System.Net.WebRequest.CreateHttp(Target(uri.ToString())
+                ?? throw new System.Net.WebException("Cannot resolve destination host", System.Net.WebExceptionStatus.NameResolutionFailure));
+        }
 #pragma warning restore CA2255
 
         static void PaceFrame()

@@ -3,8 +3,8 @@
 // tween is advanced at the end of each frame (Engine.FrameEnded) by Time.deltaTime, or Time.unscaledDeltaTime
 // after SetUpdate(true). Start values are taken when a tween starts (after its delay). Callbacks run in
 // DOTween's order: OnStart, OnUpdate, OnComplete, then OnKill when the completed tween is killed. A tween
-// whose target was destroyed is killed silently. Engine.Reset drops every tween (seen as Time.frameCount
-// going back).
+// whose target was destroyed is killed silently, one that fails (its target missing) with a warning, as in safe
+// mode. Engine.Reset drops every tween (seen as Time.frameCount going back).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -72,21 +72,30 @@ namespace DG.Tweening
 
         const float Overshoot = 1.70158f;
 
-        /// <summary>Advances a tween that no sequence holds by dt seconds of its clock.</summary>
+        /// <summary>Advances a tween that no sequence holds by dt seconds of its clock. A tween that fails (its target
+        /// missing when it starts or renders) is killed and logged, as DOTween's safe mode does.</summary>
         internal void Advance(float dt)
         {
             if (!active || !playing) return;
             if (TargetLost) { active = false; return; }
             position += dt;
             if (position < delay) return;
-            if (!started)
+            try
             {
-                started = true;
-                Startup();
-                Call(onStart);
-                if (!active) return;
+                if (!started)
+                {
+                    started = true;
+                    Startup();
+                    Call(onStart);
+                    if (!active) return;
+                }
+                GoTo(position - delay);
             }
-            GoTo(position - delay);
+            catch (Exception e)
+            {
+                active = playing = false;
+                Debug.LogWarning("DOTween safe mode: a tween failed and was killed: " + e.Message);
+            }
         }
 
         void GoTo(float elapsed)

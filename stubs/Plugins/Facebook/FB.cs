@@ -1,9 +1,11 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): no Facebook app or server. Init succeeds; a login answers
-// as cancelled unless the setting FB_USER_ID names a user, who is then logged in with no friends; Graph requests
-// answer from that user; shares and app requests answer cancelled (no dialogs); app events are written to the log.
+// as cancelled unless the setting FB_USER_ID names a user, who is then logged in with no friends (the login is kept
+// in the data folder, as on a device); Graph requests answer from that user; shares and app requests answer
+// cancelled (no dialogs); app events are written to the log.
 // Callbacks arrive on the next frame, on the frame loop's thread, as the SDK's do after its native dialogs.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -41,10 +43,37 @@ namespace Facebook.Unity
 
     public class AccessToken
     {
-        public static AccessToken CurrentAccessToken { get; internal set; }
-        public string UserId { get; private set; }
-        public IEnumerable<string> Permissions { get; private set; }
+        static AccessToken current;
+        static string currentFolder;
 
+        /// <summary>The login kept in the app's data folder, as the SDK keeps its token on a device: it lasts across
+        /// runs that keep the folder, until LogOut.</summary>
+        public static AccessToken CurrentAccessToken
+        {
+            get
+            {
+                if (currentFolder != Application.persistentDataPath)
+                {
+                    currentFolder = Application.persistentDataPath;
+                    current = File.Exists(TokenFile) ? JsonConvert.DeserializeObject<AccessToken>(File.ReadAllText(TokenFile)) : null;
+                }
+                return current;
+            }
+            internal set
+            {
+                current = value;
+                currentFolder = Application.persistentDataPath;
+                if (value == null) File.Delete(TokenFile);
+                else File.WriteAllText(TokenFile, JsonConvert.SerializeObject(value));
+            }
+        }
+
+        static string TokenFile => Path.Combine(Application.persistentDataPath, "facebook_token.json");
+
+        [JsonProperty] public string UserId { get; private set; }
+        [JsonProperty] public IEnumerable<string> Permissions { get; private set; }
+
+        [JsonConstructor]
         internal AccessToken(string userId, IEnumerable<string> permissions)
         {
             UserId = userId;
@@ -54,12 +83,9 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        static string loginDataPath;
-
         public static string AppId => "";
         public static bool IsInitialized { get; private set; }
-        /// <summary>A login lasts while the app keeps its data folder, as the SDK keeps its token in the app's data.</summary>
-        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null && loginDataPath == Application.persistentDataPath;
+        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
         public static void Init(InitDelegate onInitComplete = null)
         {
@@ -88,7 +114,6 @@ namespace Facebook.Unity
                 {
                     var token = new AccessToken(userId, permissions ?? Enumerable.Empty<string>());
                     AccessToken.CurrentAccessToken = token;
-                    loginDataPath = Application.persistentDataPath;
                     Debug.Log("FB login: " + userId);
                     result = Result.Of(new { user_id = userId, granted_permissions = token.Permissions });
                 }
