@@ -7,7 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class SceneTable
+public static partial class SceneTable
 {
     public static void RegisterAll()
     {
