@@ -15,10 +15,7 @@ namespace Game.Tests
 
         public LocalServer(Func<string, (int status, byte[] body)> respond)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
@@ -39,5 +36,15 @@ namespace Game.Tests
         }
 
         public void Dispose() { listener.Stop(); }
+
+        /// <summary>A port of this machine that nothing listens on.</summary>
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
     }
 }
