@@ -24,6 +24,7 @@ public static partial class SceneTable
         Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
             Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
         Scenes.Register("TestMain", TestMain);
+        Scenes.Register("CheckWord", CheckWordScene);
         Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
     }
 
@@ -31,7 +32,7 @@ public static partial class SceneTable
     static void Init()
     {
         GameObject platform = Root("GDPlatform", typeof(AudioSource), typeof(GDAudio), typeof(GDPlatform));
-        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils));
+        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils), typeof(AppConnectSer));
         UnityEngine.Object.DontDestroyOnLoad(managers);
         Build(
             managers,
@@ -39,7 +40,6 @@ public static partial class SceneTable
             Root("TogetherCanvas", typeof(CanvasGroup), typeof(TogetherCanvasController)),
             Dialogs(),
             platform,
-            Root("AppConnectSer", typeof(AppConnectSer)),
             Root("Launcher", typeof(GameLauncher)));
     }
 

@@ -48,6 +48,7 @@ public class AppConnectSer : MonoBehaviour
         DownloadAdsData();
         DownloadNetSuperData();
         DownloadEcnomicData();
+        AppFacade.Instance.GetDownloadManager().GetString(Const.OnLinBGURL, OnLoadBgLoadSucess, OnLoadBgLoadError);
     }
 
 

@@ -82,11 +82,12 @@ public class BusinessData : IData
     }
 
     /// <summary>
-    /// Tags the player again through the tag decider.
+    /// Tags the player again through the tag decider, from the tag that the console set
+    /// (ConsoleDialog.targetTag) when there is one.
     /// </summary>
     public void TaggingPlayer()
     {
-        tagDecider.SetPlayerTag(PlayerTag);
+        tagDecider.SetPlayerTag(string.IsNullOrEmpty(ConsoleDialog.targetTag) ? PlayerTag : ConsoleDialog.targetTag);
         tagDecider.TaggingPlayer();
         PlayerTag = tagDecider.GetPlayerTag();
     }

@@ -2,13 +2,14 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The first scene's start: adds the managers, starts Facebook and the loading of bundles, word libraries and
+/// The first scene's start: sets the app up (AppConfig: frame rate, crash reports), adds the managers, starts Facebook and the loading of bundles, word libraries and
 /// configs, then moves on to the home scene once AppConnectSer reports them loaded and the save is synced.
 /// </summary>
 public class GameLauncher : MonoBehaviour
 {
     IEnumerator Start()
     {
+        AppConfig.Init();
         yield return AppSDK.Init();
         AppSDK.InitFB();
         FindObjectOfType<AppConnectSer>().StartLoad(OnLoadFinished, null);

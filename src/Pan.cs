@@ -48,12 +48,18 @@ public class Pan : MonoBehaviour
     /// <summary>
     /// Builds one tile per character of word, upper-cased, in the word's order, starting at the
     /// top of the pan and going clockwise. The tiles start at zero scale until
-    /// PlayLetterAppearAni.
+    /// PlayLetterAppearAni. The word is DES as the level libraries keep it (the word-list report
+    /// and CheckWord decrypt it too), but plain in the butterfly levels (ButterflyLevel data, whose
+    /// letters ChapterPanel shows as they are).
     /// </summary>
     public void Load(BaseGame game, string word)
     {
         this.game = game;
         ClearLetters();
+        if (AppFacade.Instance.GetDataManager().LevelData.gameMode != LevelData.GameMode.ButterFly)
+        {
+            word = DESEncrypt.DesDecrypt(word);
+        }
         for (int i = 0; i < word.Length; i++)
         {
             PanLetter panLetter = Instantiate(panLetterPrefab, deskImage.transform);

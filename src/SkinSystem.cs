@@ -306,6 +306,7 @@ public class SkinSystem : ISystem
                 // 如果版本号不同，则更新本地资源
                 newManArr.Save(filePath);
                 m_ResourceManifest = newManArr;
+                LoadAssetBundleMainfest();
             }
             else
             {
@@ -316,6 +317,7 @@ public class SkinSystem : ISystem
         {
             newManArr.Save(filePath);
             LoadFromLocal();
+            LoadAssetBundleMainfest();
         }
     }
 

@@ -104,6 +104,7 @@ namespace GameServer
                         return Answer.Json(rank.List(request.QueryString["deviceId"]));
                 }
                 if (path.StartsWith("/encrypted/")) return configs.EncryptedFile(path.Substring("/encrypted/".Length), baseUrl);
+                if (path.StartsWith("/api/wordMania/")) return configs.Config(path.Substring("/api/wordMania/".Length), baseUrl);
                 return FileAnswer(path);
             }
             if (request.HttpMethod != "POST") return Answer.NotFound;

@@ -20,7 +20,7 @@ namespace Game.Tests
             layout.answers.Add(new AnswerInfo { word = "COW", firstLetterRow = 0, firstLetterCol = 0, isHorizontal = 0 });
             var level = new ClassicGameLevel
             {
-                word = "CATOW",
+                word = DESEncrypt.DesEncrypt(DESEncrypt.Key, "CATOW"),
                 answers = DESEncrypt.DesEncrypt(DESEncrypt.Key, "CAT|COW"),
                 bonusWords = DESEncrypt.DesEncrypt(DESEncrypt.Key, "ACT"),
                 answerLayout = DESEncrypt.DesEncrypt(DESEncrypt.Key, Newtonsoft.Json.JsonConvert.SerializeObject(layout)),
