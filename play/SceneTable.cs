@@ -18,9 +18,8 @@ public static partial class SceneTable
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
         Scenes.Register(PreloadDefine.DAILY_SCENE, () => Level(typeof(DailyGame)));
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
-        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
-        Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
-            Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
+        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(ButterflyLevel, typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, ButterflyMap);
         Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
             Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
         Scenes.Register("TestMain", TestMain);
@@ -104,6 +103,7 @@ public static partial class SceneTable
     static void Map()
     {
         GameObject canvas = Root("MapCanvas", typeof(MapCanvas), typeof(MapView));
+        ButterflyEntry(canvas);
         // The map art of a sub-world path, by its MapNum: the first sub-world's path has 12 level markers, the others 18.
         canvas.AddComponent<MapWorld>().mapList = new[] { MapLocationPrefab("Location12", 12), MapLocationPrefab("Location18", 18) };
         canvas.GetComponent<MapView>().SlideSliceNum = new int[3];
@@ -133,14 +133,18 @@ public static partial class SceneTable
 
     /// <summary>A level scene: the camera, the cell pool, the game and the LevelMaster that starts it, and the skin of
     /// its skill buttons unless a skin scene loaded with it brings one (SkinScene, for the butterfly game).</summary>
-    static void Level(Type game, params Type[] more)
+    static void Level(Type game, params Type[] more) => Level(null, game, more);
+
+    /// <summary>A level scene whose parts beyond these the scene's own method adds to the board and the LevelMaster, with a root of their own.</summary>
+    static void Level(Func<GameObject, GameObject, GameObject> parts, Type game, params Type[] more)
     {
         GameObject skin = SkinManager.instance == null ? PlayScene.Skin() : null;
         GameObject pool = Root("ObjectPool", typeof(ObjectPool));
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
         PlayScene.Wire(pool, board, master);
-        Build(new[] { skin, Camera(), pool, board, master, Dialogs() }.Where(r => r != null).ToArray());
+        GameObject own = parts?.Invoke(board, master);
+        Build(new[] { skin, Camera(), pool, board, master, own, Dialogs() }.Where(r => r != null).ToArray());
     }
 
     static GameObject Camera()
@@ -182,6 +186,7 @@ public static partial class SceneTable
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "LifeBuyDialog", "BuyLifeDialog" }, { "LifeFullDialog", "LifeStatusDialog" }, { "LifeCollectShowDialog", "LifeStatusDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

@@ -556,6 +556,7 @@ public class ButterFlyGame : BaseGame
     /// </summary>
     public void ItemBalanceStage()
     {
+        BalanceCheckNewFindWord();
         List<ItemEntity> initTriggerItems = itemSpawnContainer.GetTriggerButterfly();
         totalCollectNum += initTriggerItems.Count;
         record.OnCatchButterFly(initTriggerItems.Count);
@@ -591,9 +592,9 @@ public class ButterFlyGame : BaseGame
             // been collected; otherwise the state is left for the win path.
             if (!isLevelFinish && totalCollectNum < statusPanel.target)
             {
-                ChangePeriod(ButterflyGamePeriod.PlayPeriod);
                 Debug.LogError("call reset status");
                 ResetStatus();
+                ChangePeriod(ButterflyGamePeriod.PlayPeriod);
             }
             if (AppFacade.Instance.GetDataManager().LevelData.ButterFlyLevelIndex == 0 && !CPlayerPrefs.GetBool("noviceguidance_catchbutterfly", false))
             {

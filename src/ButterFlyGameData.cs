@@ -117,7 +117,7 @@ public class ButterflyLevelProp
 [Serializable]
 public class ItemlevelProp
 {
-	public int AddCount { get; set; }
+	public int AddCount;
 }
 /// <summary>
 /// Two-digit type codes stored in GameItem.typeID; the subclasses below write these same literals.

@@ -131,6 +131,8 @@ public class ButterFlyWinDialog : InGameDialog
     {
         AppFacade.Instance.GetDataManager().LevelData.ButterFlyUnLockedLevel
             = AppFacade.Instance.GetDataManager().LevelData.ButterFlyLevelIndex;
+        AppFacade.Instance.GetDataManager().LevelData.UnlockButterflyNewLevel();
+        AppFacade.Instance.GetDataManager().LevelData.butterflyModeQuitType = LevelData.ButterflyModeQuitType.Win;
     }
 
     public void PlayOnButtonClick()

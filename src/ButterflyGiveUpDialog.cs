@@ -42,6 +42,7 @@ public class ButterflyGiveUpDialog : MonoBehaviour
 		StartCoroutine(YesButtonCor());
 		AppFacade.Instance.GetDataManager().ScoreData.PlayerScore = 0;
 		AppFacade.Instance.GetDataManager().LevelData.ButterflyLevelFailedTimes++;
+		AppFacade.Instance.GetDataManager().LevelData.butterflyModeQuitType = LevelData.ButterflyModeQuitType.GiveUp;
 		if (LevelMaster.instance != null)
 		{
 			LevelMaster.instance.gamePtr.UpLoadFailPassEvent();

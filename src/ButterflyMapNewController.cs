@@ -71,10 +71,10 @@ public class ButterflyMapNewController : MonoBehaviour {
 
     void Init()
     {
-        if(IsFromEnter)
+        if(IsFromEnter && AppFacade.Instance.GetDataManager().LevelData.butterflyModeQuitType != LevelData.ButterflyModeQuitType.Win)
         {
             // From the entry button, jump to the subworld to play next instead of the last page
-            // viewed.
+            // viewed; a win not shown yet is shown first on the page it was won on.
             AppFacade.Instance.GetDataManager().LevelData.ButterflyCurrentSubworld = AppFacade.Instance.GetDataManager().LevelData.ButterflyCurrentNeedPlaySubworld;
 
         }
@@ -318,9 +318,17 @@ public class ButterflyMapNewController : MonoBehaviour {
 
     }
 
+    /// <summary>
+    /// Past the last page built: the next subworld unlocks at a later classic level, or none is
+    /// left to unlock yet.
+    /// </summary>
     void ShowTipDialog()
     {
-
+        Dialog tipDialog = unlockedSuworldIndex < totalSubworldCount - 1 ? unlockTipDialog : commingSoonDialog;
+        if (tipDialog != null)
+        {
+            tipDialog.Show();
+        }
     }
 
 

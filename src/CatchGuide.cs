@@ -283,6 +283,7 @@ public class CatchGuide : NoviceGuide
     public void FlyInGuideGotItFunc()
     {
         flyInGotitBoard.SetActive(false);
+        _pan.lineDrawer.canControl = true;
         // Stores that the fly-in guide was acknowledged, then logs tutorial progress.
         CPlayerPrefs.SetBool("noviceguidance_flyinbutterfly", true);
         GDLog.Tutorial(2);

@@ -1,0 +1,186 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The butterfly mode as the host plays it, for a player who has reached classic level 31 (two butterfly
+    /// sub-worlds open): the classic map's entry opens the butterfly map, whose level buttons start the butterfly
+    /// levels; wins advance the map and open its gift boxes, losses sell moves and lead back to the map's retry;
+    /// the lives are spent, regenerated and bought.
+    /// </summary>
+    public class ButterflyTests : EngineTest
+    {
+        DataManager data;
+
+        static void Click(string path, int frames)
+        {
+            EventSystem.Click(GameObject.Find(path));
+            Engine.RunFrames(frames);
+        }
+
+        static void Send(string path, string method, int frames)
+        {
+            GameObject.Find(path).SendMessage(method);
+            Engine.RunFrames(frames);
+        }
+
+        /// <summary>Mouse down on the first letter, over the others, up on the last, a frame each, as play's drag.</summary>
+        static void Drag(string word, int frames)
+        {
+            Pan pan = UnityEngine.Object.FindObjectOfType<ButterFlyGame>()._pan;
+            Vector3[] points = word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
+            foreach (Vector3 point in points)
+            {
+                Input.SetPointer(true, point);
+                Engine.RunFrames(1);
+            }
+            Input.SetPointer(false, points[points.Length - 1]);
+            Engine.RunFrames(frames);
+        }
+
+        /// <summary>Starts the game at classic level 31, as the start computes the open butterfly sub-worlds from the
+        /// classic progress, and enters the butterfly map through the classic map's unlock guide and entry, with the
+        /// butterfly progress that saved sets.</summary>
+        void EnterButterflyMap(Action<LevelData> saved = null)
+        {
+            SceneTable.RegisterAll();
+            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
+            data = AppFacade.Instance.GetDataManager();
+            data.LevelData.UnlockedSubWorld = 2;
+            data.ButterflyData.CheckToUnlockSubworld();
+            saved?.Invoke(data.LevelData);
+            Click("Canvas/Play", 120);
+            Click("MapCanvas/ButterflyUnlockGuide/OK", 60);
+            Click("MapCanvas/ButterflyEnterBtn/Button", 300);
+            Assert.Equal(PreloadDefine.MAP_BUTTERFLY_SCENE, SceneManager.GetActiveScene().name);
+        }
+
+        static string Text(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+        [Fact]
+        public void TheEntryShowsTheOpenSubworldsAndTheMapPagesThemUpToTheComingSoonTip()
+        {
+            EnterButterflyMap();
+            Assert.Equal(2, UnityEngine.Object.FindObjectOfType<ButterflyMapNewController>().pageView.PageCount);
+            Assert.Equal("1 /2", Text("ButterflyMap/subworldText"));
+            // Level 1 unlocks as the butterfly lands, and its start dialog opens.
+            Assert.Equal("Common_Text_Level 1-1", Text("ButterflyMap/taldaNorDialog/title"));
+
+            Send("ButterflyMap/taldaNorDialog", "CloseButton", 30);
+            Click("ButterflyMap/nextBtn", 30);
+            Assert.Equal("2 /2", Text("ButterflyMap/subworldText"));
+            Click("ButterflyMap/nextBtn", 30);
+            Assert.NotNull(GameObject.Find("ButterflyMap/ButterflyWaitNewLevelsDialog"));
+        }
+
+        [Fact]
+        public void WinningTheLastLevelOfASubworldOpensItsGiftBoxOnTheMapWhichThenTurnsToTheNextPage()
+        {
+            // A player who has won the first two levels: the map opens on the third, the level of the fly-in guide.
+            EnterButterflyMap(levels =>
+            {
+                levels.ButterflyCurrentLevel = 1;
+                levels.UnlockButterflyNewLevel();
+                levels.ButterFlyUnLockedLevel = 2;
+            });
+            Click("ButterflyMap/taldaNorDialog/Play", 300);
+            Drag("REACH", 200);
+            // Its butterflies caught, new ones fly in and the guide tells of them; play goes on after its "got it".
+            Send("LevelMaster/CatchGuide(Clone)", "FlyInGuideGotItFunc", 1);
+            Drag("RACE", 200);
+            Drag("HARE", 200);
+            Drag("ACRE", 450);
+            Assert.True(UnityEngine.Object.FindObjectOfType<ButterFlyGame>().winDialog.activeSelf);
+            Assert.Equal(3, data.LevelData.GetButterflyUnlockLevel(0));
+
+            Send("Game/winDialog", "CloseButtonClick", 150);
+            Click("Canvas/Play", 150);
+            Click("MapCanvas/ButterflyEnterBtn/Button", 300);
+            Assert.Equal("50", Text("ButterflyMap/giftBoxDialog/GiftContainerTwo1/IconNum(Clone)/countText"));
+            int coins = data.CurrencyData.CurrentBalance;
+            Click("ButterflyMap/giftBoxDialog/Claim", 200);
+            Assert.Equal(coins + 50, data.CurrencyData.CurrentBalance);
+            Assert.Equal(0, data.LevelData.GetButterflyClaimBox(0));
+            Assert.Equal("2 /2", Text("ButterflyMap/subworldText"));
+        }
+
+        [Fact]
+        public void TheFirstLevelsGuidedWordsCatchItsButterfliesToTheTargetAndTheWinUnlocksTheNextLevel()
+        {
+            EnterButterflyMap();
+            Click("ButterflyMap/taldaNorDialog/Play", 300);
+            ButterFlyGame game = UnityEngine.Object.FindObjectOfType<ButterFlyGame>();
+            Drag("FLAME", 200);
+            Assert.Equal(5, game.catchedCount);
+            // The guide's next word is the second answer: the first one counts as found once its butterflies are caught.
+            Send("LevelMaster/CatchGuide(Clone)", "GotItFunc", 1);
+            Assert.Equal("MALE", game._pan.GetFixedAnswer());
+            Drag("MALE", 450);
+
+            Assert.Equal(8, game.catchedCount);
+            Assert.True(game.winDialog.activeSelf);
+            Assert.Equal(LevelData.ButterflyModeQuitType.Win, data.LevelData.butterflyModeQuitType);
+            Assert.Equal(1, data.LevelData.GetButterflyUnlockLevel(0));
+        }
+
+        [Fact]
+        public void ALevelOutOfMovesSellsMovesForCoinsAndGivingUpLeadsToTheMapsRetry()
+        {
+            // A player who has won the first sub-world and seen the guide of the hints: the map opens on the second.
+            EnterButterflyMap(levels =>
+            {
+                levels.ButterflyCurrentLevel = 2;
+                levels.UnlockButterflyNewLevel();
+                levels.ButterFlyUnLockedLevel = 3;
+                UPlayerPrefs.SetBool("noviceguidance_shuffleandhint", true);
+            });
+            Assert.Equal("Common_Text_Level 2-1", Text("ButterflyMap/taldaNorDialog/title"));
+            Click("ButterflyMap/taldaNorDialog/Play", 300);
+            ButterFlyGame game = UnityEngine.Object.FindObjectOfType<ButterFlyGame>();
+            // Three moves: the last word, after the one that catches the level's butterflies, leaves none.
+            Drag("SEAT", 200);
+            Drag("STEAM", 200);
+            Drag("EAST", 200);
+            Assert.True(game.failDialog.gameObject.activeSelf);
+            Assert.Equal(LevelData.ButterflyModeQuitType.Lose, data.LevelData.butterflyModeQuitType);
+
+            int coins = data.CurrencyData.CurrentBalance;
+            Send("Game/failDialog", "GoOnButtonClick", 200);
+            Assert.Equal(coins - GD.Config("buy_move"), data.CurrencyData.CurrentBalance);
+            Assert.Equal(GD.Config("add_move"), game.moves);
+
+            Click("Game/Back", 30);
+            Send("Game/GiveUpDialog", "YesButtonClick", 300);
+            Assert.Equal(PreloadDefine.MAP_BUTTERFLY_SCENE, SceneManager.GetActiveScene().name);
+            Assert.NotNull(GameObject.Find("ButterflyMap/gameRetryDialog/PartGiveUp"));
+        }
+
+        [Fact]
+        public void LivesAreSpentOnALevelRegeneratedOnceTheirTimeHasPassedAndBoughtWithCoins()
+        {
+            EnterButterflyMap();
+            Click("ButterflyMap/taldaNorDialog/Play", 300);
+            Assert.Equal(4, data.PlayerData.LifeCount);
+            Assert.Equal("4", Text("Life/lifeCountText"));
+
+            // A heart takes heart_time minutes: the device clock read as that long after the life was spent.
+            data.PlayerData.RecoveryLifeStartTime = DateTime.Now - TimeSpan.FromMinutes(GD.Config("heart_time"));
+            Engine.RunFrames(31);
+            Assert.Equal(5, data.PlayerData.LifeCount);
+            Assert.Equal("MAX", Text("Life/timeDisplay"));
+
+            data.PlayerData.LifeCount = 0;
+            Click("Life/BuyLifeButton", 30);
+            int coins = data.CurrencyData.CurrentBalance;
+            Send("LifeBuyDialog(Clone)", "BuyLife", 60);
+            Assert.Equal(5, data.PlayerData.LifeCount);
+            Assert.Equal(coins - GD.Config("buy_heart"), data.CurrencyData.CurrentBalance);
+        }
+    }
+}
