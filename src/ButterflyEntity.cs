@@ -12,9 +12,9 @@ using UnityEngine;
 public abstract class ButterflyEntity : ItemEntity
 {
     /// <summary>
-    /// Moves that a move butterfly adds when it is balanced.
+    /// Moves that a move butterfly adds when it is balanced, from the butterfly table.
     /// </summary>
-    public int moveNum = 1;
+    public int moveNum => GD.ButterflyConfig(itemID).Add_Move;
 
     [HideInInspector]
     public bool hasCalledCatched;

@@ -6,7 +6,10 @@ using UnityEngine;
 
 public class CoinButterflyEntity : ButterflyEntity
 {
-    public int coinNum = 1;
+    /// <summary>
+    /// Coins it brings, from the butterfly table.
+    /// </summary>
+    public int coinNum => GD.ButterflyConfig(itemID).Add_Coins;
 
     public override void ButterFlyActOperation()
     {
