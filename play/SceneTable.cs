@@ -117,6 +117,7 @@ public static partial class SceneTable
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
             Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+        Build(LimitSaleButton());
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -176,6 +177,7 @@ public static partial class SceneTable
             prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
             if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
         }
+        ShopPrefabs(prefabs);
         return prefabs;
     }
 

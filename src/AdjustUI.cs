@@ -1,8 +1,9 @@
 /*
- * Base of the layouts that make room for the banner ad: while a banner shows, the objects that
- * sit at the bottom of the screen are raised by the banner's height, and lowered again when it
- * goes. Raising and lowering are remembered per object, so repeated calls do not stack. The
- * ShowBanner and HideBanner events drive ShowAd and RemoveAd.
+ * Base of the layouts that show the banner ad: while a banner shows, the objects that sit at the
+ * bottom of the screen are raised by the banner's height, and lowered again when it goes. Raising
+ * and lowering are remembered per object, so repeated calls do not stack. The ShowBanner and
+ * HideBanner events show and hide the banner (where the player's level allows it) with ShowAd and
+ * RemoveAd.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,12 +31,14 @@ public abstract class AdjustUI : MonoBehaviour
     {
         if (canShowBanner())
         {
+            AppFacade.Instance.GetAdManager().ShowBanner();
             ShowAd();
         }
     }
 
     private void OnHideBanner()
     {
+        AppFacade.Instance.GetAdManager().HideBanner();
         RemoveAd();
     }
 

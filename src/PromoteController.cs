@@ -1,7 +1,7 @@
 /*
- * The shop's promotions. Special offers pop in the store's iapPopupOrder (product ids), one step
- * further each time the offered item is bought, from SpecialOfferPopupBeginLevel on and at most
- * SpecialOfferPopupMaxTime times. The limited-time sale (for a store that has a limit-sale item)
+ * The shop's promotions. Special offers pop in the store's iapPopupOrder (the items' store ids),
+ * one step further each time the offered item is bought, from SpecialOfferPopupBeginLevel on and at
+ * most SpecialOfferPopupMaxTime times. The limited-time sale (for a store that has a limit-sale item)
  * opens on a scene load once LimitedOfferGapTime hours have passed since the last one ended, runs
  * LimitedOfferExistTime hours, and ticks its remaining seconds to onClockProgress every second.
  */
@@ -35,7 +35,8 @@ public class PromoteController : MonoSingleton<PromoteController>
         }
         string[] order = store.iapPopupOrder.Split(new[] { ',', '|', ';' }, StringSplitOptions.RemoveEmptyEntries);
         int progress = ShopData.PromotePopupProgress;
-        return progress < order.Length ? store.GetIapItemById(order[progress].Trim()) : null;
+        bool isSubscription = AppFacade.Instance.GetDataManager().PlayerData.IsSubscription;
+        return progress < order.Length ? store.GetPromoteItems(order[progress].Trim(), isSubscription) : null;
     }
 
     public void AddPopupProgress()

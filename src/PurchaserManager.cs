@@ -19,6 +19,12 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
         EventUtil.EventDispatcher.AddEventListener(GlobalEvents.LoadServerJson, OnLoadServerJson);
     }
 
+    private void Start()
+    {
+        ReportDataManager.PurchaserManagerStart();
+        InitializePurchasing();
+    }
+
     private void OnDestroy()
     {
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.BusinessConfigDataRequestSuccess, OnLoadBusinessData);

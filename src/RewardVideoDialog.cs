@@ -57,6 +57,23 @@ public class RewardVideoDialog : Dialog
 		}
 	}
 
+	/// <summary>
+	/// The play button: shows the video of this offer, short-of-coins or shop, whose reward comes
+	/// when it is watched.
+	/// </summary>
+	public void PlayBtnClick()
+	{
+		if (dialogType == DialogType.PromoteVideoDialog)
+		{
+			AppFacade.Instance.GetAdManager().ShowLackCoinRewardVideo();
+		}
+		else
+		{
+			AppFacade.Instance.GetAdManager().ShowShopRewardVideo();
+		}
+		Close();
+	}
+
 	public override void CloseButton()
 	{
 		base.CloseButton();

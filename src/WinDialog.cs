@@ -598,6 +598,11 @@ public class WinDialog : MonoBehaviour
         // int.Parse throws when these config strings are not whole numbers.
         var flower = int.Parse(iapItems[0].piggybankadjustcoins);
         var coinlimit = int.Parse(iapItems[0].piggybanklimitcoins);
+        // The bank opens from the store's begin level on, while its purchases stay under the maximum.
+        if (levelIndex >= Convert.ToInt32(iapstore.PiggyBankBeginLevel) && AppFacade.Instance.GetDataManager().PiggyBankData.PurchaseCount < Convert.ToInt32(iapstore.PiggyBankMaxCount))
+        {
+            AppFacade.Instance.GetDataManager().PiggyBankData.IsActive = true;
+        }
         bool isActive = AppFacade.Instance.GetDataManager().PiggyBankData.IsActive;
 
         switch (AppFacade.Instance.GetDataManager().PiggyBankData.GetCurrentState(flower, coinlimit))

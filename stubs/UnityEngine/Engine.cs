@@ -204,7 +204,10 @@ namespace UnityEngine
             {
                 case GameObject go:
                     foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                    foreach (Component c in go.components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
+                    // Every OnDestroy runs before any part is gone: a component still reaches its siblings there, as in Unity.
+                    Component[] parts = go.components.Where(c => !(c is Transform) && !c.destroyed).ToArray();
+                    foreach (Component c in parts) if (c is MonoBehaviour mb) mb.Destroyed();
+                    foreach (Component c in parts) c.destroyed = true;
                     go.destroyed = true;
                     go.transform.destroyed = true;
                     if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);

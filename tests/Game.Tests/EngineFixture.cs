@@ -20,6 +20,9 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
             Engine.Reset();
+            // Each test is a new run of the player: the store that PurchaserManager keeps in static fields starts unset.
+            foreach (var field in typeof(PurchaserManager).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+                if (!field.IsLiteral) field.SetValue(null, null);
         }
 
         public virtual void Dispose()

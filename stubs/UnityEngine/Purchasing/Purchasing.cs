@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), a billing service, which is not rebuilt: the store initialises
-// with the products the code configures (the store sends no prices, so the metadata stays empty) and answers on a
-// later frame. Every purchase answers unpaid (OnPurchaseFailed with PaymentDeclined). Only the test assembly may
+// with the products the code configures, priced as the store's listing (StoreListing.json, the prices the seller set
+// for each product) says, and answers on a later frame. Every purchase answers unpaid (OnPurchaseFailed with PaymentDeclined). Only the test assembly may
 // switch it to paid (UnityPurchasing.paid); then a purchase reaches ProcessPurchase with a receipt.
 using System;
 using System.Collections.Generic;
@@ -136,6 +136,17 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var products = builder.products.Select(d => new Product(d)).ToArray();
+            using (var listing = new System.IO.StreamReader(typeof(UnityPurchasing).Assembly.GetManifestResourceStream("StoreListing.json")))
+            {
+                var store = JsonConvert.DeserializeObject<Listing>(listing.ReadToEnd());
+                foreach (Product product in products)
+                    if (store.prices.TryGetValue(product.definition.id, out decimal price))
+                    {
+                        product.metadata.localizedPrice = price;
+                        product.metadata.localizedPriceString = "$" + price.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        product.metadata.isoCurrencyCode = store.currency;
+                    }
+            }
             Engine.QueueOnMainThread(() =>
             {
                 if (products.Length == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
@@ -145,6 +156,12 @@ namespace UnityEngine.Purchasing
                     listener.OnInitialized(store, store);
                 }
             });
+        }
+
+        class Listing
+        {
+            public string currency;
+            public Dictionary<string, decimal> prices;
         }
 
         /// <summary>The store: answers each purchase on the next frame, unpaid unless the tests set paid.</summary>
