@@ -143,14 +143,23 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PiggyBankAccountDialog>() == null, 600));
             int first = data.PiggyBankData.CurrencyBalance;
             Assert.True(data.PiggyBankData.IsActive);
-            Assert.Equal(data.PiggyBankData.FlowerScore, first);
+            Assert.Equal(10 * data.PiggyBankData.FlowerScore, first);
 
             game.winDialog.SendMessage("NextClick");
             Engine.RunFrames(120);
             Win(null, "SIGHT", "THIS", "HIS", "ITS");
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PiggyBankAccountDialog>() != null, 300));
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PiggyBankAccountDialog>() == null, 600));
-            Assert.Equal(first + data.PiggyBankData.FlowerScore, data.PiggyBankData.CurrencyBalance);
+            int balance = data.PiggyBankData.CurrencyBalance;
+            Assert.Equal(first + 10 * data.PiggyBankData.FlowerScore, balance);
+
+            // Past the bank's adjust line it offers itself for sale; the buy answers unpaid and the bank keeps its coins.
+            Engine.RunFrames(60);
+            var bank = Object.FindObjectOfType<PiggyBankDialog>();
+            Assert.Equal(balance.ToString(), bank.TextCurrency.text);
+            Click(bank.promotionItemList[0].gameObject, 30);
+            Assert.Equal("Purchase_Failed_Des7", ToastText);
+            Assert.Equal(balance, data.PiggyBankData.CurrencyBalance);
         }
 
         [Fact]
