@@ -117,6 +117,7 @@ public static partial class SceneTable
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
             Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+        MapSocial();
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -182,6 +183,7 @@ public static partial class SceneTable
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

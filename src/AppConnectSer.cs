@@ -43,6 +43,7 @@ public class AppConnectSer : MonoBehaviour
         //本地加载
         LoadBonusData();
         LoadBgEffect();
+        InitRankScore();
 
         //本地与线上配置, 商业化数据
         DownloadAdsData();

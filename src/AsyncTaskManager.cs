@@ -1,7 +1,9 @@
 /*
- * Where the app's named asynchronous tasks (e.g. "FbLoginDialogShowQueue") report how they ended:
- * done or failed, with the result code their caller gives. Nothing waits on them, so the report is
- * logged.
+ * Where the app's named asynchronous tasks report how they ended: done or failed, with the result
+ * code their caller gives. "FbLoginDialogShowQueue" holds the dialogs that wait for the save sync
+ * after a Facebook login: when it ends with 0 (a first login, a sync that failed or timed out, a
+ * save chosen), the one-time login gift (SourceData.FacebookLoginCoin) shows unless it was claimed;
+ * 1 means the gift is not due.
  */
 using UnityEngine;
 
@@ -20,5 +22,21 @@ public class AsyncTaskManager : MonoBehaviour
     private void Report(string taskName, AsyncTaskState state, int result)
     {
         BetaLog.Log.Info(string.Format("async task {0}: {1} ({2})", taskName, state, result));
+        if (taskName == "FbLoginDialogShowQueue" && result == 0)
+        {
+            ShowFbLoginGift();
+        }
+    }
+
+    private void ShowFbLoginGift()
+    {
+        PlayerData player = AppFacade.Instance.GetDataManager().PlayerData;
+        if (player.FbLoginGiftClaimed)
+        {
+            return;
+        }
+        player.FbLoginGiftClaimed = true;
+        DialogController.instance.ShowDialog(DialogType.FBLoginGift, DialogShow.STACK,
+            new DialogData(AppFacade.Instance.GetDataManager().SourceData.FacebookLoginCoin));
     }
 }

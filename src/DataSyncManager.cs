@@ -128,6 +128,7 @@ public class DataSyncManager : MonoBehaviour {
             CacheWebData = null;
             EndWait();
             if (webData != null) {
+                ShowUserChooseDialog(webData);
                 if(!fbFirstBind && !AppFacade.Instance.GetDataManager().PlayerData.FbLoginGiftClaimed) {
                     Log.Info("登录奖励 not first time, no gift later");
                     AppFacade.Instance.GetDataManager().PlayerData.FbLoginGiftClaimed = true;
@@ -163,7 +164,7 @@ public class DataSyncManager : MonoBehaviour {
         StartCoroutine(WaitTimeOut(OnEndWait));
         StartCoroutine(SyncData((webData, fbFirstBind, fbBindFull) => {
             if (isAppStartWaitTimeOut) return;
-            CacheWebData = null;
+            CacheWebData = webData;
             EndWait();
             if (OnEndWait != null)
                 OnEndWait();
@@ -193,10 +194,12 @@ public class DataSyncManager : MonoBehaviour {
     #region 游戏内玩家变化时  同步存档
     public void OnCompleteLevel() {
         BetaLog.Log.Info("##DataSync##OnCompleteLevel");
+        StartCoroutine(SyncData(InGameSyncDataResult, InGameSyncDataError));
     }
 
     public void OnDailySignClaimed() {
         BetaLog.Log.Info("##DataSync##OnDailySignClaimed");
+        StartCoroutine(SyncData(InGameSyncDataResult, InGameSyncDataError));
     }
 
     void InGameSyncDataResult(SyncData webData, bool fbFirstBind, bool fbBindFull) {
@@ -317,7 +320,7 @@ public class DataSyncManager : MonoBehaviour {
                 msg = sr.message;
                 isFirstFbBind = sr.is_first_fb_bind > 0;
                 isFbBindFull = sr.is_fb_bind_full > 0;
-                webData = sr.web_data;
+                webData = sr.web_data != null && LocalLevelCompairToWeb(data, sr.web_data) < 0 ? sr.web_data : null;
             }
             catch(Exception ex) {
                 bSuccess = false;

@@ -1,9 +1,11 @@
 /*
- * Facebook Graph calls of the game. GetPlayerInfo stores the player's Facebook profile and raises
+ * Facebook Graph calls of the game. GetPlayerInfo stores the player's Facebook profile, which
+ * logs the player in to the game's Firebase data (FireBaseManager.isLogIn), and raises
  * FaceBookUserInfoLoaded and FaceBookLoginedAndInfoLoadedSuccessful; GetInvitableFriends fills
- * FaceBookManager.InvitableFriends; GetFriends adds each friend, with the progress the friend
- * stored in Firebase, to the friend list and tells FaceBookManager's listeners. Invitations and
- * gift messages go out as app requests.
+ * FaceBookManager.InvitableFriends; GetFriends puts each friend, with the progress the friend
+ * stored in Firebase (a score of 0 when none), in the friend list and, once all are read, marks
+ * the download finished and tells FaceBookManager's listeners. Invitations and gift messages go
+ * out as app requests.
  */
 using System.Collections.Generic;
 using Facebook.Unity;
@@ -28,6 +30,7 @@ public static class FBGraph
             fireBaseData.FBUsername = (string)me["name"] ?? string.Empty;
             fireBaseData.FBUserEmail = (string)me["email"] ?? string.Empty;
             fireBaseData.FaceBookImageUrl = PhotoUrl(me);
+            AppFacade.Instance.GetFireBaseManager().isLogIn = true;
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.FaceBookUserInfoLoaded);
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.FaceBookLoginedAndInfoLoadedSuccessful);
         });
@@ -63,28 +66,39 @@ public static class FBGraph
                 return;
             }
             List<JObject> friends = Data(answer);
-            if (friends.Count == 0)
+            int left = friends.Count;
+            if (left == 0)
             {
-                FaceBookManager.TriggerOnFriendSuccess();
+                FriendsLoaded();
             }
             foreach (JObject friend in friends)
             {
-                var item = new FBFriendItem { id = (string)friend["id"], name = (string)friend["name"], photoUrl = PhotoUrl(friend) };
+                var item = new FBFriendItem { id = (string)friend["id"], name = (string)friend["name"], photoUrl = PhotoUrl(friend), score = "0" };
                 AppFacade.Instance.GetFireBaseManager().GetFriendsItem(item.id, json =>
                 {
                     FBFriendItem stored = string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject<FBFriendItem>(json);
                     if (stored != null)
                     {
-                        item.score = stored.score;
+                        item.score = stored.score ?? item.score;
                         item.world = stored.world;
                         item.subWorld = stored.subWorld;
                         item.level = stored.level;
                     }
+                    FaceBookManager.RemoveFriendItem(item.id);
                     FaceBookManager.AddFriendItem(item);
-                    FaceBookManager.TriggerOnFriendSuccess();
+                    if (--left == 0)
+                    {
+                        FriendsLoaded();
+                    }
                 });
             }
         });
+    }
+
+    private static void FriendsLoaded()
+    {
+        AppFacade.Instance.GetDataManager().FireBaseData.FireBaseFriendDownLoadFinished = true;
+        FaceBookManager.TriggerOnFriendSuccess();
     }
 
     /// <summary>

@@ -120,6 +120,7 @@ public class FaceBookManager : MonoBehaviour
             return;
         }
         AppFacade.Instance.GetDataManager().PlayerData.FbLogined = true;
+        RequestFirebaseData();
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.FaceBookLoginSuccess);
     }
 
@@ -130,13 +131,15 @@ public class FaceBookManager : MonoBehaviour
 
     /// <summary>
     /// Adding an id that is already present leaves the first entry in place. The load flag is still
-    /// set, even for a duplicate.
+    /// set, even for a duplicate. listFriend hands out a copy, so the changed copy is stored back.
     /// </summary>
     public static void AddFriendItem(FBFriendItem item)
     {
-        if (!AppFacade.Instance.GetDataManager().FireBaseData.listFriend.ContainsKey(item.id))
+        var friends = AppFacade.Instance.GetDataManager().FireBaseData.listFriend;
+        if (!friends.ContainsKey(item.id))
         {
-            AppFacade.Instance.GetDataManager().FireBaseData.listFriend.Add(item.id,item);
+            friends.Add(item.id,item);
+            AppFacade.Instance.GetDataManager().FireBaseData.listFriend = friends;
         }
 
         FacebookFriendLoad = true;
@@ -153,9 +156,10 @@ public class FaceBookManager : MonoBehaviour
 
     public static void RemoveFriendItem(string id)
     {
-        if (AppFacade.Instance.GetDataManager().FireBaseData.listFriend.ContainsKey(id))
+        var friends = AppFacade.Instance.GetDataManager().FireBaseData.listFriend;
+        if (friends.Remove(id))
         {
-            AppFacade.Instance.GetDataManager().FireBaseData.listFriend.Remove(id);
+            AppFacade.Instance.GetDataManager().FireBaseData.listFriend = friends;
         }
     }
 

@@ -93,9 +93,8 @@ public class GloFriendsPanel : MonoBehaviour
             selfRanking = AppFacade.Instance.GetDataManager().RankData.ScoreRankData.data.myRanking;
 
             tempInfoList = tempInfoList.FindAll(x => x != null);
-            // OrderBy returns a new sequence and its result is discarded here, so tempInfoList
-            // keeps the server order.
-            tempInfoList.OrderBy(x => x.score);
+            // Highest score first, as the ranks count.
+            tempInfoList = tempInfoList.OrderByDescending(x => int.Parse(x.score)).ToList();
 
             var finds = tempInfoList.Find(x => x.deviceId == AppFacade.Instance.GetDataManager().RankData.IdfaID);
 

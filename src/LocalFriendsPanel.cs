@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Com.BDFramework.BeatyEliminate;
 
-public class LocalFriendsPanel : MonoBehaviour
+public class LocalFriendsPanel : MonoBehaviour, IFBListener
 {
 
     //超链
@@ -57,11 +57,16 @@ public class LocalFriendsPanel : MonoBehaviour
                 AppFacade.Instance.GetFireBaseManager().sendInviteGift = true;
             }
 
-           
+            FaceBookManager.RegisterListener(this);
             ShowPanelFriends();
         }
 
 
+    }
+
+    void OnDestroy()
+    {
+        FaceBookManager.RemoveListener(this);
     }
 
     bool NeedShowFBLoginPanel()

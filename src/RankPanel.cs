@@ -1,7 +1,8 @@
 /*
  * Opens the friend leaderboard. On Start it reads the player's score, refreshes the six-hour gift
- * window and sends the invite reward once per Firebase manager flag. When friend data is ready it
- * starts loadData. loadData makes sure the player is in the list, sorts by score and spawns one
+ * window and sends the invite reward once per Firebase manager flag. When friend data is ready, or
+ * once it arrives (it listens to FaceBookManager while open), it starts loadData. loadData makes
+ * sure the player is in the list, sorts by score and spawns one
  * RankInfoCard per entry, passing the ids already gifted.
  */
 using UnityEngine;
@@ -14,7 +15,7 @@ using DG.Tweening;
 using UnityEngine.UI;
 using Com.BDFramework.BeatyEliminate;
 
-public class RankPanel : BasePanel
+public class RankPanel : BasePanel, IFBListener
 {
     //infoCard预设体
 
@@ -41,10 +42,12 @@ public class RankPanel : BasePanel
             AppFacade.Instance.GetFireBaseManager().SendInviteRewardEmail();
             AppFacade.Instance.GetFireBaseManager().sendInviteGift = true;
         }
+        FaceBookManager.RegisterListener(this);
         ShowPanelFriends();
     }
     private void OnDestroy()
     {
+        FaceBookManager.RemoveListener(this);
     }
     MapSidebar mapSidebar;
     public override void SetNecessaryElement(MapSidebar mapsidebar)

@@ -216,6 +216,7 @@ public class WinDialog : MonoBehaviour
         // result as newScore: 1200 + 150 stores 1350. Because of this, and the Previouslevel
         // increment above, the method must run only once per win.
         newScore = AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore += endScore;
+        AppFacade.Instance.GetDataManager().RankData.UpLoadInfos(false);
     }
 
     private void WinDataCollect()

@@ -37,8 +37,10 @@ namespace GameServer
         readonly SaveSync saves;
         readonly Rank rank;
         readonly Lookups lookups;
+        readonly Gifts gifts;
 
-        public Server(string dataFolder, string stateFolder)
+        /// <summary>firebaseDatabase: the Firebase database file of the games (FIREBASE_DATABASE), where /sendGift puts gifts.</summary>
+        public Server(string dataFolder, string stateFolder, string firebaseDatabase = null)
         {
             data = dataFolder;
             Directory.CreateDirectory(stateFolder);
@@ -47,6 +49,7 @@ namespace GameServer
             saves = new SaveSync(Path.Combine(stateFolder, "saves.json"));
             rank = new Rank(Path.Combine(stateFolder, "rank.json"));
             lookups = new Lookups(dataFolder);
+            gifts = new Gifts(firebaseDatabase);
         }
 
         public void Start(int port)
@@ -122,6 +125,8 @@ namespace GameServer
                     return Answer.Json(lookups.CheckCode(form["row"]));
                 case "/api/dictionary/searchvs":
                     return Answer.Json(lookups.Define(form["word"]));
+                case "/sendGift":
+                    return Answer.Json(gifts.Send(form));
             }
             if (path.StartsWith("/api/wordMania/")) return configs.Config(path.Substring("/api/wordMania/".Length), baseUrl);
             if (IsReport(path)) return Answer.Json(new JObject { ["code"] = 200, ["message"] = "ok" });
@@ -129,10 +134,10 @@ namespace GameServer
         }
 
         /// <summary>The reports and posts the game sends and does not read back: analytics (POST /), BigQuery tables,
-        /// logs, email, comments, the word check, Facebook gifts and friends.</summary>
+        /// logs, email, comments, the word check, the Facebook friends check.</summary>
         static bool IsReport(string path) =>
             path == "/" || path.StartsWith("/words/insert") || path.StartsWith("/wordput/insert/") ||
-            path == "/sendGift" || path == "/checkFriends" || path == "/word/thinkphp_5.0.11/public/index.php/test/Wordchecks/wordcheck";
+            path == "/checkFriends" || path == "/word/thinkphp_5.0.11/public/index.php/test/Wordchecks/wordcheck";
 
         /// <summary>A url-encoded form body; the dictionary's body starts with "&amp;".</summary>
         static NameValueCollection Form(string body)

@@ -170,7 +170,7 @@ namespace UnityEngine
             switch (waitingFor)
             {
                 case WaitForEndOfFrame _: return endOfFrame;
-                case WaitForSeconds _: return !endOfFrame && Time.time >= resumeAt;
+                case WaitForSeconds _: return !endOfFrame && Time.time >= resumeAt && Time.frameCount > yieldFrame; // never the frame it began
                 case CustomYieldInstruction c: return !endOfFrame && !c.keepWaiting;
                 case Coroutine other: return !endOfFrame && other.done;
                 case AsyncOperation op: return !endOfFrame && op.isDone;

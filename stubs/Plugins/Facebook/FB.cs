@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): no Facebook app or server. Init succeeds; a login answers
-// as cancelled unless the setting FB_USER_ID names a user, who is then logged in with no friends (the login is kept
-// in the data folder, as on a device); Graph requests answer from that user; shares and app requests answer
-// cancelled (no dialogs); app events are written to the log.
+// as cancelled unless the setting FB_USER_ID names a user, who is then logged in (the login is kept in the data folder,
+// as on a device), his friends who play being the ids of the setting FB_FRIEND_IDS (comma separated); Graph requests
+// answer from that user; a share is posted as that user (cancelled while logged out); app requests answer cancelled
+// (no dialogs); app events are written to the log.
 // Callbacks arrive on the next frame, on the frame loop's thread, as the SDK's do after its native dialogs.
 using System;
 using System.Collections.Generic;
@@ -127,8 +128,9 @@ namespace Facebook.Unity
             Debug.Log("FB.LogOut");
         }
 
-        /// <summary>Answers "me" with the user's id and name and every edge of "me" (friends, requests...) with an
-        /// empty list, since the user has no friends; anything else is an error, as is any request while logged out.</summary>
+        /// <summary>Answers "me" with the user's id and name, "me/friends" with the friends of FB_FRIEND_IDS and every other
+        /// edge of "me" (requests, invitable friends...) with an empty list; anything else is an error, as is any request
+        /// while logged out.</summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
         {
             Later(() =>
@@ -139,6 +141,9 @@ namespace Facebook.Unity
                     result = Result.Failure("An active access token must be used to query information about the current user.");
                 else if (path == "me")
                     result = Result.Of(new { id = AccessToken.CurrentAccessToken.UserId, name = "User " + AccessToken.CurrentAccessToken.UserId });
+                else if (path == "me/friends")
+                    result = Result.Of(new { data = (Application.Setting("FB_FRIEND_IDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)
+                        .Select(id => new { id = id.Trim(), name = "User " + id.Trim() }) });
                 else if (path.StartsWith("me/") && path.IndexOf('/', 3) < 0)
                     result = Result.Of(new { data = new object[0] });
                 else
@@ -148,10 +153,12 @@ namespace Facebook.Unity
             });
         }
 
+        /// <summary>Posts the link as the logged-in user; logged out, there is no share dialog and it answers cancelled.</summary>
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
         {
-            Debug.Log("FB.ShareLink " + contentURL + ": cancelled (no share dialog)");
-            Later(() => callback?.Invoke(Result.Cancel()));
+            string user = IsLoggedIn ? AccessToken.CurrentAccessToken.UserId : null;
+            Debug.Log("FB.ShareLink " + contentURL + (user == null ? ": cancelled (no share dialog)" : ": posted by " + user));
+            Later(() => callback?.Invoke(user == null ? Result.Cancel() : Result.Of(new { postId = user + "_" + DateTime.UtcNow.Ticks })));
         }
 
         /// <summary>Answers cancelled: there is no request dialog (and the user has no friends to ask).</summary>

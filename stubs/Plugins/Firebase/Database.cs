@@ -1,9 +1,13 @@
 // Stand-in for the Firebase Realtime Database (Firebase.Database): no Firebase server, so the database is an
-// in-memory JSON tree, one per data folder (one install), that stores what is written and raises its listeners.
-// Writes and reads complete at once (their tasks are already completed); listeners are called on the frame loop's
-// thread at the start of the next frame, first with the current data when they are added, then after each change.
+// in-memory JSON tree, one per data folder (one install), that stores what is written and raises its listeners; the
+// setting FIREBASE_DATABASE names a file that holds the tree instead, shared by the installs (and the game-server
+// stand-in's functions) that name it, as one Firebase project is. Writes and reads complete at once (their tasks are
+// already completed); listeners are called on the frame loop's thread at the start of the next frame, first with the
+// current data when they are added, then after each change made here. Arrays are stored as objects keyed 0..n-1 and
+// read back as arrays, as the server does.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -34,6 +38,24 @@ namespace Firebase.Database
         public DatabaseReference GetReference(string path) => new DatabaseReference(this, DatabaseReference.Join("", path));
 
         internal static string[] Segments(string path) => path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+
+        static string SharedFile => Application.Setting("FIREBASE_DATABASE");
+
+        /// <summary>Reads the shared tree, when there is one, as it stands now.</summary>
+        internal void Load()
+        {
+            string file = SharedFile;
+            if (!string.IsNullOrEmpty(file)) root = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+        }
+
+        void Save()
+        {
+            string file = SharedFile;
+            if (string.IsNullOrEmpty(file)) return;
+            string next = file + "." + Guid.NewGuid().ToString("N");
+            File.WriteAllText(next, root.ToString(Formatting.None));
+            File.Move(next, file, true);
+        }
 
         internal JToken Get(string path)
         {
@@ -94,7 +116,9 @@ namespace Firebase.Database
             var raised = new List<Action>();
             lock (gate)
             {
+                Load();
                 change();
+                Save();
                 foreach (Listener l in listeners) l.Refresh(raised);
             }
             foreach (Action a in raised) Engine.QueueOnMainThread(a);
@@ -106,6 +130,7 @@ namespace Firebase.Database
             var raised = new List<Action>();
             lock (gate)
             {
+                Load();
                 listeners.Add(listener);
                 listener.Refresh(raised);
             }
@@ -209,7 +234,11 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync()
         {
-            lock (database.gate) return Task.FromResult(new DataSnapshot(Evaluate()));
+            lock (database.gate)
+            {
+                database.Load();
+                return Task.FromResult(new DataSnapshot(Evaluate()));
+            }
         }
 
         public event EventHandler<ValueChangedEventArgs> ValueChanged
@@ -253,7 +282,16 @@ namespace Firebase.Database
 
         public bool Exists => token != null;
 
-        public string GetRawJsonValue() => token?.ToString(Formatting.None);
+        public string GetRawJsonValue() => Arrays(token)?.ToString(Formatting.None);
+
+        /// <summary>Objects keyed 0..n-1 read as arrays.</summary>
+        static JToken Arrays(JToken node)
+        {
+            if (!(node is JObject obj)) return node;
+            var children = obj.Properties().Select(p => new JProperty(p.Name, Arrays(p.Value))).ToList();
+            bool list = children.Select((p, i) => p.Name == i.ToString()).All(same => same);
+            return list ? (JToken)new JArray(children.Select(p => p.Value)) : new JObject(children);
+        }
     }
 
     public sealed class ValueChangedEventArgs : EventArgs
