@@ -217,6 +217,8 @@ namespace Game.Tests
             Boot();
             Login();
             WinFirstLevel();
+            // The level's sync found its own earlier save, not a further one: no choice offered.
+            Assert.Null(GameObject.Find("TipSyncDataChooseDialog(Clone)"));
 
             // The second device: a new data folder, the same Facebook user.
             Engine.Reset();
