@@ -14,9 +14,9 @@ public static partial class SceneTable
         Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
         Scenes.Register("map", ChapterMap);
-        Scenes.Register(SceneDefine.MAP_SCENE, Map);
+        Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
-        Scenes.Register(PreloadDefine.DAILY_SCENE, () => Level(typeof(DailyGame)));
+        Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
         Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(

@@ -58,6 +58,12 @@ public class DailyGame : BaseGame {
 
     private IEnumerator StartGuide() {
         yield return new WaitForSeconds(1f);
+        // The guide names the butterfly's word and is done once that word is found.
+        string word = FindAnUnSolvedAnswer();
+        _userguid.InitUserGuide(UserGuide.GuideType.DailyWordGuide);
+        yield return new WaitWhile(() => !wordList.Find(w => w.answer == word).hasFind);
+        CPlayerPrefs.SetBool("noviceguidance_dailyword", true);
+        _userguid.InitUserGuide(UserGuide.GuideType.None);
     }
 
     /// <summary>
@@ -267,6 +273,15 @@ public class DailyGame : BaseGame {
         BetaLog.Log.Info("弹出每日挑战win界面", properties: null);
         yield return new WaitForSeconds(2.5f);
         gameAniComp.WinDialogPopupOpt();
+        DialogController.instance.ShowDialog(DialogType.DailyRewardWinDialog);
+        // A win earns the day's three stars, which the map shows on its return; the next daily
+        // game opens the next daily level.
+        DateTime today = DateTime.Now;
+        CUtils.SetDailyStars(today.Year, today.Month, today.Day, 3);
+        AppFacade.Instance.GetDataManager().ProcessData.dailyGetStar = 3;
+        AppFacade.Instance.GetDataManager().LevelData.DailyLevelIndex++;
+        yield return new WaitWhile(DialogController.instance.IsDialogShowing);
+        AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE);
     }
 
     protected override void GetLevelProgress() {

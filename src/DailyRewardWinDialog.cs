@@ -45,9 +45,11 @@ public class DailyRewardWinDialog : Dialog
 	private void readSignCount()
 	{
 		System.IO.StreamReader file =
-			new System.IO.StreamReader(Application.dataPath + "/Resources/data/dailyreward.json");
+			new System.IO.StreamReader(Application.dataPath + "/Resources/Data/dailyreward.json");
 		string strReadJson = file.ReadToEnd();
 		jd = LitJson.JsonMapper.ToObject(strReadJson);
+		// The table (GDData's too) holds each reward as the text of its [id, count] list.
+		for (int i = 0; i < jd.Count; i++) jd[i]["reward"] = LitJson.JsonMapper.ToObject(jd[i]["reward"].ToString());
 
 
 		// follow ranges from 1 to 1199, so the "per" weights are expected to total about 1200.

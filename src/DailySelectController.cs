@@ -1,6 +1,6 @@
 /*
  * Controller of the map's daily puzzle selection: whether today's puzzle was played, the locked
- * hint, the star effect after a daily game, and the stone the player last clicked.
+ * hint, the star effect and today's stars after a daily game, and the stone the player last clicked.
  */
 using System;
 using UnityEngine;
@@ -12,6 +12,7 @@ public class DailySelectController : MonoBehaviour
 
     public GameObject getStarEffect;
     public Text getStarText;
+    public MapDailyTodayStars todayStars;
 
     [NonSerialized] public int CurrentClickNum;
     [NonSerialized] public Sprite CurrentClickSprite;
@@ -42,6 +43,7 @@ public class DailySelectController : MonoBehaviour
     {
         getStarText.text = "x" + star;
         getStarEffect.SetActive(true);
+        todayStars.ShowStars(star);
         Sound.instance.Play(Sound.Others.ProgressIncrease);
     }
 }

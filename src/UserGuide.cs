@@ -25,6 +25,7 @@ public class UserGuide : MonoBehaviour
         HintButterflyGuide,
         CoinButterflyGuide,
         MoveButterflyGuide,
+        DailyWordGuide,
     }
 
     /// <summary>
@@ -64,6 +65,7 @@ public class UserGuide : MonoBehaviour
     private GameObject HintButterflyGuide;
     private GameObject CoinButterflyGuide;
     private GameObject MoveButterflyGuide;
+    private GameObject DailyWordGuide;
 
 
     private const string CatchGuidePath = @"userguide/CatchGuide";
@@ -75,6 +77,7 @@ public class UserGuide : MonoBehaviour
     private const string HintButterflyGuidePath = @"userguide/HintButterflyGuide";
     private const string CoinButterflyGuidePath = @"userguide/CoinButterflyGuide";
     private const string MoveButterflyGuidePath = @"userguide/MoveButterflyGuide";
+    private const string DailyWordGuidePath = @"userguide/DailyWordGuide";
 
     public RawImage maskImage;
     public LevelMaster _levelMaster;
@@ -133,6 +136,7 @@ public class UserGuide : MonoBehaviour
         HintButterflyGuide = null;
         CoinButterflyGuide = null;
         MoveButterflyGuide = null;
+        DailyWordGuide = null;
 
         guideObjects.Clear();
     }
@@ -351,6 +355,23 @@ public class UserGuide : MonoBehaviour
                         this.guideObjects.Add(this.MoveButterflyGuide);
                     }
                     this.guideGameObject = this.MoveButterflyGuide;
+                    this.guideGameObject.SetActive(true);
+
+                    break;
+                }
+            // Names the word to find; like the catch guide's first step it leaves line drawing enabled.
+            case UserGuide.GuideType.DailyWordGuide:
+                {
+                    this.maskImage.enabled = true;
+                    this.maskImage.SetColorAlpha(0);
+                    this._pan.lineDrawer.canControl = true;
+                    if (this.DailyWordGuide == null)
+                    {
+                        this.DailyWordGuide = Instantiate(Resources.Load(DailyWordGuidePath) as GameObject, base.transform);
+                        this.guideObjects.Add(this.DailyWordGuide);
+                    }
+                    this.guideGameObject = this.DailyWordGuide;
+                    this.guideGameObject.GetComponent<DailyWordGuide>().SetText(this._levelMaster.gamePtr.FindAnUnSolvedAnswer());
                     this.guideGameObject.SetActive(true);
 
                     break;

@@ -128,17 +128,17 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                string rootName = path.Split('/')[0];
-                foreach (GameObject root in Engine.LiveObjects().Where(g => g.transform.parent == null && g.name == rootName && g.activeInHierarchy))
-                {
-                    Transform t = path.Length == rootName.Length ? root.transform : root.transform.Find(path.Substring(rootName.Length + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
+                return Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && EndsWithPath(g.transform, name));
             return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+
+        /// <summary>A path "a/b" names b under a anywhere in the hierarchy; "/a/b" only with a a root, as Unity reads it.</summary>
+        static bool EndsWithPath(Transform t, string path)
+        {
+            string[] names = path.TrimStart('/').Split('/');
+            for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+                if (t == null || t.name != names[i]) return false;
+            return !path.StartsWith("/") || t == null;
         }
     }
 
