@@ -140,6 +140,7 @@ public static partial class SceneTable
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
         PlayScene.Wire(pool, board, master);
+        WireLevelJobs(pool, board, master);
         Build(new[] { skin, Camera(), pool, board, master, Dialogs() }.Where(r => r != null).ToArray());
     }
 
@@ -182,6 +183,7 @@ public static partial class SceneTable
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

@@ -357,7 +357,7 @@ class DictionaryNetwork
 
             Stream postStream = request.EndGetRequestStream(asyncResult);
             byte[] bytes = Encoding.UTF8.GetBytes(postData);
-            postStream.Write(bytes, 0, postData.Length);
+            postStream.Write(bytes, 0, bytes.Length);
             postStream.Close();
 
             var result = request.BeginGetResponse(ResponseCallback, request);

@@ -1,5 +1,6 @@
 /*
- * The bonus-word box of the play screen. It remembers the extra words found in this level, shows
+ * The bonus-word box of the play screen. It remembers the extra words found in this level (and
+ * hands them to PlayerData, whose list ExtraWordDialog shows), shows
  * whether the bonus words are unlocked and how far the bonus progress is, and opens the reward box
  * once the progress reaches its target (the box takes the target off the progress when it opens).
  */
@@ -42,6 +43,7 @@ public class ExtraWordComponent : MonoBehaviour
             return true;
         }
         extraWords.Add(word);
+        AppFacade.Instance.GetDataManager().PlayerData.SetExtraWords(extraWords);
         return false;
     }
 

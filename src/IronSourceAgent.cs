@@ -6,7 +6,8 @@
  * height, no launch from a notification, and no spelling service to flag a word. The push
  * permission is granted (1) until the app removes it (0). Ad calls are handed on to IronSource.Agent
  * with the limits the app sets: no ads but rewarded videos once disabled, interstitials at most
- * maxCount times and no sooner than waitTime seconds apart.
+ * maxCount times and no sooner than waitTime seconds apart. How each rewarded video ends goes to
+ * GDAd's native hooks, as the native side reports it.
  */
 using System.Globalization;
 using UnityEngine;
@@ -22,6 +23,13 @@ public static class IronSourceAgent
     private static float lastInterstitialTime = float.MinValue;
     private static bool bannerShown;
     private static int notificationState = 1;
+
+    static IronSourceAgent()
+    {
+        IronSourceEvents.onRewardedVideoAdRewardedEvent += placement => GDAd.NativeOnRewardAdSuccess("{\"placement_name\":\"" + placement.getPlatform() + "\"}");
+        IronSourceEvents.onRewardedVideoAdShowFailedEvent += error => GDAd.NativeOnRewardAdFailed("{}");
+        IronSourceEvents.onRewardedVideoAdClosedEvent += GDAd.NativeOnRewardAdClosed;
+    }
 
     public static void InitAdlib()
     {

@@ -37,7 +37,11 @@ public class KeyEventManager : MonoBehaviour
         }
     }
 
-    void Update()
+    /// <summary>
+    /// After every Update, so a scene's own back handling (FirstSceneController) still sees the dialog that this
+    /// press closes.
+    /// </summary>
+    void LateUpdate()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {

@@ -123,7 +123,7 @@ public class SettingPanel : BasePanel
 
     public void ClickSelectHowToPlay()
     {
-        DialogController.instance.ShowDialog(DialogType.HowtoPlay);
+        DialogController.instance.ShowDialog(DialogType.SelectHowToPlayDialog);
     }
 
 

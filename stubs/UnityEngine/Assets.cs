@@ -226,16 +226,43 @@ namespace UnityEngine
         }
 
         /// <summary>A "Child/Path TypeName" line of a prefab file gives that child of the root (a placeholder of one of
-        /// the root's fields) the component.</summary>
+        /// the root's fields) the component; "Child/Path Other/Path" puts the child under the other one; "Child/Path
+        /// member Other/Path" points the member (a property of one of the child's components) at the object at the
+        /// other path, made where it is missing.</summary>
         static GameObject ChildComponents(GameObject prefab, Func<string, byte[]> file)
         {
-            foreach (string[] line in PrefabLines(file).Where(l => l.Length == 2))
+            foreach (string[] line in PrefabLines(file).Where(l => l.Length > 1))
             {
                 Transform child = prefab.transform.Find(line[0]);
                 Type type = ComponentType(line[1]);
-                if (child != null && type != null) child.gameObject.AddComponent(type);
+                if (child == null) continue;
+                if (line.Length == 3)
+                {
+                    Transform target = Made(prefab.transform, line[2]);
+                    System.Reflection.PropertyInfo member = child.GetComponents<Component>().Select(c => c.GetType().GetProperty(line[1]))
+                        .FirstOrDefault(p => p != null && p.CanWrite && p.PropertyType.IsInstanceOfType(target));
+                    member?.SetValue(child.GetComponents<Component>().First(c => member.DeclaringType.IsInstanceOfType(c)), target);
+                }
+                else if (type != null) child.gameObject.AddComponent(type);
+                else if (prefab.transform.Find(line[1]) != null) child.SetParent(prefab.transform.Find(line[1]), false);
             }
             return prefab;
+        }
+
+        /// <summary>The object at the path under root, its missing parts made.</summary>
+        static Transform Made(Transform root, string path)
+        {
+            foreach (string name in path.Split('/'))
+            {
+                Transform next = root.Find(name);
+                if (next == null)
+                {
+                    next = new GameObject(name, false).transform;
+                    next.SetParentRaw(root);
+                }
+                root = next;
+            }
+            return root;
         }
 
         static IEnumerable<string[]> PrefabLines(Func<string, byte[]> file)

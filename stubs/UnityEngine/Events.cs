@@ -1,4 +1,7 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent, which call their run-time listeners in order.
+// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent, which call their persistent calls (those a
+// scene or prefab file holds: a target and its method's name, which Instantiate points at the copy) and then their
+// run-time listeners, in order.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -9,6 +12,16 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
+        internal readonly List<KeyValuePair<Object, string>> persistentCalls = new List<KeyValuePair<Object, string>>();
+
+        /// <summary>The stand-in's inspector wiring (not a Unity member): a call of target's method that copies keep.</summary>
+        public void AddPersistentListener(Object target, string methodName) { persistentCalls.Add(new KeyValuePair<Object, string>(target, methodName)); }
+
+        protected void InvokePersistent()
+        {
+            foreach (var call in persistentCalls.ToArray()) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), call.Key, call.Value))();
+        }
+
         public abstract void RemoveAllListeners();
     }
 
@@ -18,7 +31,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public override void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase

@@ -156,8 +156,14 @@ namespace UnityEngine
                 foreach (object item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
                 return list;
             }
-            if (value is Events.UnityEventBase)
-                return Activator.CreateInstance(t, true); // listeners added at run time are not copied
+            if (value is Events.UnityEventBase unityEvent)
+            {
+                // Listeners added at run time are not copied; persistent calls are, pointed into the copy.
+                var copy = (Events.UnityEventBase)Activator.CreateInstance(t, true);
+                foreach (var call in unityEvent.persistentCalls)
+                    copy.persistentCalls.Add(new KeyValuePair<Object, string>((Object)CopyValue(call.Key, map, depth + 1), call.Value));
+                return copy;
+            }
             if ((t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == typeof(Object).Assembly)
                 && !t.IsValueType && !typeof(Delegate).IsAssignableFrom(t))
             {
