@@ -226,15 +226,15 @@ namespace UnityEngine
         }
 
         /// <summary>A "Child/Path TypeName" line of a prefab file gives that child of the root (a placeholder of one of
-        /// the root's fields) the component; "Child/Path Other/Path" puts the child under the other one; "Child/Path
+        /// the root's fields, made where it is missing) the component; "Child/Path Other/Path" puts the child under the other one; "Child/Path
         /// member Other/Path" points the member (a property of one of the child's components) at the object at the
         /// other path, made where it is missing.</summary>
         static GameObject ChildComponents(GameObject prefab, Func<string, byte[]> file)
         {
             foreach (string[] line in PrefabLines(file).Where(l => l.Length > 1))
             {
-                Transform child = prefab.transform.Find(line[0]);
                 Type type = ComponentType(line[1]);
+                Transform child = line.Length == 2 && type != null ? Made(prefab.transform, line[0]) : prefab.transform.Find(line[0]);
                 if (child == null) continue;
                 if (line.Length == 3)
                 {

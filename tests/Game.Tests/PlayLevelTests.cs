@@ -14,14 +14,14 @@ namespace Game.Tests
     /// </summary>
     public class PlayLevelTests : EngineTest
     {
-        static void Click(string path)
+        internal static void Click(string path)
         {
             EventSystem.Click(GameObject.Find(path));
             Engine.RunFrames(120);
         }
 
         /// <summary>Mouse down on the first letter, over the others, up on the last, a frame each, as play's drag.</summary>
-        static void Drag(Pan pan, string word)
+        internal static void Drag(Pan pan, string word)
         {
             Vector3[] points = word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
             foreach (Vector3 point in points)
@@ -33,7 +33,7 @@ namespace Game.Tests
             Engine.RunFrames(2);
         }
 
-        static string Letters(ClassicGame game) => string.Concat(game._pan.panLettersList.Select(l => l.letter));
+        internal static string Letters(ClassicGame game) => string.Concat(game._pan.panLettersList.Select(l => l.letter));
 
         [Fact]
         public void PlayingTheFirstLevelFillsTheGridCountsTheBonusWordRefusesAWrongOneAndLoadsTheNextLevel()
