@@ -142,6 +142,7 @@ public static partial class SceneTable
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
         PlayScene.Wire(pool, board, master);
+        WireLevelJobs(pool, board, master);
         Build(new[] { skin, Camera(), pool, board, master, Dialogs() }.Where(r => r != null).ToArray());
     }
 
@@ -186,6 +187,7 @@ public static partial class SceneTable
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
         { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
+        { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)
