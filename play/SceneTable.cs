@@ -21,10 +21,9 @@ public static partial class SceneTable
         Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
             Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
-            Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, HalloweenMap);
         Scenes.Register("TestMain", TestMain);
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, HalloweenGame);
     }
 
     /// <summary>The first scene: the start script and what lives across scenes.</summary>
@@ -117,6 +116,7 @@ public static partial class SceneTable
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
             Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+        HalloweenItem();
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>

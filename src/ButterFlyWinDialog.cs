@@ -74,6 +74,12 @@ public class ButterFlyWinDialog : InGameDialog
         {
             newScore = AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore;
         }
+        if (CUtils.IsHalloweenGame())
+        {
+            // A won event level moves the event on; the event map reads the outcome when it loads again.
+            AppFacade.Instance.GetDataManager().BigActivitysdata.halloweenType = LevelData.ButterflyModeQuitType.Win;
+            AppFacade.Instance.GetDataManager().BigActivitysdata.localHalloweenData.playedLevel++;
+        }
         int currentSubworld = AppFacade.Instance.GetDataManager().LevelData.ButterflyCurrentSubworld;
         int currentLevel = AppFacade.Instance.GetDataManager().LevelData.ButterflyCurrentLevel;
         winMask.enabled = true;
@@ -178,7 +184,7 @@ public class ButterFlyWinDialog : InGameDialog
     {
         if (canClicked)
         {
-            AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("Login", LoadSceneMode.Single);
+            AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(CUtils.IsHalloweenGame() ? PreloadDefine.COMMON_HALLOWEEN_MAP : "Login", LoadSceneMode.Single);
         }
     }
 

@@ -51,8 +51,9 @@ public class HalloweenNextTurnDialog : MonoBehaviour
 		isPlayOnButtonClicked = true;
 		Sound.instance.PlayButton(Sound.Button.Default);
 
-		// This starts a new round: the turn goes up by one, no levels are played yet, and
-		// rewardBoxIndex is -1 so no box counts as opened.
+		// This starts a new round: the turn goes up by one, no levels are played yet, so no last
+		// level's outcome is left to show, and rewardBoxIndex is -1 so no box counts as opened.
+		AppFacade.Instance.GetDataManager().BigActivitysdata.halloweenType = LevelData.ButterflyModeQuitType.None;
 		AppFacade.Instance.GetDataManager().BigActivitysdata.localHalloweenData.turn++;
 		AppFacade.Instance.GetDataManager().BigActivitysdata.localHalloweenData.playedLevel =0;
 		AppFacade.Instance.GetDataManager().BigActivitysdata.localHalloweenData.rewardBoxIndex = -1;

@@ -1,0 +1,66 @@
+// The Halloween event's scene parts: the event item that the map offers while the event is open, and the event map
+// ("HalloweenMap"), whose one sub-world page is used in place with its five level buttons and two reward boxes, its
+// in-scene dialogs hidden until the map shows them.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SceneTable
+{
+    /// <summary>The map's Halloween event item (OnLineHalloweenItem, its PlayClick wired in the scene), made as the events
+    /// panel makes it: only while the event is open.</summary>
+    static void HalloweenItem()
+    {
+        if (AppFacade.Instance.GetDataManager().BigActivitysdata.bigActivityOpen)
+            Build(Root("HalloweenItem", typeof(OnLineHalloweenItem)));
+    }
+
+    static void HalloweenMap()
+    {
+        GameObject root = Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack));
+        Child(root, "Back", typeof(Button));
+        var map = root.GetComponent<HalloweenMapController>();
+        var subworld = map.SubWorldPrefab6.AddComponent<HalloweenSubworld>();
+        map.SubWorldPrefab6.AddComponent<Animator>();
+        subworld.buttons = Enumerable.Range(1, 5).Select(i =>
+            Child(map.SubWorldPrefab6, "Level" + i, typeof(Button), typeof(HalloweenLevelButton)).GetComponent<HalloweenLevelButton>()).ToArray();
+        subworld.giftBoxs = Enumerable.Range(1, 2).Select(i =>
+            Child(map.SubWorldPrefab6, "Box" + i, typeof(Button), typeof(HalloweenGiftBox)).GetComponent<HalloweenGiftBox>()).ToArray();
+
+        // The reward box dialog: a gift icon (DailySignChildGift) per reward, in one of its two gift slots.
+        HalloweenRewardDialog reward = map.giftBoxDialog;
+        reward.IconNumPrefab = GiftIconPrefab(reward.IconNumPrefab);
+        reward.IconSalePrefab = GiftIconPrefab(reward.IconSalePrefab);
+        reward.GiftContainer = new[] { Child(reward.gameObject, "Gift1"), Child(reward.gameObject, "Gift2") };
+        foreach (Dialog dialog in new Dialog[] { map.taldaNorDialog, reward })
+        {
+            dialog.isStatic = true;
+            dialog.gameObject.SetActive(false);
+        }
+        foreach (GameObject hidden in new[] { map.nextTurnDialog.gameObject, map.fullWinDialog.gameObject, map.guideMask, map.halloweenBoxGuide, map.halloweenLoseGuide })
+            hidden.SetActive(false);
+        Build(Camera(), root, Dialogs());
+    }
+
+    /// <summary>The event's level scene: the butterfly game, whose win dialog (ButterFlyWinDialog) waits inactive on
+    /// its winDialog until the level is won; its ad button fades with a CanvasGroup, and it shows one of four chapter
+    /// reward icons (coins, three hints: blank art).</summary>
+    static void HalloweenGame()
+    {
+        Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment));
+        var game = UnityEngine.Object.FindObjectOfType<ButterFlyGame>();
+        if (game.winDialog.GetComponent<ButterFlyWinDialog>() != null) return;
+        game.winDialog.SetActive(false);
+        var win = game.winDialog.AddComponent<ButterFlyWinDialog>();
+        UnityEngine.Object.DestroyImmediate(win.butterflyGame.gameObject);
+        win.butterflyGame = game;
+        win.adButton.gameObject.AddComponent<CanvasGroup>();
+        win.rewardSprites = Enumerable.Range(0, 4).Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
+    }
+
+    static GameObject GiftIconPrefab(GameObject placeholder)
+    {
+        UnityEngine.Object.DestroyImmediate(placeholder);
+        return Engine.NewPrefab("GiftIcon", null, typeof(DailySignChildGift));
+    }
+}
