@@ -1,6 +1,7 @@
-// The Halloween event's scene parts: the event item that the map offers while the event is open, and the event map
+// The Halloween event's scene parts: the event item that the map offers while the event is open, the event map
 // ("HalloweenMap"), whose one sub-world page is used in place with its five level buttons and two reward boxes, its
-// in-scene dialogs hidden until the map shows them.
+// in-scene dialogs hidden until the map shows them, and the butterfly level scene that its levels load, with its win
+// dialog (the chapter map's levels load it too).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,10 +43,10 @@ public static partial class SceneTable
         Build(Camera(), root, Dialogs());
     }
 
-    /// <summary>The event's level scene: the butterfly game, whose win dialog (ButterFlyWinDialog) waits inactive on
-    /// its winDialog until the level is won; its ad button fades with a CanvasGroup, and it shows one of four chapter
-    /// reward icons (coins, three hints: blank art).</summary>
-    static void HalloweenGame()
+    /// <summary>A butterfly level scene (ButterFlyGameScene, and the event's HalloweenGameScene): the butterfly game,
+    /// whose win dialog (ButterFlyWinDialog) waits inactive on its winDialog until the level is won; its ad button fades
+    /// with a CanvasGroup, and it shows one of four chapter reward icons (coins, three hints: blank art).</summary>
+    static void ButterflyLevel()
     {
         Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment));
         var game = UnityEngine.Object.FindObjectOfType<ButterFlyGame>();

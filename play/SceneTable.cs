@@ -13,17 +13,18 @@ public static partial class SceneTable
     {
         Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
-        Scenes.Register("map", ChapterMap);
+        Scenes.Register("AsyncLoadScene", AsyncLoad);
+        Scenes.Register("SelectWorld", SelectWorld);
         Scenes.Register(SceneDefine.MAP_SCENE, Map);
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
         Scenes.Register(PreloadDefine.DAILY_SCENE, () => Level(typeof(DailyGame)));
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
-        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, ButterflyLevel);
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
             Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
         Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, HalloweenMap);
         Scenes.Register("TestMain", TestMain);
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, HalloweenGame);
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, ButterflyLevel);
     }
 
     /// <summary>The first scene: the start script and what lives across scenes.</summary>
@@ -93,11 +94,6 @@ public static partial class SceneTable
         UnityEngine.Object.DestroyImmediate(list.goItemPrefab);
         list.goItemPrefab = row;
         Build(Camera(), root);
-    }
-
-    static void ChapterMap()
-    {
-        Build(Camera(), Root("MapUI", typeof(MapUI)), Dialogs());
     }
 
     static void Map()
@@ -181,7 +177,7 @@ public static partial class SceneTable
 
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
-        { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" }, { "LifeBuyDialog", "LifeStatusDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The first scene's start: adds the managers, starts Facebook and the loading of bundles, word libraries and
-/// configs, then moves on to the home scene once AppConnectSer reports them loaded and the save is synced.
+/// configs, then moves on to the home scene (or its own loading screen) once AppConnectSer reports them loaded and the
+/// save is synced.
 /// </summary>
 public class GameLauncher : MonoBehaviour
 {
@@ -19,7 +20,13 @@ public class GameLauncher : MonoBehaviour
         AppFacade.Instance.GetDataSyncManager().OnAppStart(() =>
         {
             GD.OnLoadingFinish();
-            AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.LOGIN_SCENE);
+            // A start that shows its own loading screen (AsyncLoadScene, waiting inactive under the launcher) hands on to
+            // it, and it opens its scene; else the home scene opens.
+            AsyncLoadScene loading = gameObject.GetComponentInChildren<AsyncLoadScene>(true);
+            if (loading != null)
+                loading.gameObject.SetActive(true);
+            else
+                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.LOGIN_SCENE);
         });
     }
 }

@@ -226,14 +226,24 @@ namespace UnityEngine
         }
 
         /// <summary>A "Child/Path TypeName" line of a prefab file gives that child of the root (a placeholder of one of
-        /// the root's fields) the component.</summary>
+        /// the root's fields, or a child made on the path where there is none) the component.</summary>
         static GameObject ChildComponents(GameObject prefab, Func<string, byte[]> file)
         {
             foreach (string[] line in PrefabLines(file).Where(l => l.Length == 2))
             {
-                Transform child = prefab.transform.Find(line[0]);
+                Transform child = prefab.transform;
+                foreach (string name in line[0].Split('/'))
+                {
+                    Transform next = child.Find(name);
+                    if (next == null)
+                    {
+                        next = new GameObject(name, false).transform;
+                        next.SetParentRaw(child);
+                    }
+                    child = next;
+                }
                 Type type = ComponentType(line[1]);
-                if (child != null && type != null) child.gameObject.AddComponent(type);
+                if (type != null) child.gameObject.AddComponent(type);
             }
             return prefab;
         }
