@@ -1,6 +1,6 @@
 // The Halloween event's scene parts: the event item that the map offers while the event is open, the event map
 // ("HalloweenMap"), whose one sub-world page is used in place with its five level buttons and two reward boxes, its
-// in-scene dialogs hidden until the map shows them, and the butterfly level scene that its levels load, with its win
+// in-scene dialogs hidden until the map shows them and its back button (HalloweenMapBack) going back to the map, and the butterfly level scene that its levels load, with its win
 // dialog (the chapter map's levels load it too).
 using System.Linq;
 using UnityEngine;
@@ -18,9 +18,9 @@ public static partial class SceneTable
 
     static void HalloweenMap()
     {
-        GameObject root = Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack));
-        Child(root, "Back", typeof(Button));
+        GameObject root = Root("HalloweenMap", typeof(HalloweenMapController));
         var map = root.GetComponent<HalloweenMapController>();
+        map.BackBtn.gameObject.AddComponent<Button>().onClick.AddListener(map.BackBtn.QuitToMap);
         var subworld = map.SubWorldPrefab6.AddComponent<HalloweenSubworld>();
         map.SubWorldPrefab6.AddComponent<Animator>();
         subworld.buttons = Enumerable.Range(1, 5).Select(i =>
