@@ -13,18 +13,18 @@ public static partial class SceneTable
     {
         Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
-        Scenes.Register("map", ChapterMap);
+        Scenes.Register("AsyncLoadScene", AsyncLoad);
+        Scenes.Register("SelectWorld", SelectWorld);
         Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
         Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
-        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, ButterflyLevel);
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
             Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
-            Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, HalloweenMap);
         Scenes.Register("TestMain", TestMain);
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, ButterflyLevel);
     }
 
     /// <summary>The first scene: the start script and what lives across scenes.</summary>
@@ -96,11 +96,6 @@ public static partial class SceneTable
         Build(Camera(), root);
     }
 
-    static void ChapterMap()
-    {
-        Build(Camera(), Root("MapUI", typeof(MapUI)), Dialogs());
-    }
-
     static void Map()
     {
         GameObject canvas = Root("MapCanvas", typeof(MapCanvas), typeof(MapView));
@@ -119,6 +114,7 @@ public static partial class SceneTable
             Dialogs());
         MapSocial();
         Build(LimitSaleButton());
+        HalloweenItem();
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -185,7 +181,7 @@ public static partial class SceneTable
 
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
-        { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" }, { "LifeBuyDialog", "LifeStatusDialog" },
         { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
         { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
     };
