@@ -31,7 +31,7 @@ public static partial class SceneTable
     static void Init()
     {
         GameObject platform = Root("GDPlatform", typeof(AudioSource), typeof(GDAudio), typeof(GDPlatform));
-        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils));
+        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(Notice), typeof(UICamera), typeof(MonoUtils));
         UnityEngine.Object.DontDestroyOnLoad(managers);
         Build(
             managers,
@@ -115,8 +115,8 @@ public static partial class SceneTable
             canvas,
             sidebar,
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
-            Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+        MapPanels(sidebar);
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -182,6 +182,7 @@ public static partial class SceneTable
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

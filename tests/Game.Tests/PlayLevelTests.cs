@@ -21,7 +21,7 @@ namespace Game.Tests
         }
 
         /// <summary>Mouse down on the first letter, over the others, up on the last, a frame each, as play's drag.</summary>
-        static void Drag(Pan pan, string word)
+        internal static void Drag(Pan pan, string word)
         {
             Vector3[] points = word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
             foreach (Vector3 point in points)
@@ -42,9 +42,10 @@ namespace Game.Tests
             SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
             DataManager data = AppFacade.Instance.GetDataManager();
-            int balance = data.CurrencyData.CurrentBalance;
             Click("Canvas/Play");
             Click("Map/Location12/Level1");
+            // The map's daily sign-in has paid its coins by now.
+            int balance = data.CurrencyData.CurrentBalance;
             ClassicGame game = Object.FindObjectOfType<ClassicGame>();
             Assert.Equal("ERCA", Letters(game));
 

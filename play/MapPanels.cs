@@ -1,0 +1,145 @@
+// The Map scene's side bar and activity canvas beyond their root components, as the scene file holds them: the case
+// buttons (a Button each, calling MapSidebar.ClickButton(i); the event and quest windows are cases 7 and 8), the
+// panels they open (MapSidebar.PanelPrefabList by the index their callers use: 0 worlds list, 1 friends rank, 2 inbox,
+// 6 daily sign-in, 7 events, 8 quests, each with its BasePanel), the activity canvas's four panel prefabs (coin, combo,
+// level, rank), the CanvasGroups the side bar fades, and the sub-world guide, which the scene holds inactive until the
+// first sub-world's last level is won (WinDialog).
+using System;
+using System.Linq;
+using Com.BDFramework.BeatyEliminate;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SceneTable
+{
+    static void MapPanels(GameObject sidebar)
+    {
+        Root("SubGuide", typeof(SubGuideScript));
+
+        var bar = sidebar.GetComponent<MapSidebar>();
+        sidebar.AddComponent<CanvasGroup>();
+        bar.EventQuestWindow.gameObject.AddComponent<CanvasGroup>();
+        // The layers that block the map while a panel shows by itself: hidden until then; a tap on one closes it.
+        foreach (GameObject layer in new[] { bar.ClickLayer, bar.ClickLayer_ipad })
+        {
+            layer.SetActive(false);
+            layer.AddComponent<Button>().onClick.AddListener(bar.ClickLayerClickOn);
+        }
+        EventWindow events = bar.EventQuestWindow.eventwindow;
+        QuestWindow quests = bar.EventQuestWindow.questWindow;
+        bar.SlideCaseButtonList = bar.SlideCaseButtonList
+            .Concat(new[] { events.gameObject.AddComponent<SlideCaseButton>(), quests.gameObject.AddComponent<SlideCaseButton>() }).ToArray();
+        for (int i = 0; i < bar.SlideCaseButtonList.Length; i++)
+        {
+            int index = i;
+            bar.SlideCaseButtonList[i].gameObject.AddComponent<Button>().onClick.AddListener(() => bar.ClickButton(index));
+        }
+        events.GetComponent<Button>().onClick.AddListener(events.Click);
+        quests.GetComponent<Button>().onClick.AddListener(quests.Click);
+        // The window a case's tab scales and dims as its panel opens and closes.
+        events.TargetWindow.gameObject.AddComponent<CanvasGroup>();
+        quests.TargetWindow.gameObject.AddComponent<CanvasGroup>();
+
+        bar.PanelPrefabList = new GameObject[bar.SlideCaseButtonList.Length];
+        bar.PanelPrefabList[0] = WorldsPanel();
+        bar.PanelPrefabList[1] = Panel<RankPanel>(p => p.infoCardPrefab = Prefab(p.infoCardPrefab, typeof(RankInfoCard)));
+        bar.PanelPrefabList[2] = Panel<InboxPanel>(p =>
+        {
+            p.InfocardGameObject = Prefab(p.InfocardGameObject, typeof(InBoxItem));
+            p.RankGiftItem = Prefab(p.RankGiftItem, typeof(InboxRankPanelItem));
+        });
+        bar.PanelPrefabList[6] = DailySignPanel();
+        bar.PanelPrefabList[7] = EventPanel();
+        bar.PanelPrefabList[8] = QuestPanel();
+        WheelSlots((DailySignGiftWheelDialog)DialogPrefabs()[(int)DialogType.DailyGiftWheel]);
+
+    }
+
+    static GameObject WorldsPanel()
+    {
+        return Panel<WorldsPanel>(p =>
+        {
+            p.infocard_worlds = Prefab(p.infocard_worlds, typeof(WorldsInfoCard));
+            var card = p.infocard_worlds.GetComponent<WorldsInfoCard>();
+            card.fbFriendObj = Prefab(card.fbFriendObj, typeof(ButtonFbFriend));
+        });
+    }
+
+    /// <summary>The daily sign-in: its list of days, each showing its gifts, and the dialogs that show a claimed day's gifts
+    /// (the day that unlocks the multi-hint has its own).</summary>
+    static GameObject DailySignPanel()
+    {
+        GameObject panel = Engine.NewPrefab("DailySign", null, typeof(BasePanel), typeof(DailySignController));
+        var sign = panel.GetComponent<DailySignController>();
+        sign.DailySignItemPrefabs = Prefab(sign.DailySignItemPrefabs, typeof(DailySignItem));
+        var day = sign.DailySignItemPrefabs.GetComponent<DailySignItem>();
+        day.IconNumPrefab = Prefab(day.IconNumPrefab, typeof(DailySignChildGift));
+        day.IconSalePrefab = Prefab(day.IconSalePrefab, typeof(DailySignChildGift));
+        day.GiftHint3Lock = Prefab(day.GiftHint3Lock);
+        sign.GiftDialog = Prefab(sign.GiftDialog, typeof(Canvas), typeof(DailyGiftClaimDialog));
+        var claim = sign.GiftDialog.GetComponent<DailyGiftClaimDialog>();
+        claim.IconNumPrefab = Prefab(claim.IconNumPrefab, typeof(DailySignChildGift));
+        claim.IconSalePrefab = Prefab(claim.IconSalePrefab, typeof(DailySignChildGift));
+        sign.Hint3UnlockDialog = Prefab(sign.Hint3UnlockDialog, typeof(Canvas), typeof(DailyGiftDialog));
+        var unlock = sign.Hint3UnlockDialog.GetComponent<DailyGiftDialog>();
+        unlock.IconNumPrefab = Prefab(unlock.IconNumPrefab, typeof(DailySignChildGift));
+        unlock.IconSalePrefab = Prefab(unlock.IconSalePrefab, typeof(DailySignChildGift));
+        return panel;
+    }
+
+    /// <summary>The daily sign-in's lucky wheel: its eight slots around the wheel, each showing the count of its award.</summary>
+    static void WheelSlots(DailySignGiftWheelDialog wheel)
+    {
+        if (wheel.Awards.Length > 0) return;
+        wheel.Awards = Enumerable.Range(0, 8).Select(i => Engine.NewPrefab("Award" + i, wheel.RotationView)).ToArray();
+        wheel.WheelItemText = wheel.Awards.Select(a => Engine.NewPrefab("Count", a.transform, typeof(Text)).GetComponent<Text>()).ToArray();
+    }
+
+    /// <summary>The events: a row per timed event quest, and the rows of the server's activities and offers.</summary>
+    static GameObject EventPanel()
+    {
+        return Panel<EventPanel>(p =>
+        {
+            p.EventItem = Prefab(p.EventItem, typeof(EventPanelItem));
+            p.EventTittleItem = Prefab(p.EventTittleItem);
+            p.Comingsoon = Prefab(p.Comingsoon);
+            p.CoinActivityItem = Prefab(p.CoinActivityItem, typeof(OnLineActivityItem));
+            p.LevelActivityItem = Prefab(p.LevelActivityItem, typeof(OnLineActivityItem));
+            p.CombActivityItem = Prefab(p.CombActivityItem, typeof(OnLineActivityItem));
+            p.HalloweenActivityItem = Prefab(p.HalloweenActivityItem, typeof(OnLineHalloweenItem));
+            p.DailyItem = Prefab(p.DailyItem);
+            p.SubscriptionItem = Prefab(p.SubscriptionItem, typeof(ShopBaseItem));
+            p.GiftPackageActivityItem = Prefab(p.GiftPackageActivityItem, typeof(GiftPackagePanelItem));
+        });
+    }
+
+    /// <summary>The quests: the day's quests under their title, then the achievements under theirs.</summary>
+    static GameObject QuestPanel()
+    {
+        return Panel<QuestPanel>(p =>
+        {
+            p.EventItem = Prefab(p.EventItem, typeof(QuestPanelItem));
+            p.AchivementItem = Prefab(p.AchivementItem, typeof(AchievementPanelItem));
+            p.DailyQuest = Prefab(p.DailyQuest);
+            p.QuestTittle = Prefab(p.QuestTittle);
+            p.DailyQuestComingsoon = Prefab(p.DailyQuestComingsoon);
+            p.QuestsComingsoon = Prefab(p.QuestsComingsoon);
+        });
+    }
+
+    /// <summary>A panel prefab named after its component, whose prefab fields the action sets.</summary>
+    static GameObject Panel<T>(Action<T> prefabs) where T : Component
+    {
+        GameObject panel = Engine.NewPrefab(typeof(T).Name, null, typeof(T));
+        prefabs(panel.GetComponent<T>());
+        return panel;
+    }
+
+    /// <summary>A prefab with the components, in place of the blank child that the field's placeholder made in its owner.</summary>
+    static GameObject Prefab(GameObject placeholder, params Type[] components)
+    {
+        string name = placeholder.name;
+        UnityEngine.Object.DestroyImmediate(placeholder);
+        return Engine.NewPrefab(name, null, components);
+    }
+}

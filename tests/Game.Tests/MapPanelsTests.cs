@@ -1,0 +1,172 @@
+using System.Linq;
+using Com.BDFramework.BeatyEliminate;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The map's side bar as the host joins it: its case buttons open the panels of MapSidebar.PanelPrefabList, the
+    /// daily sign-in opens by itself on a new day, and the quests and event quests count what is played and pay out.
+    /// </summary>
+    public class MapPanelsTests : EngineTest
+    {
+        DataManager data;
+
+        /// <summary>From the start to the map, where the day's sign-in opens by itself, claims day 1 and closes.</summary>
+        void StartToMap()
+        {
+            SceneTable.RegisterAll();
+            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
+            data = AppFacade.Instance.GetDataManager();
+            Click("Canvas/Play");
+            Engine.RunFrames(300);
+        }
+
+        static void Click(string path)
+        {
+            EventSystem.Click(GameObject.Find(path));
+            Engine.RunFrames(90);
+        }
+
+        static T Row<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
+
+        static string Text(string path) => Row<Text>(path).text;
+
+        /// <summary>Plays the level on the pan, a word at a time, until it is won.</summary>
+        static void WinLevel()
+        {
+            ClassicGame game = Object.FindObjectOfType<ClassicGame>();
+            foreach (string word in game.GetWordList().Select(w => w.answer).ToList()) PlayLevelTests.Drag(game._pan, word);
+            Engine.RunFrames(150);
+            Assert.True(game.IsGameFinish());
+        }
+
+        void BackToMap()
+        {
+            AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE);
+            Engine.RunFrames(200);
+        }
+
+        [Fact]
+        public void TheWorldsListShowsACardPerWorldWithItsProgress()
+        {
+            StartToMap();
+            Click("MapSidebar/Case0");
+            WorldsInfoCard[] cards = Object.FindObjectsOfType<WorldsInfoCard>();
+            Assert.Equal(data.WordData.wordLib.GetWorldCount(), cards.Length);
+            Assert.Equal("Meadow", cards[0].worldNameText.text);
+            // Level 1 of the world's 84.
+            Assert.Equal("1%", cards[0].progressText.text);
+        }
+
+        [Fact]
+        public void TheDailySignInClaimsDayOneOnceADay()
+        {
+            StartToMap();
+            Assert.Equal(1, data.PlayerData.DailySignClaimCount);
+            Assert.Equal(200 + 20, data.CurrencyData.CurrentBalance);
+            Assert.Null(GameObject.Find("MapSidebar/SlideCase/DailySign(Clone)"));
+
+            // Opened again the same day: day 2 waits, and a claim of it is refused.
+            Click("MapSidebar/Case6");
+            DailySignItem day2 = Object.FindObjectsOfType<DailySignItem>().Single(d => d.dayIndex == 1);
+            Assert.Equal(SignItemState.wait_claim, day2.itemState);
+            Object.FindObjectOfType<DailySignController>().OnClaimClicked(day2);
+            Assert.Equal(1, data.PlayerData.DailySignClaimCount);
+            Assert.Equal(220, data.CurrencyData.CurrentBalance);
+        }
+
+        [Fact]
+        public void TheSeventhDayUnlocksTheMultiHintAndSpinsTheWheel()
+        {
+            StartToMap();
+            // Six days claimed, the last one yesterday, as the console's RollBackSignDateDays leaves it.
+            data.PlayerData.DailySignClaimCount = 6;
+            data.PlayerData.LastDailySignClaimDate = System.DateTime.Now.AddDays(-1);
+            int coins = data.CurrencyData.CurrentBalance;
+            Click("MapSidebar/Case6");
+            Engine.RunFrames(120);
+            Assert.Equal(7, data.PlayerData.DailySignClaimCount);
+            Assert.Equal(coins + 140, data.CurrencyData.CurrentBalance);
+            Assert.True(data.SkillData.MultiHintUnlock);
+
+            // The multi-hint dialog closes by itself and the wheel turns; stopped, it lands on one of its awards.
+            Engine.RunFrames(60);
+            SkillData skills = data.SkillData;
+            string Awards() => string.Join(",", data.CurrencyData.CurrentBalance, skills.SpecificHintRemainCount, skills.MultiHintRemainCount,
+                skills.IsHintHalfTime(), skills.IsSpecificHintHalfTime());
+            string before = Awards();
+            Click("DailyGiftWheel(Clone)/BtnStop");
+            var wheel = Object.FindObjectOfType<DailySignGiftWheelDialog>();
+            Assert.True(Engine.RunUntil(() => wheel.BtnClose.gameObject.activeSelf, 1800));
+            Assert.NotEqual(before, Awards());
+        }
+
+        [Fact]
+        public void AWonLevelFinishesTheDailyQuestAndTheAchievementWhichPayWhenClaimed()
+        {
+            StartToMap();
+            Click("Map/Location12/Level1");
+            WinLevel();
+            BackToMap();
+            Click("MapSidebar/EventQuestWindow/questWindow");
+            int coins = data.CurrencyData.CurrentBalance;
+
+            const string daily = "MapSidebar/SlideCase/QuestPanel(Clone)/Content/EventItem(Clone)";
+            Assert.Equal("1/1", Text(daily + "/ProgressText"));
+            Row<QuestPanelItem>(daily).GoClick();
+            Engine.RunFrames(60);
+            Assert.Equal(coins + 30, data.CurrencyData.CurrentBalance);
+            Object.FindObjectOfType<ActivitysRewardDialog>().ClickClose();
+            Engine.RunFrames(30);
+
+            const string achievement = "MapSidebar/SlideCase/QuestPanel(Clone)/Content/AchivementItem(Clone)";
+            Assert.Equal("1/1", Text(achievement + "/ProgressText"));
+            Row<AchievementPanelItem>(achievement).GoClick();
+            Engine.RunFrames(60);
+            Assert.Equal(coins + 80, data.CurrencyData.CurrentBalance);
+            // The chain's next achievement starts from the levels already won.
+            Assert.Contains("1/20", Object.FindObjectsOfType<AchievementPanelItem>().Select(a => a.ProgressText.text));
+        }
+
+        [Fact]
+        public void ATimedEventQuestIsPlayedFromItsGoButtonAndPaysWhenClaimed()
+        {
+            StartToMap();
+            // The console unlocks level 16, from which the event quests are given out.
+            var settings = MonoSingleton<StaticUI>.Instance.settingPanel;
+            foreach (string command in new[] { "Unlocksubworld,1", "Unlocklevel,3" })
+            {
+                settings.ClickCommondButton();
+                Engine.RunFrames(10);
+                var console = Object.FindObjectOfType<ConsoleDialog>();
+                console.commondText.text = command;
+                console.ClickCommond();
+                Engine.RunFrames(30);
+            }
+            Click("MapSidebar/EventQuestWindow/eventwindow");
+            const string level = "MapSidebar/SlideCase/EventPanel(Clone)/Content/EventItem(Clone)";
+            Assert.Equal("0/1", Text(level + "/ProgressText"));
+            // Given for a day (its CD, in minutes), counted down on the clock.
+            Assert.InRange(System.TimeSpan.Parse(Text(level + "/TimeText")).TotalHours, 23.9, 24);
+
+            Row<EventPanelItem>(level).ClickGo();
+            Engine.RunFrames(150);
+            Assert.Equal(16, data.LevelData.CurrentAbsLevel);
+            WinLevel();
+            BackToMap();
+            Click("MapSidebar/EventQuestWindow/eventwindow");
+            Assert.Equal("1/1", Text(level + "/ProgressText"));
+            int coins = data.CurrencyData.CurrentBalance;
+            Row<EventPanelItem>(level).GetReward();
+            Engine.RunFrames(60);
+            Assert.Equal(coins + 100, data.CurrencyData.CurrentBalance);
+            Assert.DoesNotContain(AppFacade.Instance.GetEventQuestManager().GetCurrentItem().Values, i => i.itemID == "event_level_1");
+        }
+    }
+}
