@@ -15,6 +15,8 @@ public static partial class SceneTable
     static void MapPanels(GameObject sidebar)
     {
         Root("SubGuide", typeof(SubGuideScript));
+        // The guide that lifts the Halloween row of the events panel above its mask, the first time it shows.
+        Root("HalloweenGuid", typeof(HalloweenGuid)).SetActive(true);
 
         var bar = sidebar.GetComponent<MapSidebar>();
         sidebar.AddComponent<CanvasGroup>();
@@ -42,8 +44,8 @@ public static partial class SceneTable
 
         bar.PanelPrefabList = new GameObject[bar.SlideCaseButtonList.Length];
         bar.PanelPrefabList[0] = WorldsPanel();
-        bar.PanelPrefabList[1] = Panel<RankPanel>(p => p.infoCardPrefab = Prefab(p.infoCardPrefab, typeof(RankInfoCard)));
-        bar.PanelPrefabList[2] = Panel<InboxPanel>(p =>
+        bar.PanelPrefabList[1] = Panel<RankPanel>("RankPanel", p => p.infoCardPrefab = Prefab(p.infoCardPrefab, typeof(RankInfoCard)));
+        bar.PanelPrefabList[2] = Panel<InboxPanel>("InboxPanel", p =>
         {
             p.InfocardGameObject = Prefab(p.InfocardGameObject, typeof(InBoxItem));
             p.RankGiftItem = Prefab(p.RankGiftItem, typeof(InboxRankPanelItem));
@@ -52,17 +54,49 @@ public static partial class SceneTable
         bar.PanelPrefabList[7] = EventPanel();
         bar.PanelPrefabList[8] = QuestPanel();
         WheelSlots((DailySignGiftWheelDialog)DialogPrefabs()[(int)DialogType.DailyGiftWheel]);
+        ActivityPanels(UnityEngine.Object.FindObjectOfType<MapActivityCanvas>());
 
     }
 
     static GameObject WorldsPanel()
     {
-        return Panel<WorldsPanel>(p =>
+        return Panel<WorldsPanel>("WorldsPanel", p =>
         {
             p.infocard_worlds = Prefab(p.infocard_worlds, typeof(WorldsInfoCard));
             var card = p.infocard_worlds.GetComponent<WorldsInfoCard>();
             card.fbFriendObj = Prefab(card.fbFriendObj, typeof(ButtonFbFriend));
         });
+    }
+
+    /// <summary>The panels of the server's activities, each with its rows of reward tiers and the gift prefabs that show a
+    /// reward by its type (CUtils.ActivitysRewardGifts: 0 coins ... 7), and the weekly rank's panel.</summary>
+    static void ActivityPanels(MapActivityCanvas canvas)
+    {
+        // The map's buttons that an activity panel makes untouchable while it shows (MapView.ActivityPanelShow).
+        var map = UnityEngine.Object.FindObjectOfType<MapView>();
+        foreach (Transform button in new[] { map.RubyBalanceTrans, map.PiggyButtonTrans, map.RankButtonTrans }) button.gameObject.AddComponent<CanvasGroup>();
+        GameObject[] gifts = Enumerable.Range(0, 8).Select(i => Engine.NewPrefab("Gift" + i, null, typeof(GiftItem))).ToArray();
+        canvas.LevelPanel = Panel<LevelPanel>(Drop(canvas.LevelPanel), p =>
+        {
+            p.ActivityItmes = Prefab(p.ActivityItmes, typeof(LevelPanelContent));
+            p.ActivityItmes.GetComponent<LevelPanelContent>().Getbutton.AddComponent<Button>();
+            p.ActivityGiftItmes = gifts;
+        }, typeof(Animator));
+        canvas.CoinPanel = Panel<CoinsPanel>(Drop(canvas.CoinPanel), p =>
+        {
+            p.ActivityItmes = Prefab(p.ActivityItmes, typeof(CoinPanelContent));
+            p.ActivityItmes.GetComponent<CoinPanelContent>().Getbutton.AddComponent<Button>();
+            p.ActivityGiftItmes = gifts;
+        }, typeof(Animator));
+        canvas.CombPanel = Panel<CombPanel>(Drop(canvas.CombPanel), p =>
+        {
+            p.Comb_imageItem_content = Prefab(p.Comb_imageItem_content, typeof(CombPanelContent));
+            var box = p.Comb_imageItem_content.GetComponent<CombPanelContent>();
+            box.Getbutton.AddComponent<Button>();
+            box.ProgressBar.length = new[] { 0, 100 }; // the span of its bar, from empty to full
+            p.Gift_Item = gifts;
+        }, typeof(Animator));
+        canvas.RankPanel = Panel<GlobalRankPanel>(Drop(canvas.RankPanel), p => { }, typeof(Animator));
     }
 
     /// <summary>The daily sign-in: its list of days, each showing its gifts, and the dialogs that show a claimed day's gifts
@@ -98,7 +132,7 @@ public static partial class SceneTable
     /// <summary>The events: a row per timed event quest, and the rows of the server's activities and offers.</summary>
     static GameObject EventPanel()
     {
-        return Panel<EventPanel>(p =>
+        return Panel<EventPanel>("EventPanel", p =>
         {
             p.EventItem = Prefab(p.EventItem, typeof(EventPanelItem));
             p.EventTittleItem = Prefab(p.EventTittleItem);
@@ -116,7 +150,7 @@ public static partial class SceneTable
     /// <summary>The quests: the day's quests under their title, then the achievements under theirs.</summary>
     static GameObject QuestPanel()
     {
-        return Panel<QuestPanel>(p =>
+        return Panel<QuestPanel>("QuestPanel", p =>
         {
             p.EventItem = Prefab(p.EventItem, typeof(QuestPanelItem));
             p.AchivementItem = Prefab(p.AchivementItem, typeof(AchievementPanelItem));
@@ -127,10 +161,10 @@ public static partial class SceneTable
         });
     }
 
-    /// <summary>A panel prefab named after its component, whose prefab fields the action sets.</summary>
-    static GameObject Panel<T>(Action<T> prefabs) where T : Component
+    /// <summary>A panel prefab with its component T (and more components), whose prefab fields the action sets.</summary>
+    static GameObject Panel<T>(string name, Action<T> prefabs, params Type[] more) where T : Component
     {
-        GameObject panel = Engine.NewPrefab(typeof(T).Name, null, typeof(T));
+        GameObject panel = Engine.NewPrefab(name, null, more.Prepend(typeof(T)).ToArray());
         prefabs(panel.GetComponent<T>());
         return panel;
     }
@@ -138,8 +172,13 @@ public static partial class SceneTable
     /// <summary>A prefab with the components, in place of the blank child that the field's placeholder made in its owner.</summary>
     static GameObject Prefab(GameObject placeholder, params Type[] components)
     {
-        string name = placeholder.name;
+        return Engine.NewPrefab(Drop(placeholder), null, components);
+    }
+
+    /// <summary>Removes a field's blank placeholder from its owner and answers its name.</summary>
+    static string Drop(GameObject placeholder)
+    {
         UnityEngine.Object.DestroyImmediate(placeholder);
-        return Engine.NewPrefab(name, null, components);
+        return placeholder.name;
     }
 }

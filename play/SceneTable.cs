@@ -182,7 +182,8 @@ public static partial class SceneTable
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
-        { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" },
+        { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" }, { "ActivityHelpDialog", "ActivitysHelpDialog" },
+        { "ActivityLevelDesDialog", "ActivityLevelDialog" }, { "ActivityCombDesDialog", "ActivityCombDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

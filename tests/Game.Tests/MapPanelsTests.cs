@@ -46,6 +46,17 @@ namespace Game.Tests
             Assert.True(game.IsGameFinish());
         }
 
+        /// <summary>From the start to the map, with the game-server stand-in answering.</summary>
+        GameServer.Server StartOnlineToMap()
+        {
+            int port = LocalServer.FreePort();
+            var server = new GameServer.Server(GameServer.Server.DefaultDataFolder, System.IO.Path.Combine(dataPath, "server"));
+            server.Start(port);
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+            StartToMap();
+            return server;
+        }
+
         void BackToMap()
         {
             AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE);
@@ -167,6 +178,29 @@ namespace Game.Tests
             Engine.RunFrames(60);
             Assert.Equal(coins + 100, data.CurrencyData.CurrentBalance);
             Assert.DoesNotContain(AppFacade.Instance.GetEventQuestManager().GetCurrentItem().Values, i => i.itemID == "event_level_1");
+        }
+
+        [Fact]
+        public void FiveWonLevelsReachTheServerLevelEventsFirstTierWhosePanelPaysItOnTheMap()
+        {
+            using GameServer.Server server = StartOnlineToMap();
+            Click("Map/Location12/Level1");
+            for (int level = 1; level <= 5; level++)
+            {
+                WinLevel();
+                Object.FindObjectOfType<WinDialog>().NextClick();
+                Engine.RunFrames(120);
+            }
+            int coins = data.CurrencyData.CurrentBalance, hints = data.SkillData.SpecificHintRemainCount;
+            BackToMap();
+            Engine.RunFrames(300);
+
+            // The tier of 5 levels: 50 coins and a hint, shown on the event's panel and its reward dialog.
+            var panel = Object.FindObjectOfType<LevelPanel>();
+            Assert.Equal("5LV", panel.currentProgressText.text);
+            Assert.Equal(coins + 50, data.CurrencyData.CurrentBalance);
+            Assert.Equal(hints + 1, data.SkillData.SpecificHintRemainCount);
+            Assert.NotNull(Object.FindObjectOfType<ActivitysRewardDialog>());
         }
     }
 }
