@@ -2,8 +2,9 @@
 // buttons (a Button each, calling MapSidebar.ClickButton(i); the event and quest windows are cases 7 and 8), the
 // panels they open (MapSidebar.PanelPrefabList by the index their callers use: 0 worlds list, 1 friends rank, 2 inbox,
 // 6 daily sign-in, 7 events, 8 quests, each with its BasePanel), the activity canvas's four panel prefabs (coin, combo,
-// level, rank), the CanvasGroups the side bar fades, and the sub-world guide, which the scene holds inactive until the
-// first sub-world's last level is won (WinDialog).
+// level, rank) with the rows and gifts they build, the lucky wheel's slots, the CanvasGroups that the side bar and the
+// panels fade, the Halloween row's guide, and the sub-world guide, which the scene holds inactive until the first
+// sub-world's last level is won (WinDialog).
 using System;
 using System.Linq;
 using Com.BDFramework.BeatyEliminate;
@@ -16,7 +17,9 @@ public static partial class SceneTable
     {
         Root("SubGuide", typeof(SubGuideScript));
         // The guide that lifts the Halloween row of the events panel above its mask, the first time it shows.
-        Root("HalloweenGuid", typeof(HalloweenGuid)).SetActive(true);
+        GameObject halloweenGuide = Root("HalloweenGuid", typeof(HalloweenGuid));
+        halloweenGuide.GetComponent<HalloweenGuid>().mask.SetActive(false);
+        halloweenGuide.SetActive(true);
 
         var bar = sidebar.GetComponent<MapSidebar>();
         sidebar.AddComponent<CanvasGroup>();
@@ -43,81 +46,82 @@ public static partial class SceneTable
         quests.TargetWindow.gameObject.AddComponent<CanvasGroup>();
 
         bar.PanelPrefabList = new GameObject[bar.SlideCaseButtonList.Length];
-        bar.PanelPrefabList[0] = WorldsPanel();
-        bar.PanelPrefabList[1] = Panel<RankPanel>("RankPanel", p => p.infoCardPrefab = Prefab(p.infoCardPrefab, typeof(RankInfoCard)));
-        bar.PanelPrefabList[2] = Panel<InboxPanel>("InboxPanel", p =>
+        bar.PanelPrefabList[0] = WorldsListPrefab();
+        bar.PanelPrefabList[1] = MapPanel<RankPanel>("RankPanel", p => p.infoCardPrefab = MapPrefab(p.infoCardPrefab, typeof(RankInfoCard)));
+        bar.PanelPrefabList[2] = MapPanel<InboxPanel>("InboxPanel", p =>
         {
-            p.InfocardGameObject = Prefab(p.InfocardGameObject, typeof(InBoxItem));
-            p.RankGiftItem = Prefab(p.RankGiftItem, typeof(InboxRankPanelItem));
+            p.InfocardGameObject = MapPrefab(p.InfocardGameObject, typeof(InBoxItem));
+            p.RankGiftItem = MapPrefab(p.RankGiftItem, typeof(InboxRankPanelItem));
         });
-        bar.PanelPrefabList[6] = DailySignPanel();
-        bar.PanelPrefabList[7] = EventPanel();
-        bar.PanelPrefabList[8] = QuestPanel();
+        bar.PanelPrefabList[6] = DailySignPrefab();
+        bar.PanelPrefabList[7] = EventsPrefab();
+        bar.PanelPrefabList[8] = QuestsPrefab();
         WheelSlots((DailySignGiftWheelDialog)DialogPrefabs()[(int)DialogType.DailyGiftWheel]);
-        ActivityPanels(UnityEngine.Object.FindObjectOfType<MapActivityCanvas>());
-
+        ActivityPanelPrefabs(UnityEngine.Object.FindObjectOfType<MapActivityCanvas>());
     }
 
-    static GameObject WorldsPanel()
+    /// <summary>The worlds list: a card per world of the word library.</summary>
+    static GameObject WorldsListPrefab()
     {
-        return Panel<WorldsPanel>("WorldsPanel", p =>
+        return MapPanel<WorldsPanel>("WorldsPanel", p =>
         {
-            p.infocard_worlds = Prefab(p.infocard_worlds, typeof(WorldsInfoCard));
+            p.infocard_worlds = MapPrefab(p.infocard_worlds, typeof(WorldsInfoCard));
             var card = p.infocard_worlds.GetComponent<WorldsInfoCard>();
-            card.fbFriendObj = Prefab(card.fbFriendObj, typeof(ButtonFbFriend));
+            card.fbFriendObj = MapPrefab(card.fbFriendObj, typeof(ButtonFbFriend));
         });
     }
 
     /// <summary>The panels of the server's activities, each with its rows of reward tiers and the gift prefabs that show a
     /// reward by its type (CUtils.ActivitysRewardGifts: 0 coins ... 7), and the weekly rank's panel.</summary>
-    static void ActivityPanels(MapActivityCanvas canvas)
+    static void ActivityPanelPrefabs(MapActivityCanvas canvas)
     {
         // The map's buttons that an activity panel makes untouchable while it shows (MapView.ActivityPanelShow).
         var map = UnityEngine.Object.FindObjectOfType<MapView>();
         foreach (Transform button in new[] { map.RubyBalanceTrans, map.PiggyButtonTrans, map.RankButtonTrans }) button.gameObject.AddComponent<CanvasGroup>();
         GameObject[] gifts = Enumerable.Range(0, 8).Select(i => Engine.NewPrefab("Gift" + i, null, typeof(GiftItem))).ToArray();
-        canvas.LevelPanel = Panel<LevelPanel>(Drop(canvas.LevelPanel), p =>
+        canvas.LevelPanel = MapPanel<LevelPanel>(DropPlaceholder(canvas.LevelPanel), p =>
         {
-            p.ActivityItmes = Prefab(p.ActivityItmes, typeof(LevelPanelContent));
+            p.ActivityItmes = MapPrefab(p.ActivityItmes, typeof(LevelPanelContent));
             p.ActivityItmes.GetComponent<LevelPanelContent>().Getbutton.AddComponent<Button>();
             p.ActivityGiftItmes = gifts;
         }, typeof(Animator));
-        canvas.CoinPanel = Panel<CoinsPanel>(Drop(canvas.CoinPanel), p =>
+        canvas.CoinPanel = MapPanel<CoinsPanel>(DropPlaceholder(canvas.CoinPanel), p =>
         {
-            p.ActivityItmes = Prefab(p.ActivityItmes, typeof(CoinPanelContent));
+            p.ActivityItmes = MapPrefab(p.ActivityItmes, typeof(CoinPanelContent));
             p.ActivityItmes.GetComponent<CoinPanelContent>().Getbutton.AddComponent<Button>();
             p.ActivityGiftItmes = gifts;
         }, typeof(Animator));
-        canvas.CombPanel = Panel<CombPanel>(Drop(canvas.CombPanel), p =>
+        canvas.CombPanel = MapPanel<CombPanel>(DropPlaceholder(canvas.CombPanel), p =>
         {
-            p.Comb_imageItem_content = Prefab(p.Comb_imageItem_content, typeof(CombPanelContent));
+            p.Comb_imageItem_content = MapPrefab(p.Comb_imageItem_content, typeof(CombPanelContent));
             var box = p.Comb_imageItem_content.GetComponent<CombPanelContent>();
             box.Getbutton.AddComponent<Button>();
             box.ProgressBar.length = new[] { 0, 100 }; // the span of its bar, from empty to full
             p.Gift_Item = gifts;
         }, typeof(Animator));
-        canvas.RankPanel = Panel<GlobalRankPanel>(Drop(canvas.RankPanel), p => { }, typeof(Animator));
+        canvas.RankPanel = MapPanel<GlobalRankPanel>(DropPlaceholder(canvas.RankPanel), p => { }, typeof(Animator));
     }
 
     /// <summary>The daily sign-in: its list of days, each showing its gifts, and the dialogs that show a claimed day's gifts
     /// (the day that unlocks the multi-hint has its own).</summary>
-    static GameObject DailySignPanel()
+    static GameObject DailySignPrefab()
     {
         GameObject panel = Engine.NewPrefab("DailySign", null, typeof(BasePanel), typeof(DailySignController));
         var sign = panel.GetComponent<DailySignController>();
-        sign.DailySignItemPrefabs = Prefab(sign.DailySignItemPrefabs, typeof(DailySignItem));
+        sign.DailySignItemPrefabs = MapPrefab(sign.DailySignItemPrefabs, typeof(DailySignItem));
         var day = sign.DailySignItemPrefabs.GetComponent<DailySignItem>();
-        day.IconNumPrefab = Prefab(day.IconNumPrefab, typeof(DailySignChildGift));
-        day.IconSalePrefab = Prefab(day.IconSalePrefab, typeof(DailySignChildGift));
-        day.GiftHint3Lock = Prefab(day.GiftHint3Lock);
-        sign.GiftDialog = Prefab(sign.GiftDialog, typeof(Canvas), typeof(DailyGiftClaimDialog));
+        day.IconNumPrefab = MapPrefab(day.IconNumPrefab, typeof(DailySignChildGift));
+        day.IconSalePrefab = MapPrefab(day.IconSalePrefab, typeof(DailySignChildGift));
+        day.GiftHint3Lock = MapPrefab(day.GiftHint3Lock);
+        day.Claimed.sprite = Resources.Load<Sprite>("Claimed"); // the mark of a claimed day
+        sign.GiftDialog = MapPrefab(sign.GiftDialog, typeof(Canvas), typeof(DailyGiftClaimDialog));
         var claim = sign.GiftDialog.GetComponent<DailyGiftClaimDialog>();
-        claim.IconNumPrefab = Prefab(claim.IconNumPrefab, typeof(DailySignChildGift));
-        claim.IconSalePrefab = Prefab(claim.IconSalePrefab, typeof(DailySignChildGift));
-        sign.Hint3UnlockDialog = Prefab(sign.Hint3UnlockDialog, typeof(Canvas), typeof(DailyGiftDialog));
+        claim.IconNumPrefab = MapPrefab(claim.IconNumPrefab, typeof(DailySignChildGift));
+        claim.IconSalePrefab = MapPrefab(claim.IconSalePrefab, typeof(DailySignChildGift));
+        sign.Hint3UnlockDialog = MapPrefab(sign.Hint3UnlockDialog, typeof(Canvas), typeof(DailyGiftDialog));
         var unlock = sign.Hint3UnlockDialog.GetComponent<DailyGiftDialog>();
-        unlock.IconNumPrefab = Prefab(unlock.IconNumPrefab, typeof(DailySignChildGift));
-        unlock.IconSalePrefab = Prefab(unlock.IconSalePrefab, typeof(DailySignChildGift));
+        unlock.IconNumPrefab = MapPrefab(unlock.IconNumPrefab, typeof(DailySignChildGift));
+        unlock.IconSalePrefab = MapPrefab(unlock.IconSalePrefab, typeof(DailySignChildGift));
         return panel;
     }
 
@@ -130,39 +134,39 @@ public static partial class SceneTable
     }
 
     /// <summary>The events: a row per timed event quest, and the rows of the server's activities and offers.</summary>
-    static GameObject EventPanel()
+    static GameObject EventsPrefab()
     {
-        return Panel<EventPanel>("EventPanel", p =>
+        return MapPanel<EventPanel>("EventPanel", p =>
         {
-            p.EventItem = Prefab(p.EventItem, typeof(EventPanelItem));
-            p.EventTittleItem = Prefab(p.EventTittleItem);
-            p.Comingsoon = Prefab(p.Comingsoon);
-            p.CoinActivityItem = Prefab(p.CoinActivityItem, typeof(OnLineActivityItem));
-            p.LevelActivityItem = Prefab(p.LevelActivityItem, typeof(OnLineActivityItem));
-            p.CombActivityItem = Prefab(p.CombActivityItem, typeof(OnLineActivityItem));
-            p.HalloweenActivityItem = Prefab(p.HalloweenActivityItem, typeof(OnLineHalloweenItem));
-            p.DailyItem = Prefab(p.DailyItem);
-            p.SubscriptionItem = Prefab(p.SubscriptionItem, typeof(ShopBaseItem));
-            p.GiftPackageActivityItem = Prefab(p.GiftPackageActivityItem, typeof(GiftPackagePanelItem));
+            p.EventItem = MapPrefab(p.EventItem, typeof(EventPanelItem));
+            p.EventTittleItem = MapPrefab(p.EventTittleItem);
+            p.Comingsoon = MapPrefab(p.Comingsoon);
+            p.CoinActivityItem = MapPrefab(p.CoinActivityItem, typeof(OnLineActivityItem));
+            p.LevelActivityItem = MapPrefab(p.LevelActivityItem, typeof(OnLineActivityItem));
+            p.CombActivityItem = MapPrefab(p.CombActivityItem, typeof(OnLineActivityItem));
+            p.HalloweenActivityItem = MapPrefab(p.HalloweenActivityItem, typeof(OnLineHalloweenItem));
+            p.DailyItem = MapPrefab(p.DailyItem, typeof(DailyItem));
+            p.SubscriptionItem = MapPrefab(p.SubscriptionItem, typeof(ShopBaseItem));
+            p.GiftPackageActivityItem = MapPrefab(p.GiftPackageActivityItem, typeof(GiftPackagePanelItem));
         });
     }
 
     /// <summary>The quests: the day's quests under their title, then the achievements under theirs.</summary>
-    static GameObject QuestPanel()
+    static GameObject QuestsPrefab()
     {
-        return Panel<QuestPanel>("QuestPanel", p =>
+        return MapPanel<QuestPanel>("QuestPanel", p =>
         {
-            p.EventItem = Prefab(p.EventItem, typeof(QuestPanelItem));
-            p.AchivementItem = Prefab(p.AchivementItem, typeof(AchievementPanelItem));
-            p.DailyQuest = Prefab(p.DailyQuest);
-            p.QuestTittle = Prefab(p.QuestTittle);
-            p.DailyQuestComingsoon = Prefab(p.DailyQuestComingsoon);
-            p.QuestsComingsoon = Prefab(p.QuestsComingsoon);
+            p.EventItem = MapPrefab(p.EventItem, typeof(QuestPanelItem));
+            p.AchivementItem = MapPrefab(p.AchivementItem, typeof(AchievementPanelItem));
+            p.DailyQuest = MapPrefab(p.DailyQuest);
+            p.QuestTittle = MapPrefab(p.QuestTittle);
+            p.DailyQuestComingsoon = MapPrefab(p.DailyQuestComingsoon);
+            p.QuestsComingsoon = MapPrefab(p.QuestsComingsoon);
         });
     }
 
     /// <summary>A panel prefab with its component T (and more components), whose prefab fields the action sets.</summary>
-    static GameObject Panel<T>(string name, Action<T> prefabs, params Type[] more) where T : Component
+    static GameObject MapPanel<T>(string name, Action<T> prefabs, params Type[] more) where T : Component
     {
         GameObject panel = Engine.NewPrefab(name, null, more.Prepend(typeof(T)).ToArray());
         prefabs(panel.GetComponent<T>());
@@ -170,13 +174,13 @@ public static partial class SceneTable
     }
 
     /// <summary>A prefab with the components, in place of the blank child that the field's placeholder made in its owner.</summary>
-    static GameObject Prefab(GameObject placeholder, params Type[] components)
+    static GameObject MapPrefab(GameObject placeholder, params Type[] components)
     {
-        return Engine.NewPrefab(Drop(placeholder), null, components);
+        return Engine.NewPrefab(DropPlaceholder(placeholder), null, components);
     }
 
     /// <summary>Removes a field's blank placeholder from its owner and answers its name.</summary>
-    static string Drop(GameObject placeholder)
+    static string DropPlaceholder(GameObject placeholder)
     {
         UnityEngine.Object.DestroyImmediate(placeholder);
         return placeholder.name;
