@@ -174,6 +174,7 @@ public class DailySignController : MonoBehaviour
                     item.SetState(SignItemState.wait_claim);
                     //判断当前Item是否正在等待领取
                     SetGetedGiftState();
+                    StartCoroutine(UpdateClaimCountdown(item, ClaimTimeSpan));
                 }
                 else
                 {

@@ -87,6 +87,9 @@ namespace Game.Tests
             Click("MapSidebar/Case6");
             DailySignItem day2 = Object.FindObjectsOfType<DailySignItem>().Single(d => d.dayIndex == 1);
             Assert.Equal(SignItemState.wait_claim, day2.itemState);
+            // It counts down to midnight.
+            System.TimeSpan left = DailySignController.GetDailySignAvalibleStartDateTime() - System.DateTime.Now;
+            Assert.InRange((left - System.TimeSpan.Parse(day2.Countdown.text)).TotalSeconds, -2, 2);
             Object.FindObjectOfType<DailySignController>().OnClaimClicked(day2);
             Assert.Equal(1, data.PlayerData.DailySignClaimCount);
             Assert.Equal(220, data.CurrencyData.CurrentBalance);
