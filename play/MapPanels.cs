@@ -1,10 +1,10 @@
 // The Map scene's side bar and activity canvas beyond their root components, as the scene file holds them: the case
 // buttons (a Button each, calling MapSidebar.ClickButton(i); the event and quest windows are cases 7 and 8), the
-// panels they open (MapSidebar.PanelPrefabList by the index their callers use: 0 worlds list, 1 friends rank, 2 inbox,
-// 6 daily sign-in, 7 events, 8 quests, each with its BasePanel), the activity canvas's four panel prefabs (coin, combo,
-// level, rank) with the rows and gifts they build, the lucky wheel's slots, the CanvasGroups that the side bar and the
-// panels fade, the Halloween row's guide, and the sub-world guide, which the scene holds inactive until the first
-// sub-world's last level is won (WinDialog).
+// panels they open (MapSidebar.PanelPrefabList by the index their callers use: 0 worlds list, 1 friends rank,
+// 6 daily sign-in, 7 events, 8 quests, each with its BasePanel; 2, the inbox, and the activity canvas's rank panel are
+// SocialScene's), the activity canvas's coin, combo and level panels with the rows and gifts they build, the lucky
+// wheel's slots, the CanvasGroups that the side bar and the panels fade, the Halloween row's guide, and the sub-world
+// guide, which the scene holds inactive until the first sub-world's last level is won (WinDialog).
 using System;
 using System.Linq;
 using Com.BDFramework.BeatyEliminate;
@@ -48,11 +48,6 @@ public static partial class SceneTable
         bar.PanelPrefabList = new GameObject[bar.SlideCaseButtonList.Length];
         bar.PanelPrefabList[0] = WorldsListPrefab();
         bar.PanelPrefabList[1] = MapPanel<RankPanel>("RankPanel", p => p.infoCardPrefab = MapPrefab(p.infoCardPrefab, typeof(RankInfoCard)));
-        bar.PanelPrefabList[2] = MapPanel<InboxPanel>("InboxPanel", p =>
-        {
-            p.InfocardGameObject = MapPrefab(p.InfocardGameObject, typeof(InBoxItem));
-            p.RankGiftItem = MapPrefab(p.RankGiftItem, typeof(InboxRankPanelItem));
-        });
         bar.PanelPrefabList[6] = DailySignPrefab();
         bar.PanelPrefabList[7] = EventsPrefab();
         bar.PanelPrefabList[8] = QuestsPrefab();
@@ -72,7 +67,7 @@ public static partial class SceneTable
     }
 
     /// <summary>The panels of the server's activities, each with its rows of reward tiers and the gift prefabs that show a
-    /// reward by its type (CUtils.ActivitysRewardGifts: 0 coins ... 7), and the weekly rank's panel.</summary>
+    /// reward by its type (CUtils.ActivitysRewardGifts: 0 coins ... 7).</summary>
     static void ActivityPanelPrefabs(MapActivityCanvas canvas)
     {
         // The map's buttons that an activity panel makes untouchable while it shows (MapView.ActivityPanelShow).
@@ -99,7 +94,6 @@ public static partial class SceneTable
             box.ProgressBar.length = new[] { 0, 100 }; // the span of its bar, from empty to full
             p.Gift_Item = gifts;
         }, typeof(Animator));
-        canvas.RankPanel = MapPanel<GlobalRankPanel>(DropPlaceholder(canvas.RankPanel), p => { }, typeof(Animator));
     }
 
     /// <summary>The daily sign-in: its list of days, each showing its gifts, and the dialogs that show a claimed day's gifts

@@ -14,9 +14,9 @@ public static partial class SceneTable
         Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
         Scenes.Register("map", ChapterMap);
-        Scenes.Register(SceneDefine.MAP_SCENE, Map);
+        Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
-        Scenes.Register(PreloadDefine.DAILY_SCENE, () => Level(typeof(DailyGame)));
+        Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
         Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
@@ -117,6 +117,8 @@ public static partial class SceneTable
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
             Dialogs());
         MapPanels(sidebar);
+        MapSocial();
+        Build(LimitSaleButton());
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -140,6 +142,7 @@ public static partial class SceneTable
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
         PlayScene.Wire(pool, board, master);
+        WireLevelJobs(pool, board, master);
         Build(new[] { skin, Camera(), pool, board, master, Dialogs() }.Where(r => r != null).ToArray());
     }
 
@@ -176,12 +179,15 @@ public static partial class SceneTable
             prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
             if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
         }
+        ShopPrefabs(prefabs);
         return prefabs;
     }
 
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
+        { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
         { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" }, { "ActivityHelpDialog", "ActivitysHelpDialog" },
         { "ActivityLevelDesDialog", "ActivityLevelDialog" }, { "ActivityCombDesDialog", "ActivityCombDialog" },
     };

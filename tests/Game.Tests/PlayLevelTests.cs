@@ -14,7 +14,7 @@ namespace Game.Tests
     /// </summary>
     public class PlayLevelTests : EngineTest
     {
-        static void Click(string path)
+        internal static void Click(string path)
         {
             EventSystem.Click(GameObject.Find(path));
             Engine.RunFrames(120);
@@ -33,7 +33,7 @@ namespace Game.Tests
             Engine.RunFrames(2);
         }
 
-        static string Letters(ClassicGame game) => string.Concat(game._pan.panLettersList.Select(l => l.letter));
+        internal static string Letters(ClassicGame game) => string.Concat(game._pan.panLettersList.Select(l => l.letter));
 
         [Fact]
         public void PlayingTheFirstLevelFillsTheGridCountsTheBonusWordRefusesAWrongOneAndLoadsTheNextLevel()
