@@ -31,7 +31,7 @@ public static partial class SceneTable
     static void Init()
     {
         GameObject platform = Root("GDPlatform", typeof(AudioSource), typeof(GDAudio), typeof(GDPlatform));
-        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils));
+        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(Notice), typeof(UICamera), typeof(MonoUtils));
         UnityEngine.Object.DontDestroyOnLoad(managers);
         Build(
             managers,
@@ -110,8 +110,8 @@ public static partial class SceneTable
             canvas,
             sidebar,
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
-            Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+        MapPanels(sidebar);
         MapSocial();
         Build(LimitSaleButton());
         HalloweenItem();
@@ -184,6 +184,8 @@ public static partial class SceneTable
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" }, { "LifeBuyDialog", "LifeStatusDialog" },
         { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
         { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
+        { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" }, { "ActivityHelpDialog", "ActivitysHelpDialog" },
+        { "ActivityLevelDesDialog", "ActivityLevelDialog" }, { "ActivityCombDesDialog", "ActivityCombDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

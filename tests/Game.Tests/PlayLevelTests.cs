@@ -42,9 +42,10 @@ namespace Game.Tests
             SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
             DataManager data = AppFacade.Instance.GetDataManager();
-            int balance = data.CurrencyData.CurrentBalance;
             Click("Canvas/Play");
             Click("Map/Location12/Level1");
+            // The map's daily sign-in has paid its coins by now.
+            int balance = data.CurrencyData.CurrentBalance;
             ClassicGame game = Object.FindObjectOfType<ClassicGame>();
             Assert.Equal("ERCA", Letters(game));
 

@@ -74,7 +74,8 @@ namespace Game.Tests
         static void ToMap()
         {
             EventSystem.Click(GameObject.Find("Canvas/Play"));
-            Engine.RunFrames(150);
+            // The day's sign-in opens by itself and closes once it is claimed.
+            Engine.RunFrames(400);
         }
 
         static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
