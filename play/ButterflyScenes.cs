@@ -1,7 +1,7 @@
 // The butterfly mode's scenes and the parts of other scenes that lead into it, as their scene files hold them: the
 // entry on the classic map (ButterflyEnter with its unlock guide), the butterfly map (ButterFlyGameMap: one page
 // prefab per sub-world size with its level buttons, gift boxes and butterfly, the map's dialogs and the lives), and
-// the butterfly level's own dialogs (win, fail, retry, give up), its back button and lives.
+// the butterfly level's own dialogs (fail, retry, give up), its back button and lives.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -94,10 +94,11 @@ public static partial class SceneTable
         return page;
     }
 
-    /// <summary>The butterfly level's parts beyond the level scene's: the win dialog on the game's winDialog, the fail
+    /// <summary>The butterfly level's parts beyond the level scene's (whose win dialog ButterflyLevel adds): the fail
     /// dialog and its in-game retry dialog, inactive until the level ends; the give-up dialog, which the level's back
-    /// button opens; the timing of the butterflies' flights in the LevelMaster's art asset; and the lives.</summary>
-    static GameObject ButterflyLevel(GameObject board, GameObject master)
+    /// button opens; the timing of the butterflies' flights in the LevelMaster's art asset, the skill buttons that the
+    /// guides point at; and the lives.</summary>
+    static GameObject ButterflyLevelParts(GameObject board, GameObject master)
     {
         ArtParam art = master.GetComponent<LevelMaster>().artParam;
         art.EnterTime = art.RotateTime = 0.5f;
@@ -111,11 +112,6 @@ public static partial class SceneTable
         guide.MultiHinTransform = skills._multiHint.transform;
         guide.shuffleTransform = skills._ShuffleSkill.transform;
         var game = board.GetComponent<ButterFlyGame>();
-        var win = game.winDialog.AddComponent<ButterFlyWinDialog>();
-        win.adButton.gameObject.AddComponent<CanvasGroup>();
-        // The chapter rewards' icons: coins, then the three hints.
-        win.rewardSprites = new[] { "Coins", "Hint1", "Hint2", "Hint3" }.Select(Resources.Load<Sprite>).ToArray();
-        game.winDialog.SetActive(false);
         game.failDialog.InGameRetryDialog.AddComponent<ButterFlyInGameRetryDialog>();
         game.failDialog.InGameRetryDialog.SetActive(false);
         game.failDialog.gameObject.SetActive(false);

@@ -13,24 +13,24 @@ public static partial class SceneTable
     {
         Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
-        Scenes.Register("map", ChapterMap);
-        Scenes.Register(SceneDefine.MAP_SCENE, Map);
+        Scenes.Register("AsyncLoadScene", AsyncLoad);
+        Scenes.Register("SelectWorld", SelectWorld);
+        Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
-        Scenes.Register(PreloadDefine.DAILY_SCENE, () => Level(typeof(DailyGame)));
+        Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
-        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(ButterflyLevel, typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => ButterflyLevel(ButterflyLevelParts));
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, ButterflyMap);
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
-            Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, HalloweenMap);
         Scenes.Register("TestMain", TestMain);
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => ButterflyLevel());
     }
 
     /// <summary>The first scene: the start script and what lives across scenes.</summary>
     static void Init()
     {
         GameObject platform = Root("GDPlatform", typeof(AudioSource), typeof(GDAudio), typeof(GDPlatform));
-        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils));
+        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(Notice), typeof(UICamera), typeof(MonoUtils));
         UnityEngine.Object.DontDestroyOnLoad(managers);
         Build(
             managers,
@@ -95,11 +95,6 @@ public static partial class SceneTable
         Build(Camera(), root);
     }
 
-    static void ChapterMap()
-    {
-        Build(Camera(), Root("MapUI", typeof(MapUI)), Dialogs());
-    }
-
     static void Map()
     {
         GameObject canvas = Root("MapCanvas", typeof(MapCanvas), typeof(MapView));
@@ -115,8 +110,11 @@ public static partial class SceneTable
             canvas,
             sidebar,
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
-            Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+        MapPanels(sidebar);
+        MapSocial();
+        Build(LimitSaleButton());
+        HalloweenItem();
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -143,6 +141,7 @@ public static partial class SceneTable
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
         PlayScene.Wire(pool, board, master);
+        WireLevelJobs(pool, board, master);
         GameObject own = parts?.Invoke(board, master);
         Build(new[] { skin, Camera(), pool, board, master, own, Dialogs() }.Where(r => r != null).ToArray());
     }
@@ -180,6 +179,7 @@ public static partial class SceneTable
             prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
             if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
         }
+        ShopPrefabs(prefabs);
         return prefabs;
     }
 
@@ -187,6 +187,10 @@ public static partial class SceneTable
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
         { "LifeBuyDialog", "BuyLifeDialog" }, { "LifeFullDialog", "LifeStatusDialog" }, { "LifeCollectShowDialog", "LifeStatusDialog" },
+        { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
+        { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
+        { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" }, { "ActivityHelpDialog", "ActivitysHelpDialog" },
+        { "ActivityLevelDesDialog", "ActivityLevelDialog" }, { "ActivityCombDesDialog", "ActivityCombDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

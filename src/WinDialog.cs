@@ -216,6 +216,7 @@ public class WinDialog : MonoBehaviour
         // result as newScore: 1200 + 150 stores 1350. Because of this, and the Previouslevel
         // increment above, the method must run only once per win.
         newScore = AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore += endScore;
+        AppFacade.Instance.GetDataManager().RankData.UpLoadInfos(false);
     }
 
     private void WinDataCollect()
@@ -598,6 +599,11 @@ public class WinDialog : MonoBehaviour
         // int.Parse throws when these config strings are not whole numbers.
         var flower = int.Parse(iapItems[0].piggybankadjustcoins);
         var coinlimit = int.Parse(iapItems[0].piggybanklimitcoins);
+        // The bank opens from the store's begin level on, while its purchases stay under the maximum.
+        if (levelIndex >= Convert.ToInt32(iapstore.PiggyBankBeginLevel) && AppFacade.Instance.GetDataManager().PiggyBankData.PurchaseCount < Convert.ToInt32(iapstore.PiggyBankMaxCount))
+        {
+            AppFacade.Instance.GetDataManager().PiggyBankData.IsActive = true;
+        }
         bool isActive = AppFacade.Instance.GetDataManager().PiggyBankData.IsActive;
 
         switch (AppFacade.Instance.GetDataManager().PiggyBankData.GetCurrentState(flower, coinlimit))

@@ -132,16 +132,17 @@ namespace Game.Tests
         [Fact]
         public void ALevelOutOfMovesSellsMovesForCoinsAndGivingUpLeadsToTheMapsRetry()
         {
-            // A player who has won the first sub-world and seen the guide of the hints: the map opens on the second.
+            // A player who has won the first sub-world and two levels of the second: the map opens on its third.
             EnterButterflyMap(levels =>
             {
-                levels.ButterflyCurrentLevel = 2;
-                levels.UnlockButterflyNewLevel();
-                levels.ButterFlyUnLockedLevel = 3;
-                UPlayerPrefs.SetBool("noviceguidance_shuffleandhint", true);
+                levels.SetButterflyUnlockLevel(0, 3);
+                levels.SetButterflyUnlockLevel(1, 2);
+                levels.ButterFlyUnLockedLevel = 5;
             });
-            Assert.Equal("Common_Text_Level 2-1", Text("ButterflyMap/taldaNorDialog/title"));
+            Assert.Equal("Common_Text_Level 2-3", Text("ButterflyMap/taldaNorDialog/title"));
             Click("ButterflyMap/taldaNorDialog/Play", 300);
+            // Past the guides' levels, the level opens with the shop's offer.
+            Send("PromotionNormal(Clone)", "ClickClose", 30);
             ButterFlyGame game = UnityEngine.Object.FindObjectOfType<ButterFlyGame>();
             // Three moves: the last word, after the one that catches the level's butterflies, leaves none.
             Drag("SEAT", 200);
