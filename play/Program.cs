@@ -20,6 +20,8 @@ static class Program
         {
             if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
             if (args[i] == "--scene") scene = args[i + 1];
+            if (args[i] == "--notification") IronSourceAgent.NotificationBackId = int.Parse(args[i + 1]);
+            if (args[i] == "--notifications" && args[i + 1] == "off") IronSourceAgent.RemovePushAuthentication();
         }
 
         SceneTable.RegisterAll();

@@ -14,7 +14,7 @@ public static partial class SceneTable
         Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
         Scenes.Register("map", ChapterMap);
-        Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); });
+        Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); MapPushLogic(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
         Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
@@ -77,6 +77,7 @@ public static partial class SceneTable
         var play = new GameObject("Play", typeof(UnityEngine.UI.Button));
         play.transform.SetParent(canvas.transform, false);
         play.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE));
+        ThemeButton(canvas);
         Build(Camera(), canvas, Dialogs());
     }
 
@@ -141,6 +142,7 @@ public static partial class SceneTable
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
         PlayScene.Wire(pool, board, master);
         Build(new[] { skin, Camera(), pool, board, master, Dialogs() }.Where(r => r != null).ToArray());
+        SettingButton();
     }
 
     static GameObject Camera()
@@ -176,12 +178,18 @@ public static partial class SceneTable
             prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
             if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
         }
+        SettingsDialogs(prefabs);
         return prefabs;
     }
 
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "CommentText", "CommentDialog" },
+        { "EmailGiftDialog", "MailGiftDialog" },
+        { "EmailCodeDialog", "MailCodeDialog" },
+        { "PushDisAbleDialog", "PushDialog" },
+        { "PushContinueDialog", "PushDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

@@ -37,7 +37,7 @@ public class AppSDK
 		NETSubTimeUtils.StopWatchRecord("Startapp init 50");
         AppFacade.Instance.AddManager<SceneLoadManager>("SceneLoadManager");
         AppFacade.Instance.AddManager<UpdateWordBankManager>("UpdateWordBankManager");
-        AppFacade.Instance.AddManager<LanguageManager>("LanguageManager");
+        AppFacade.Instance.AddManager<LanguageManager>("LanguageManager").CheckLanguage();
         NETSubTimeUtils.StopWatchRecord("Startapp init LanguageManager");
 
         yield return CUtils.SetLoadText(55);

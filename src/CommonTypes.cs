@@ -261,8 +261,8 @@ public class SkinResouresManifest
     }
 
     /// <summary>
-    /// Walks theme ids from 1 to GD.GetThemeCount() inclusive. Each id serves both as an index into
-    /// Data and, through GD.ThemeDataById, as the way to find an entry by its unityId. When the
+    /// Walks theme ids from 1 to GD.GetThemeCount() inclusive. Each id serves both as a one-based index
+    /// into Data and, through GD.ThemeDataById, as the way to find an entry by its unityId. When the
     /// indexed item's ThemeQuality equals the requested quality, the name lookup's result is added,
     /// and that result is null if no entry has that name.
     /// </summary>
@@ -271,7 +271,7 @@ public class SkinResouresManifest
         System.Collections.Generic.List<SkinResourcesManifestData> skinList = new System.Collections.Generic.List<SkinResourcesManifestData>();
         for(int nThemeId = 1; nThemeId <= GD.GetThemeCount(); nThemeId++)
         {
-            if(Data[nThemeId].ThemeQuality == (uint)quality)
+            if(Data[nThemeId - 1].ThemeQuality == (uint)quality)
             {
                 SkinResourcesManifestData skinData = GetSkinDataByThemeName(GD.ThemeDataById(nThemeId).unityId.ToString());
                 skinList.Add(skinData);

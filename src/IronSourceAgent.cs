@@ -3,8 +3,9 @@
  * push permission, which the native side answers. On this machine there is no native side, so the
  * bridge answers as a device without it would: ids and version from Unity's SystemInfo and
  * Application, the country from the system's region, no IMEI, carrier, build code or banner
- * height, no launch from a notification, and no spelling service to flag a word. The push
- * permission is granted (1) until the app removes it (0). Ad calls are handed on to IronSource.Agent
+ * height, and no spelling service to flag a word; the host tells which notification's tap opened
+ * the app. The push permission is granted (1) until the app (or the host, for a device whose
+ * notifications are off) removes it (0). Ad calls are handed on to IronSource.Agent
  * with the limits the app sets: no ads but rewarded videos once disabled, interstitials at most
  * maxCount times and no sooner than waitTime seconds apart.
  */
@@ -176,11 +177,13 @@ public static class IronSourceAgent
     }
 
     /// <summary>
-    /// The id of the notification that launched the app; 0 when none did.
+    /// The id of the notification whose tap opened the app, as the host hands it in; 0 when none did.
     /// </summary>
+    public static int NotificationBackId { get; set; }
+
     public static int GetNotificationBackId()
     {
-        return 0;
+        return NotificationBackId;
     }
 
     public static string GetIDFA()

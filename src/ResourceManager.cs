@@ -487,8 +487,8 @@ public class ResourceManager : SafeCoroutineBehaviour {
 
     /// <summary>
     /// Cache-first async load. On a miss it first waits for every dependency, then downloads the
-    /// bundle and caches it; on a hit it reports 0 progress and returns the cached bundle. url is
-    /// joined to the name with no separator, so it must end with one.
+    /// bundle and caches it; on a hit it reports 0 progress and returns the cached bundle. url and
+    /// the name are joined with a "/", as the download path joins them.
     /// </summary>
     IEnumerator LoadAssetBundleAsync(AssetBundleManifest manifest, string url, string abname, uint version, System.Action<AssetBundle> callBack, System.Action<ulong> progressCallBack) {
 
@@ -498,7 +498,7 @@ public class ResourceManager : SafeCoroutineBehaviour {
         AssetBundle assetBundle = null;
 
         if (!bundles.ContainsKey(abname)) {
-            string uri = url  + abname;
+            string uri = url + "/" + abname;
 
             // Dependencies finish before the main request starts, so they are already cached when
             // assets are loaded from this bundle.

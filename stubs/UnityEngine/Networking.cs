@@ -6,6 +6,7 @@
 // each frame waits up to its own length in real time, so simulated time does not run ahead of the network.
 // Asset bundles with a version are kept in Unity's cache (Caching) and read back from it without the network.
 // Requests that the code makes with .NET's own System.Net.WebRequest go to GAME_SERVER_URL the same way (ServerRoute).
+// A file path or file:// url (the streaming assets, as a player reads them) is read from the disk.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,6 +72,13 @@ namespace UnityEngine.Networking
         /// <summary>Starts the exchange; finished runs on the frame loop's thread once the outcome is in.</summary>
         public void Start(string method, string url, IDictionary<string, string> headers, byte[] body, int timeoutSeconds, Action finished)
         {
+            if (System.IO.Path.IsPathRooted(url) || url.StartsWith("file://"))
+            {
+                string file = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
+                if (System.IO.File.Exists(file)) FromCache(file, finished);
+                else Engine.QueueOnMainThread(() => { Fail("Cannot open " + file); finished(); });
+                return;
+            }
             Uri target = Target(url);
             if (target == null)
             {

@@ -88,9 +88,11 @@ namespace UnityEngine
             if (p != null) p.children.Add(this);
         }
 
+        /// <summary>The descendant at the path; an empty path is this transform itself, as in Unity.</summary>
         public Transform Find(string n)
         {
             Transform t = this;
+            if (n.Length == 0) return t;
             foreach (string part in n.Split('/'))
             {
                 Transform next = null;
