@@ -13,25 +13,25 @@ public static partial class SceneTable
     {
         Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
-        Scenes.Register("map", ChapterMap);
+        Scenes.Register("AsyncLoadScene", AsyncLoad);
+        Scenes.Register("SelectWorld", SelectWorld);
         Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); MapPushLogic(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
         Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
-        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, ButterflyLevel);
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
             Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
-            Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, HalloweenMap);
         Scenes.Register("TestMain", TestMain);
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, ButterflyLevel);
     }
 
     /// <summary>The first scene: the start script and what lives across scenes.</summary>
     static void Init()
     {
         GameObject platform = Root("GDPlatform", typeof(AudioSource), typeof(GDAudio), typeof(GDPlatform));
-        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils));
+        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(Notice), typeof(UICamera), typeof(MonoUtils));
         UnityEngine.Object.DontDestroyOnLoad(managers);
         Build(
             managers,
@@ -97,11 +97,6 @@ public static partial class SceneTable
         Build(Camera(), root);
     }
 
-    static void ChapterMap()
-    {
-        Build(Camera(), Root("MapUI", typeof(MapUI)), Dialogs());
-    }
-
     static void Map()
     {
         GameObject canvas = Root("MapCanvas", typeof(MapCanvas), typeof(MapView));
@@ -116,8 +111,11 @@ public static partial class SceneTable
             canvas,
             sidebar,
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
-            Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+        MapPanels(sidebar);
+        MapSocial();
+        Build(LimitSaleButton());
+        HalloweenItem();
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -141,6 +139,7 @@ public static partial class SceneTable
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
         PlayScene.Wire(pool, board, master);
+        WireLevelJobs(pool, board, master);
         Build(new[] { skin, Camera(), pool, board, master, Dialogs() }.Where(r => r != null).ToArray());
         SettingButton();
     }
@@ -178,13 +177,18 @@ public static partial class SceneTable
             prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
             if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
         }
+        ShopPrefabs(prefabs);
         SettingsDialogs(prefabs);
         return prefabs;
     }
 
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
-        { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" }, { "LifeBuyDialog", "LifeStatusDialog" },
+        { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
+        { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
+        { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" }, { "ActivityHelpDialog", "ActivitysHelpDialog" },
+        { "ActivityLevelDesDialog", "ActivityLevelDialog" }, { "ActivityCombDesDialog", "ActivityCombDialog" },
         { "CommentText", "CommentDialog" },
         { "EmailGiftDialog", "MailGiftDialog" },
         { "EmailCodeDialog", "MailCodeDialog" },
