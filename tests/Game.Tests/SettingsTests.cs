@@ -150,10 +150,9 @@ namespace Game.Tests
         {
             IronSourceAgent.RemovePushAuthentication();
             Start();
+            // The map's daily sign-in claims the first day; its end asks for the notifications.
             Click("Canvas/Play");
-            Engine.RunFrames(120);
-            Data.sliderData.DailySignGiftClose();
-            Engine.RunFrames(30);
+            Assert.True(Engine.RunUntil(() => GameObject.Find("PushDisAbleDialog(Clone)") != null, 600));
             Assert.Equal(1, CPlayerPrefs.GetInt("signCountKey"));
             Send("PushDisAbleDialog(Clone)", "OnDisableSureClick");
             Send("PushContinueDialog(Clone)", "OnContinueClick");
