@@ -15,7 +15,7 @@ public static partial class SceneTable
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
         Scenes.Register("AsyncLoadScene", AsyncLoad);
         Scenes.Register("SelectWorld", SelectWorld);
-        Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); });
+        Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); MapPushLogic(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
         Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
@@ -76,6 +76,7 @@ public static partial class SceneTable
         var play = new GameObject("Play", typeof(UnityEngine.UI.Button));
         play.transform.SetParent(canvas.transform, false);
         play.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE));
+        ThemeButton(canvas);
         Build(Camera(), canvas, Dialogs());
     }
 
@@ -144,6 +145,7 @@ public static partial class SceneTable
         WireLevelJobs(pool, board, master);
         GameObject own = parts?.Invoke(board, master);
         Build(new[] { skin, Camera(), pool, board, master, own, Dialogs() }.Where(r => r != null).ToArray());
+        SettingButton();
     }
 
     static GameObject Camera()
@@ -180,6 +182,7 @@ public static partial class SceneTable
             if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
         }
         ShopPrefabs(prefabs);
+        SettingsDialogs(prefabs);
         return prefabs;
     }
 
@@ -191,6 +194,11 @@ public static partial class SceneTable
         { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
         { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" }, { "ActivityHelpDialog", "ActivitysHelpDialog" },
         { "ActivityLevelDesDialog", "ActivityLevelDialog" }, { "ActivityCombDesDialog", "ActivityCombDialog" },
+        { "CommentText", "CommentDialog" },
+        { "EmailGiftDialog", "MailGiftDialog" },
+        { "EmailCodeDialog", "MailCodeDialog" },
+        { "PushDisAbleDialog", "PushDialog" },
+        { "PushContinueDialog", "PushDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

@@ -70,7 +70,7 @@ namespace Game.Tests
             Assert.Equal(2, UnityEngine.Object.FindObjectOfType<ButterflyMapNewController>().pageView.PageCount);
             Assert.Equal("1 /2", Text("ButterflyMap/subworldText"));
             // Level 1 unlocks as the butterfly lands, and its start dialog opens.
-            Assert.Equal("Common_Text_Level 1-1", Text("ButterflyMap/taldaNorDialog/title"));
+            Assert.Equal(Language.Get("Common_Text_Level") + " 1-1", Text("ButterflyMap/taldaNorDialog/title"));
 
             Send("ButterflyMap/taldaNorDialog", "CloseButton", 30);
             Click("ButterflyMap/nextBtn", 30);
@@ -139,7 +139,7 @@ namespace Game.Tests
                 levels.SetButterflyUnlockLevel(1, 2);
                 levels.ButterFlyUnLockedLevel = 5;
             });
-            Assert.Equal("Common_Text_Level 2-3", Text("ButterflyMap/taldaNorDialog/title"));
+            Assert.Equal(Language.Get("Common_Text_Level") + " 2-3", Text("ButterflyMap/taldaNorDialog/title"));
             Click("ButterflyMap/taldaNorDialog/Play", 300);
             // Past the guides' levels, the level opens with the shop's offer.
             Send("PromotionNormal(Clone)", "ClickClose", 30);

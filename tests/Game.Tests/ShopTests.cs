@@ -103,7 +103,7 @@ namespace Game.Tests
             int balance = data.CurrencyData.CurrentBalance;
 
             Click(rows[0].gameObject, 30);
-            Assert.Equal("Purchase_Failed_Des7", ToastText);
+            Assert.Equal(Language.Get("Purchase_Failed_Des7"), ToastText);
             Assert.Equal(balance, data.CurrencyData.CurrentBalance);
             Assert.True(store.closeButton.interactable);
         }
@@ -112,7 +112,7 @@ namespace Game.Tests
         public void RemoveAdsIsBoughtUnpaidAndRestoreIsRefusedOnAndroid()
         {
             Click(Row(OpenShop(), "NoAdsItem"), 30);
-            Assert.Equal("Purchase_Failed_Des7", ToastText);
+            Assert.Equal(Language.Get("Purchase_Failed_Des7"), ToastText);
             Assert.False(data.PlayerData.IsRemoveAd);
 
             StaticUI.Instance.settingPanel.RestoreButtonClick();
@@ -128,7 +128,7 @@ namespace Game.Tests
             var dialog = Object.FindObjectOfType<SubscriptionDialog>();
             Assert.Equal("3", dialog.TextSpecificHint.text);
             Click(dialog.promotionItem.gameObject, 30);
-            Assert.Equal("Purchase_Failed_Des7", ToastText);
+            Assert.Equal(Language.Get("Purchase_Failed_Des7"), ToastText);
             Assert.False(data.PlayerData.IsSubscription);
             Assert.True(dialog.closeButton.interactable);
         }
@@ -158,7 +158,7 @@ namespace Game.Tests
             var bank = Object.FindObjectOfType<PiggyBankDialog>();
             Assert.Equal(balance.ToString(), bank.TextCurrency.text);
             Click(bank.promotionItemList[0].gameObject, 30);
-            Assert.Equal("Purchase_Failed_Des7", ToastText);
+            Assert.Equal(Language.Get("Purchase_Failed_Des7"), ToastText);
             Assert.Equal(balance, data.PiggyBankData.CurrencyBalance);
         }
 

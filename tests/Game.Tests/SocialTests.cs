@@ -209,7 +209,7 @@ namespace Game.Tests
             const string row = Ranks + "/GloFriendsPanel(Clone)/warpContent/content/00/";
             Assert.Equal(new[] { "1", Data.RankData.TempName, Data.ScoreData.All_PlayerScore.ToString() },
                 new[] { "RankText", "name", "score" }.Select(p => Text(row + p)));
-            Assert.Equal("Common_Text_MyRank: 1", Text(Ranks + "/GloFriendsPanel(Clone)/myRankText"));
+            Assert.Equal(Language.Get("Common_Text_MyRank") + ": 1", Text(Ranks + "/GloFriendsPanel(Clone)/myRankText"));
         }
 
         [Fact]
