@@ -100,6 +100,14 @@ public static partial class SceneTable
     /// guides point at; and the lives.</summary>
     static GameObject ButterflyLevelParts(GameObject board, GameObject master)
     {
+        ButterflyGameParts(board, master);
+        return Lives();
+    }
+
+    /// <summary>What the butterfly game's board and LevelMaster carry in both scenes that play it (the butterfly level
+    /// and the Halloween event's level).</summary>
+    static GameObject ButterflyGameParts(GameObject board, GameObject master)
+    {
         ArtParam art = master.GetComponent<LevelMaster>().artParam;
         art.EnterTime = art.RotateTime = 0.5f;
         // The guides of the skills point at the skill buttons.
@@ -119,7 +127,7 @@ public static partial class SceneTable
         giveUp.GetComponent<ButterflyGiveUpDialog>().ButterflyFailDialog = game.failDialog.gameObject;
         giveUp.SetActive(false);
         OnClick(Child(board, "Back", typeof(Button)), () => giveUp.SetActive(true));
-        return Lives();
+        return null;
     }
 
     /// <summary>The lives: their count and countdown, and the heart button that opens the dialog for the count (the

@@ -1,21 +1,13 @@
-// The Halloween event's scene parts: the event item that the map offers while the event is open, the event map
-// ("HalloweenMap"), whose one sub-world page is used in place with its five level buttons and two reward boxes, its
-// in-scene dialogs hidden until the map shows them and its back button (HalloweenMapBack) going back to the map, and the butterfly level scene that its levels load, with its win
-// dialog (the chapter map's levels load it too).
+// The Halloween event's scene parts: the event map ("HalloweenMap"), whose one sub-world page is used in place with its
+// five level buttons and two reward boxes, its in-scene dialogs hidden until the map shows them and its back button
+// (HalloweenMapBack) going back to the map, and the butterfly level scene that its levels load, with its win dialog
+// (the chapter map's levels load it too). The event's item is a row of the side bar's events panel (MapPanels.cs).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class SceneTable
 {
-    /// <summary>The map's Halloween event item (OnLineHalloweenItem, its PlayClick wired in the scene), made as the events
-    /// panel makes it: only while the event is open.</summary>
-    static void HalloweenItem()
-    {
-        if (AppFacade.Instance.GetDataManager().BigActivitysdata.bigActivityOpen)
-            Build(Root("HalloweenItem", typeof(OnLineHalloweenItem)));
-    }
-
     static void HalloweenMap()
     {
         GameObject root = Root("HalloweenMap", typeof(HalloweenMapController));

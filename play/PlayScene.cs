@@ -1,6 +1,6 @@
 // The level scenes' objects beyond their root components, as their scene files hold them: the skin of the skill
 // buttons (blank art) with the SkinAttacher of each skinned button, the pan's line renderer, and the win dialog,
-// which waits inactive until the level is won.
+// which waits inactive until the level is won, with its flying coin.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -79,6 +79,8 @@ static class PlayScene
         if (game is ClassicGame classic)
         {
             classic.winDialog.gameObject.AddComponent<Canvas>();
+            // The coin that flies from the win dialog to the balance after a sub-world's last level.
+            classic.winDialog.rubyFly.AddComponent<RubyFly>();
             classic.winDialog.gameObject.SetActive(false);
         }
     }

@@ -23,7 +23,7 @@ public static partial class SceneTable
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, ButterflyMap);
         Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, HalloweenMap);
         Scenes.Register("TestMain", TestMain);
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => ButterflyLevel());
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => ButterflyLevel(ButterflyGameParts));
     }
 
     /// <summary>The first scene: the start script and what lives across scenes.</summary>
@@ -115,7 +115,6 @@ public static partial class SceneTable
         MapPanels(sidebar);
         MapSocial();
         Build(LimitSaleButton());
-        HalloweenItem();
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -192,6 +191,7 @@ public static partial class SceneTable
         { "LifeBuyDialog", "BuyLifeDialog" }, { "LifeFullDialog", "LifeStatusDialog" }, { "LifeCollectShowDialog", "LifeStatusDialog" },
         { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
         { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
+        { "HalloweenDialog", "HalloweenDesDialog" }, // the map's notice of the open event, whose OK leads to its item
         { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" }, { "ActivityHelpDialog", "ActivitysHelpDialog" },
         { "ActivityLevelDesDialog", "ActivityLevelDialog" }, { "ActivityCombDesDialog", "ActivityCombDialog" },
         { "CommentText", "CommentDialog" },

@@ -47,6 +47,8 @@ namespace Game.Tests
             foreach (string guide in new[] { "catchbutterfly", "flyinbutterfly", "shuffleandhint" })
                 UPlayerPrefs.SetBool("noviceguidance_" + guide, true);
             EventSystem.Click(GameObject.Find("Canvas/Play"));
+            Engine.RunFrames(400);
+            EventSystem.Click(GameObject.Find("MapSidebar/EventQuestWindow/eventwindow"));
             Shown<OnLineHalloweenItem>().SendMessage("PlayClick");
             HalloweenMapController map = Shown<HalloweenMapController>();
             Engine.RunFrames(90);

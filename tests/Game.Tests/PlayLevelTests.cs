@@ -79,5 +79,29 @@ namespace Game.Tests
             Assert.Equal(new[] { 0, 0, 1 }, new[] { levelData.CurrentWorld, levelData.CurrentSubWorld, levelData.CurrentLevel });
             Assert.Equal(1, levelData.UnlockedLevel);
         }
+
+        [Fact]
+        public void TheLastLevelOfASubWorldPaysItsCoinsFromTheWinDialogAndGoesBackToTheMap()
+        {
+            SceneTable.RegisterAll();
+            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
+            DataManager data = AppFacade.Instance.GetDataManager();
+            data.LevelData.UnlockedLevel = 11;
+            Click("Canvas/Play");
+            Engine.RunFrames(300);
+            Click("Map/Location12/Level12");
+            ClassicGame game = Object.FindObjectOfType<ClassicGame>();
+            foreach (string word in new[] { "TOUR", "OUT", "ROT" }) Drag(game._pan, word);
+            Engine.RunFrames(150);
+            Assert.True(game.IsGameFinish());
+            int balance = data.CurrencyData.CurrentBalance;
+
+            game.winDialog.SendMessage("NextClick");
+            Engine.RunFrames(120);
+            Assert.Equal(balance + 25, data.CurrencyData.CurrentBalance);
+            Assert.Equal(SceneDefine.MAP_SCENE, SceneManager.GetActiveScene().name);
+            Assert.Equal(1, data.LevelData.UnlockedSubWorld);
+        }
     }
 }
