@@ -13,26 +13,25 @@ public static partial class SceneTable
     {
         Scenes.Register(SceneDefine.LOADIND_SCENE, Init);
         Scenes.Register(SceneDefine.LOGIN_SCENE, Login);
-        Scenes.Register("map", ChapterMap);
-        Scenes.Register(SceneDefine.MAP_SCENE, Map);
+        Scenes.Register("AsyncLoadScene", AsyncLoad);
+        Scenes.Register("SelectWorld", SelectWorld);
+        Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); MapPushLogic(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
-        Scenes.Register(PreloadDefine.DAILY_SCENE, () => Level(typeof(DailyGame)));
+        Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
         Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
-        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
-        Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, () => Build(
-            Root("ButterflyMap", typeof(ButterflyMapNewController), typeof(ButterflyLocation), typeof(ButterflyMapBack)), Dialogs()));
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, () => Build(
-            Root("HalloweenMap", typeof(HalloweenMapController), typeof(HalloweenMapBack), typeof(HalloweenLevelButton)), Dialogs()));
+        Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => ButterflyLevel(ButterflyLevelParts));
+        Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, ButterflyMap);
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, HalloweenMap);
         Scenes.Register("TestMain", TestMain);
         Scenes.Register("CheckWord", CheckWordScene);
-        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => Level(typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment)));
+        Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_GAMESCENE, () => ButterflyLevel(ButterflyGameParts));
     }
 
     /// <summary>The first scene: the start script and what lives across scenes.</summary>
     static void Init()
     {
         GameObject platform = Root("GDPlatform", typeof(AudioSource), typeof(GDAudio), typeof(GDPlatform));
-        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(UICamera), typeof(MonoUtils), typeof(AppConnectSer));
+        GameObject managers = Root("Managers", typeof(ConsoleManager), typeof(KeyEventManager), typeof(Sound), typeof(Toast), typeof(Notice), typeof(UICamera), typeof(MonoUtils), typeof(AppConnectSer));
         UnityEngine.Object.DontDestroyOnLoad(managers);
         Build(
             managers,
@@ -77,6 +76,7 @@ public static partial class SceneTable
         var play = new GameObject("Play", typeof(UnityEngine.UI.Button));
         play.transform.SetParent(canvas.transform, false);
         play.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE));
+        ThemeButton(canvas);
         Build(Camera(), canvas, Dialogs());
     }
 
@@ -96,14 +96,10 @@ public static partial class SceneTable
         Build(Camera(), root);
     }
 
-    static void ChapterMap()
-    {
-        Build(Camera(), Root("MapUI", typeof(MapUI)), Dialogs());
-    }
-
     static void Map()
     {
         GameObject canvas = Root("MapCanvas", typeof(MapCanvas), typeof(MapView));
+        ButterflyEntry(canvas);
         // The map art of a sub-world path, by its MapNum: the first sub-world's path has 12 level markers, the others 18.
         canvas.AddComponent<MapWorld>().mapList = new[] { MapLocationPrefab("Location12", 12), MapLocationPrefab("Location18", 18) };
         canvas.GetComponent<MapView>().SlideSliceNum = new int[3];
@@ -115,8 +111,10 @@ public static partial class SceneTable
             canvas,
             sidebar,
             Root("MapActivityCanvas", typeof(MapActivityCanvas), typeof(MapDailySlider), typeof(DailyItem), typeof(DailySelectController)),
-            Root("SubGuide", typeof(SubGuideScript)),
             Dialogs());
+        MapPanels(sidebar);
+        MapSocial();
+        Build(LimitSaleButton());
     }
 
     /// <summary>A path of the world map: its level markers two units apart, joined to its neighbours at its ends.</summary>
@@ -133,14 +131,20 @@ public static partial class SceneTable
 
     /// <summary>A level scene: the camera, the cell pool, the game and the LevelMaster that starts it, and the skin of
     /// its skill buttons unless a skin scene loaded with it brings one (SkinScene, for the butterfly game).</summary>
-    static void Level(Type game, params Type[] more)
+    static void Level(Type game, params Type[] more) => Level(null, game, more);
+
+    /// <summary>A level scene whose parts beyond these the scene's own method adds to the board and the LevelMaster, with a root of their own.</summary>
+    static void Level(Func<GameObject, GameObject, GameObject> parts, Type game, params Type[] more)
     {
         GameObject skin = SkinManager.instance == null ? PlayScene.Skin() : null;
         GameObject pool = Root("ObjectPool", typeof(ObjectPool));
         GameObject board = Root("Game", new[] { game, typeof(SkillManager), typeof(ComboManager), typeof(GameAniComp), typeof(ExtraWordComponent) }.Concat(more).ToArray());
         GameObject master = Root("LevelMaster", typeof(LevelMaster), typeof(UserGuide));
         PlayScene.Wire(pool, board, master);
-        Build(new[] { skin, Camera(), pool, board, master, Dialogs() }.Where(r => r != null).ToArray());
+        WireLevelJobs(pool, board, master);
+        GameObject own = parts?.Invoke(board, master);
+        Build(new[] { skin, Camera(), pool, board, master, own, Dialogs() }.Where(r => r != null).ToArray());
+        SettingButton();
     }
 
     static GameObject Camera()
@@ -176,12 +180,25 @@ public static partial class SceneTable
             prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
             if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
         }
+        ShopPrefabs(prefabs);
+        SettingsDialogs(prefabs);
         return prefabs;
     }
 
     static readonly Dictionary<string, string> dialogNames = new Dictionary<string, string>
     {
         { "Shop", "StoreDialog" }, { "rate", "RateDialog" }, { "email", "EmailDialog" },
+        { "LifeBuyDialog", "BuyLifeDialog" }, { "LifeFullDialog", "LifeStatusDialog" }, { "LifeCollectShowDialog", "LifeStatusDialog" },
+        { "FBLoginGift", "GiftDialog" }, // the Facebook login gift: its coins, claimed
+        { "BonusWordDialog", "ExtraWordDialog" }, { "SelectHowToPlayDialog", "SelectHowToPlay" },
+        { "HalloweenDialog", "HalloweenDesDialog" }, // the map's notice of the open event, whose OK leads to its item
+        { "DailyGiftWheel", "DailySignGiftWheelDialog" }, { "ActivityReward", "ActivitysRewardDialog" }, { "ActivityHelpDialog", "ActivitysHelpDialog" },
+        { "ActivityLevelDesDialog", "ActivityLevelDialog" }, { "ActivityCombDesDialog", "ActivityCombDialog" },
+        { "CommentText", "CommentDialog" },
+        { "EmailGiftDialog", "MailGiftDialog" },
+        { "EmailCodeDialog", "MailCodeDialog" },
+        { "PushDisAbleDialog", "PushDialog" },
+        { "PushContinueDialog", "PushDialog" },
     };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)

@@ -2,8 +2,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The first scene's start: sets the app up (AppConfig: frame rate, crash reports), adds the managers, starts Facebook and the loading of bundles, word libraries and
-/// configs, then moves on to the home scene once AppConnectSer reports them loaded and the save is synced.
+/// The first scene's start: sets the app up (AppConfig: frame rate, crash reports), adds the managers and the skin
+/// system, starts Facebook and the loading of bundles, word libraries and configs, then moves on to the home scene (or
+/// its own loading screen) once AppConnectSer reports them loaded and the save is synced.
 /// </summary>
 public class GameLauncher : MonoBehaviour
 {
@@ -11,6 +12,7 @@ public class GameLauncher : MonoBehaviour
     {
         AppConfig.Init();
         yield return AppSDK.Init();
+        SystemManager.Instance();
         AppSDK.InitFB();
         FindObjectOfType<AppConnectSer>().StartLoad(OnLoadFinished, null);
     }
@@ -20,7 +22,13 @@ public class GameLauncher : MonoBehaviour
         AppFacade.Instance.GetDataSyncManager().OnAppStart(() =>
         {
             GD.OnLoadingFinish();
-            AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.LOGIN_SCENE);
+            // A start that shows its own loading screen (AsyncLoadScene, waiting inactive under the launcher) hands on to
+            // it, and it opens its scene; else the home scene opens.
+            AsyncLoadScene loading = gameObject.GetComponentInChildren<AsyncLoadScene>(true);
+            if (loading != null)
+                loading.gameObject.SetActive(true);
+            else
+                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.LOGIN_SCENE);
         });
     }
 }

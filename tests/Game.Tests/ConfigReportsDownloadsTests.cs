@@ -134,7 +134,8 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
             SceneTable.RegisterAll();
             SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => AppFacade.Instance.GetDataManager()?.BusinessData.RequestTextState == RequestState.RequestSuccess, 900));
+            // Offline, the purchase parameters come from the copy the first start kept (the shipped ones have no pack 2).
+            Assert.True(Engine.RunUntil(() => AppFacade.Instance.GetDataManager()?.IapEncryptData.GetHard(2, 1) == 0.8f, 900));
         }
 
         [Fact]
