@@ -20,9 +20,12 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
             Engine.Reset();
-            // Each test is a new run of the player: the store that PurchaserManager keeps in static fields starts unset.
+            // Each test is a new run of the player: the store that PurchaserManager keeps in static fields starts unset,
+            // and the event bus holds no listener of an earlier run.
             foreach (var field in typeof(PurchaserManager).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
                 if (!field.IsLiteral) field.SetValue(null, null);
+            ((System.Collections.IDictionary)typeof(EventUtil.EventDispatcher).GetField("listeners", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(null)).Clear();
         }
 
         public virtual void Dispose()
