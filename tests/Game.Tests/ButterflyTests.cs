@@ -1,7 +1,5 @@
 using System;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -17,41 +15,14 @@ namespace Game.Tests
     {
         DataManager data;
 
-        static void Click(string path, int frames)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.RunFrames(frames);
-        }
-
-        static void Send(string path, string method, int frames)
-        {
-            GameObject.Find(path).SendMessage(method);
-            Engine.RunFrames(frames);
-        }
-
-        /// <summary>Mouse down on the first letter, over the others, up on the last, a frame each, as play's drag.</summary>
-        static void Drag(string word, int frames)
-        {
-            Pan pan = UnityEngine.Object.FindObjectOfType<ButterFlyGame>()._pan;
-            Vector3[] points = word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
-            foreach (Vector3 point in points)
-            {
-                Input.SetPointer(true, point);
-                Engine.RunFrames(1);
-            }
-            Input.SetPointer(false, points[points.Length - 1]);
-            Engine.RunFrames(frames);
-        }
+        static void Drag(string word, int frames) => Drag(UnityEngine.Object.FindObjectOfType<ButterFlyGame>()._pan, word, frames);
 
         /// <summary>Starts the game at classic level 31, as the start computes the open butterfly sub-worlds from the
         /// classic progress, and enters the butterfly map through the classic map's unlock guide and entry, with the
         /// butterfly progress that saved sets.</summary>
         void EnterButterflyMap(Action<LevelData> saved = null)
         {
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-            data = AppFacade.Instance.GetDataManager();
+            data = StartToHome();
             data.LevelData.UnlockedSubWorld = 2;
             data.ButterflyData.CheckToUnlockSubworld();
             saved?.Invoke(data.LevelData);
@@ -60,8 +31,6 @@ namespace Game.Tests
             Click("MapCanvas/ButterflyEnterBtn/Button", 300);
             Assert.Equal(PreloadDefine.MAP_BUTTERFLY_SCENE, SceneManager.GetActiveScene().name);
         }
-
-        static string Text(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
         [Fact]
         public void TheEntryShowsTheOpenSubworldsAndTheMapPagesThemUpToTheComingSoonTip()
@@ -72,7 +41,7 @@ namespace Game.Tests
             // Level 1 unlocks as the butterfly lands, and its start dialog opens.
             Assert.Equal(Language.Get("Common_Text_Level") + " 1-1", Text("ButterflyMap/taldaNorDialog/title"));
 
-            Send("ButterflyMap/taldaNorDialog", "CloseButton", 30);
+            Send("ButterflyMap/taldaNorDialog", "CloseButton", null, 30);
             Click("ButterflyMap/nextBtn", 30);
             Assert.Equal("2 /2", Text("ButterflyMap/subworldText"));
             Click("ButterflyMap/nextBtn", 30);
@@ -92,14 +61,14 @@ namespace Game.Tests
             Click("ButterflyMap/taldaNorDialog/Play", 300);
             Drag("REACH", 200);
             // Its butterflies caught, new ones fly in and the guide tells of them; play goes on after its "got it".
-            Send("LevelMaster/CatchGuide(Clone)", "FlyInGuideGotItFunc", 1);
+            Send("LevelMaster/CatchGuide(Clone)", "FlyInGuideGotItFunc", null, 1);
             Drag("RACE", 200);
             Drag("HARE", 200);
             Drag("ACRE", 450);
             Assert.True(UnityEngine.Object.FindObjectOfType<ButterFlyGame>().winDialog.activeSelf);
             Assert.Equal(3, data.LevelData.GetButterflyUnlockLevel(0));
 
-            Send("Game/winDialog", "CloseButtonClick", 150);
+            Send("Game/winDialog", "CloseButtonClick", null, 150);
             Click("Canvas/Play", 150);
             Click("MapCanvas/ButterflyEnterBtn/Button", 300);
             Assert.Equal("50", Text("ButterflyMap/giftBoxDialog/GiftContainerTwo1/IconNum(Clone)/countText"));
@@ -119,7 +88,7 @@ namespace Game.Tests
             Drag("FLAME", 200);
             Assert.Equal(5, game.catchedCount);
             // The guide's next word is the second answer: the first one counts as found once its butterflies are caught.
-            Send("LevelMaster/CatchGuide(Clone)", "GotItFunc", 1);
+            Send("LevelMaster/CatchGuide(Clone)", "GotItFunc", null, 1);
             Assert.Equal("MALE", game._pan.GetFixedAnswer());
             Drag("MALE", 450);
 
@@ -142,7 +111,7 @@ namespace Game.Tests
             Assert.Equal(Language.Get("Common_Text_Level") + " 2-3", Text("ButterflyMap/taldaNorDialog/title"));
             Click("ButterflyMap/taldaNorDialog/Play", 300);
             // Past the guides' levels, the level opens with the shop's offer.
-            Send("PromotionNormal(Clone)", "ClickClose", 30);
+            Send("PromotionNormal(Clone)", "ClickClose", null, 30);
             ButterFlyGame game = UnityEngine.Object.FindObjectOfType<ButterFlyGame>();
             // Three moves: the last word, after the one that catches the level's butterflies, leaves none.
             Drag("SEAT", 200);
@@ -152,12 +121,12 @@ namespace Game.Tests
             Assert.Equal(LevelData.ButterflyModeQuitType.Lose, data.LevelData.butterflyModeQuitType);
 
             int coins = data.CurrencyData.CurrentBalance;
-            Send("Game/failDialog", "GoOnButtonClick", 200);
+            Send("Game/failDialog", "GoOnButtonClick", null, 200);
             Assert.Equal(coins - GD.Config("buy_move"), data.CurrencyData.CurrentBalance);
             Assert.Equal(GD.Config("add_move"), game.moves);
 
             Click("Game/Back", 30);
-            Send("Game/GiveUpDialog", "YesButtonClick", 300);
+            Send("Game/GiveUpDialog", "YesButtonClick", null, 300);
             Assert.Equal(PreloadDefine.MAP_BUTTERFLY_SCENE, SceneManager.GetActiveScene().name);
             Assert.NotNull(GameObject.Find("ButterflyMap/gameRetryDialog/PartGiveUp"));
         }
@@ -179,7 +148,7 @@ namespace Game.Tests
             data.PlayerData.LifeCount = 0;
             Click("Life/BuyLifeButton", 30);
             int coins = data.CurrencyData.CurrentBalance;
-            Send("LifeBuyDialog(Clone)", "BuyLife", 60);
+            Send("LifeBuyDialog(Clone)", "BuyLife", null, 60);
             Assert.Equal(5, data.PlayerData.LifeCount);
             Assert.Equal(coins - GD.Config("buy_heart"), data.CurrencyData.CurrentBalance);
         }

@@ -13,13 +13,6 @@ namespace Game.Tests
     /// loads the skin's scene with the butterfly level.</summary>
     public class ChapterMapTests : EngineTest
     {
-        static T Shown<T>(System.Func<T, bool> ready = null) where T : Component
-        {
-            T found = null;
-            Assert.True(Engine.RunUntil(() => (found = Object.FindObjectOfType<T>()) != null && (ready == null || ready(found)), 900), typeof(T).Name);
-            return found;
-        }
-
         static void Click(Component target)
         {
             EventSystem.Click(target.gameObject);
@@ -35,17 +28,6 @@ namespace Game.Tests
             Assert.Equal("The payment was declined.", GD.Seek<Text>(declined, "InfoText").text);
             Assert.Equal(coins, GD.Coin);
             declined.Close();
-        }
-
-        static void Drag(Pan pan, string word)
-        {
-            foreach (Vector3 point in word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position))
-            {
-                Input.SetPointer(true, point);
-                Engine.RunFrames(1);
-            }
-            Input.SetPointer(false, pan.panLettersList.Find(l => l.letter == word.Substring(word.Length - 1)).transform.position);
-            Engine.RunFrames(60);
         }
 
         [Fact]
@@ -71,7 +53,7 @@ namespace Game.Tests
             ButterFlyGame game = Shown<ButterFlyGame>(g => g._pan.panLettersList.Count > 0 && g._pan.lineDrawer.canControl);
             Assert.Equal("SkinScene", SceneManager.GetActiveScene().name);
             foreach (string word in AppFacade.Instance.GetDataManager().LevelData.gameLevelData.answerList)
-                Drag(game._pan, word);
+                Drag(game._pan, word, 60);
             Shown<ButterFlyWinDialog>(w => w.playOnButtonCanvasgroup.alpha == 1).PlayOnButtonClick();
             BuyDeclined(Shown<SaleUI>());
         }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -18,8 +17,6 @@ namespace Game.Tests
     /// UIWarpContent list.</summary>
     public class ConfigReportsDownloadsTests : EngineTest
     {
-        GameServer.Server server;
-
         string RequestsLog
         {
             get
@@ -33,13 +30,8 @@ namespace Game.Tests
 
         void StartOnline()
         {
-            int port = LocalServer.FreePort();
-            server = new GameServer.Server(GameServer.Server.DefaultDataFolder, Path.Combine(dataPath, "server"));
-            server.Start(port);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
+            StartServer();
+            StartToHome();
         }
 
         /// <summary>Types a command into the developer console, as the settings panel opens it, and runs it.</summary>
@@ -56,7 +48,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             ConsoleDialog.targetTag = string.Empty;
-            server?.Dispose();
             base.Dispose();
         }
 
@@ -90,10 +81,8 @@ namespace Game.Tests
         public void WinningTheFirstLevelReportsItsWordListWithItsLetters()
         {
             StartOnline();
-            EventSystem.Click(GameObject.Find("Canvas/Play"));
-            Engine.RunFrames(120);
-            EventSystem.Click(GameObject.Find("Map/Location12/Level1"));
-            Engine.RunFrames(120);
+            Click("Canvas/Play");
+            Click("Map/Location12/Level1");
             Pan pan = Object.FindObjectOfType<ClassicGame>()._pan;
             foreach (string word in new[] { "CARE", "ACRE", "ACE", "RACE" })
             {
@@ -128,8 +117,8 @@ namespace Game.Tests
             skins.InitConfigManifest();
             Assert.True(Engine.RunUntil(() => skins.ResouresManifest != null && Caching.IsVersionCached("http://files.example/skin/android/skin/skin", (int)skins.ResouresManifest.Version), 300));
 
-            server.Dispose();
-            server = null;
+            gameServer.Dispose();
+            gameServer = null;
             Engine.Reset();
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
             SceneTable.RegisterAll();
@@ -164,13 +153,11 @@ namespace Game.Tests
             Assert.StartsWith("i:20_N:测试:", Row(20).text);
             string fourth = Row(4).text.Substring("i:4".Length);
 
-            EventSystem.Click(GameObject.Find("TestMain/UIWarpContent/content/01/Add"));
-            Engine.RunFrames(1);
+            Click("TestMain/UIWarpContent/content/01/Add", 1);
             Assert.StartsWith("i:2_N:Insert", Row(2).text);
             Assert.Equal("i:5" + fourth, Row(5).text);
 
-            EventSystem.Click(GameObject.Find("TestMain/UIWarpContent/content/03/Sub"));
-            Engine.RunFrames(1);
+            Click("TestMain/UIWarpContent/content/03/Sub", 1);
             Assert.Equal("i:4" + fourth, Row(4).text);
         }
     }

@@ -15,31 +15,15 @@ namespace Game.Tests
     /// </summary>
     public class DailyTests : EngineTest
     {
-        static void Drag(Pan pan, string word)
-        {
-            Vector3[] points = word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
-            foreach (Vector3 point in points)
-            {
-                Input.SetPointer(true, point);
-                Engine.RunFrames(1);
-            }
-            Input.SetPointer(false, points[points.Length - 1]);
-            Engine.RunFrames(30);
-        }
-
         static string Letters() => string.Concat(UnityEngine.Object.FindObjectOfType<DailyGame>()._pan.panLettersList.Select(l => l.letter));
 
         [Fact]
         public void WinningTheFirstDailyPuzzleGivesTheRewardSavesTheDayStarsAndMovesToTheNextDailyLevel()
         {
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-            DataManager data = AppFacade.Instance.GetDataManager();
+            DataManager data = StartToHome();
             data.LevelData.UnlockedSubWorld = 2;
             Assert.Equal(31, data.LevelData.CurrentAbsUnlockLevel);
-            EventSystem.Click(GameObject.Find("Canvas/Play"));
-            Engine.RunFrames(120);
+            Click("Canvas/Play");
             GameObject.Find("MapActivityCanvas").SendMessage("Go");
             Engine.RunFrames(120);
             DailyGame game = UnityEngine.Object.FindObjectOfType<DailyGame>();
@@ -47,11 +31,11 @@ namespace Game.Tests
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<DailyWordGuide>());
             Assert.True(game._pan.lineDrawer.canControl);
 
-            Drag(game._pan, "PROUD");
+            Drag(game._pan, "PROUD", 30);
             Assert.True(CPlayerPrefs.GetBool("noviceguidance_dailyword", false));
-            Drag(game._pan, "RUD");
+            Drag(game._pan, "RUD", 30);
             Assert.Equal(1, data.PlayerData.WordWrongTimes);
-            foreach (string word in new[] { "DROP", "POUR", "PRO" }) Drag(game._pan, word);
+            foreach (string word in new[] { "DROP", "POUR", "PRO" }) Drag(game._pan, word, 30);
             Assert.True(game.IsGameFinish());
             Engine.RunFrames(200);
 

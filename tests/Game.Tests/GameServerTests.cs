@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,10 +11,7 @@ namespace Game.Tests
         [Fact]
         public void AStartAgainstTheServerStandInOpensItsHalloweenEvent()
         {
-            int port = LocalServer.FreePort();
-            using var server = new GameServer.Server(GameServer.Server.DefaultDataFolder, Path.Combine(dataPath, "server"));
-            server.Start(port);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+            StartServer();
             SceneTable.RegisterAll();
             SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
 

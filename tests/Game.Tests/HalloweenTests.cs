@@ -1,9 +1,5 @@
-using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -13,41 +9,15 @@ namespace Game.Tests
     /// fifth open the turn's reward boxes, and with no lives left a level tap offers lives for coins.</summary>
     public class HalloweenTests : EngineTest
     {
-        static void Drag(Pan pan, string word)
-        {
-            Vector3[] points = word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
-            foreach (Vector3 point in points)
-            {
-                Input.SetPointer(true, point);
-                Engine.RunFrames(1);
-            }
-            Input.SetPointer(false, points[points.Length - 1]);
-            Engine.RunFrames(60);
-        }
-
-        static T Shown<T>(Func<T, bool> ready = null) where T : Component
-        {
-            T found = null;
-            Assert.True(Engine.RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<T>()) != null && (ready == null || ready(found)), 900), typeof(T).Name);
-            return found;
-        }
-
         [Fact]
         public void ATurnWinsItsLevelsOpensItsRewardBoxesAndBuysLivesBackWhenTheyRunOut()
         {
-            int port = LocalServer.FreePort();
-            using var server = new GameServer.Server(GameServer.Server.DefaultDataFolder, Path.Combine(dataPath, "server"));
-            server.Start(port);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-            DataManager data = AppFacade.Instance.GetDataManager();
+            StartServer();
+            DataManager data = StartToHome();
             // The butterfly tutorials (levels 1, 3 and 4) are behind this player.
             foreach (string guide in new[] { "catchbutterfly", "flyinbutterfly", "shuffleandhint" })
                 UPlayerPrefs.SetBool("noviceguidance_" + guide, true);
-            EventSystem.Click(GameObject.Find("Canvas/Play"));
-            Engine.RunFrames(400);
+            Click("Canvas/Play", 400);
             EventSystem.Click(GameObject.Find("MapSidebar/EventQuestWindow/eventwindow"));
             Shown<OnLineHalloweenItem>().SendMessage("PlayClick");
             HalloweenMapController map = Shown<HalloweenMapController>();
@@ -62,7 +32,7 @@ namespace Game.Tests
                 Assert.Equal(4 - level, data.PlayerData.HalloweenLifeCount);
                 ButterFlyGame game = Shown<ButterFlyGame>(g => g._pan.panLettersList.Count > 0 && g._pan.lineDrawer.canControl);
                 foreach (string word in data.LevelData.gameLevelData.answerList)
-                    Drag(game._pan, word);
+                    Drag(game._pan, word, 60);
                 Shown<ButterFlyWinDialog>(w => w.playOnButtonCanvasgroup.alpha == 1).CloseButtonClick();
                 Assert.Equal(level + 1, data.BigActivitysdata.localHalloweenData.playedLevel);
                 if (level == 2 || level == 4)

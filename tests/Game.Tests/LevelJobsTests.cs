@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.PlayLevelTests;
 
@@ -17,29 +16,11 @@ namespace Game.Tests
     /// </summary>
     public class LevelJobsTests : EngineTest
     {
-        static DataManager StartToHome()
-        {
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-            return AppFacade.Instance.GetDataManager();
-        }
-
         static ClassicGame OpenLevel(string marker)
         {
             Click("Canvas/Play");
             Click("Map/Location12/" + marker);
             return UnityEngine.Object.FindObjectOfType<ClassicGame>();
-        }
-
-        /// <summary>The game-server stand-in, with its state in the test's data folder, where GAME_SERVER_URL points.</summary>
-        GameServer.Server StartServer()
-        {
-            int port = LocalServer.FreePort();
-            var server = new GameServer.Server(GameServer.Server.DefaultDataFolder, Path.Combine(dataPath, "server"));
-            server.Start(port);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            return server;
         }
 
         static void Tap(GameObject target)
@@ -143,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void ATapOnAFoundWordAsksTheServerStandInAndShowsTheDefinition()
         {
-            using GameServer.Server server = StartServer();
+            StartServer();
             StartToHome();
             ClassicGame game = OpenLevel("Level1");
             Drag(game._pan, "CARE");
@@ -160,7 +141,7 @@ namespace Game.Tests
         [Fact]
         public void TheDictionaryRequestCarriesAWordOfNonAsciiLettersWhole()
         {
-            using GameServer.Server server = StartServer();
+            StartServer();
             StartToHome();
 
             DictionaryDialog dialog = GD.ShowDialog<DictionaryDialog>("Game/DictionaryDialog");

@@ -1,9 +1,6 @@
 using System.Linq;
 using Com.BDFramework.BeatyEliminate;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -19,42 +16,20 @@ namespace Game.Tests
         /// <summary>From the start to the map, where the day's sign-in opens by itself, claims day 1 and closes.</summary>
         void StartToMap()
         {
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-            data = AppFacade.Instance.GetDataManager();
-            Click("Canvas/Play");
+            data = StartToHome();
+            Click("Canvas/Play", 90);
             Engine.RunFrames(300);
         }
 
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.RunFrames(90);
-        }
-
         static T Row<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
-
-        static string Text(string path) => Row<Text>(path).text;
 
         /// <summary>Plays the level on the pan, a word at a time, until it is won.</summary>
         static void WinLevel()
         {
             ClassicGame game = Object.FindObjectOfType<ClassicGame>();
-            foreach (string word in game.GetWordList().Select(w => w.answer).ToList()) PlayLevelTests.Drag(game._pan, word);
+            foreach (string word in game.GetWordList().Select(w => w.answer).ToList()) Drag(game._pan, word);
             Engine.RunFrames(150);
             Assert.True(game.IsGameFinish());
-        }
-
-        /// <summary>From the start to the map, with the game-server stand-in answering.</summary>
-        GameServer.Server StartOnlineToMap()
-        {
-            int port = LocalServer.FreePort();
-            var server = new GameServer.Server(GameServer.Server.DefaultDataFolder, System.IO.Path.Combine(dataPath, "server"));
-            server.Start(port);
-            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            StartToMap();
-            return server;
         }
 
         void BackToMap()
@@ -67,7 +42,7 @@ namespace Game.Tests
         public void TheWorldsListShowsACardPerWorldWithItsProgress()
         {
             StartToMap();
-            Click("MapSidebar/Case0");
+            Click("MapSidebar/Case0", 90);
             WorldsInfoCard[] cards = Object.FindObjectsOfType<WorldsInfoCard>();
             Assert.Equal(data.WordData.wordLib.GetWorldCount(), cards.Length);
             Assert.Equal("Meadow", cards[0].worldNameText.text);
@@ -84,7 +59,7 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("MapSidebar/SlideCase/DailySign(Clone)"));
 
             // Opened again the same day: day 2 waits, and a claim of it is refused.
-            Click("MapSidebar/Case6");
+            Click("MapSidebar/Case6", 90);
             DailySignItem day2 = Object.FindObjectsOfType<DailySignItem>().Single(d => d.dayIndex == 1);
             Assert.Equal(SignItemState.wait_claim, day2.itemState);
             // It counts down to midnight.
@@ -103,7 +78,7 @@ namespace Game.Tests
             data.PlayerData.DailySignClaimCount = 6;
             data.PlayerData.LastDailySignClaimDate = System.DateTime.Now.AddDays(-1);
             int coins = data.CurrencyData.CurrentBalance;
-            Click("MapSidebar/Case6");
+            Click("MapSidebar/Case6", 90);
             Engine.RunFrames(120);
             Assert.Equal(7, data.PlayerData.DailySignClaimCount);
             Assert.Equal(coins + 140, data.CurrencyData.CurrentBalance);
@@ -115,7 +90,7 @@ namespace Game.Tests
             string Awards() => string.Join(",", data.CurrencyData.CurrentBalance, skills.SpecificHintRemainCount, skills.MultiHintRemainCount,
                 skills.IsHintHalfTime(), skills.IsSpecificHintHalfTime());
             string before = Awards();
-            Click("DailyGiftWheel(Clone)/BtnStop");
+            Click("DailyGiftWheel(Clone)/BtnStop", 90);
             var wheel = Object.FindObjectOfType<DailySignGiftWheelDialog>();
             Assert.True(Engine.RunUntil(() => wheel.BtnClose.gameObject.activeSelf, 1800));
             Assert.NotEqual(before, Awards());
@@ -125,10 +100,10 @@ namespace Game.Tests
         public void AWonLevelFinishesTheDailyQuestAndTheAchievementWhichPayWhenClaimed()
         {
             StartToMap();
-            Click("Map/Location12/Level1");
+            Click("Map/Location12/Level1", 90);
             WinLevel();
             BackToMap();
-            Click("MapSidebar/EventQuestWindow/questWindow");
+            Click("MapSidebar/EventQuestWindow/questWindow", 90);
             int coins = data.CurrencyData.CurrentBalance;
 
             const string daily = "MapSidebar/SlideCase/QuestPanel(Clone)/Content/EventItem(Clone)";
@@ -163,7 +138,7 @@ namespace Game.Tests
                 console.ClickCommond();
                 Engine.RunFrames(30);
             }
-            Click("MapSidebar/EventQuestWindow/eventwindow");
+            Click("MapSidebar/EventQuestWindow/eventwindow", 90);
             const string level = "MapSidebar/SlideCase/EventPanel(Clone)/Content/EventItem(Clone)";
             Assert.Equal("0/1", Text(level + "/ProgressText"));
             // Given for a day (its CD, in minutes), counted down on the clock.
@@ -174,7 +149,7 @@ namespace Game.Tests
             Assert.Equal(16, data.LevelData.CurrentAbsLevel);
             WinLevel();
             BackToMap();
-            Click("MapSidebar/EventQuestWindow/eventwindow");
+            Click("MapSidebar/EventQuestWindow/eventwindow", 90);
             Assert.Equal("1/1", Text(level + "/ProgressText"));
             int coins = data.CurrencyData.CurrentBalance;
             Row<EventPanelItem>(level).GetReward();
@@ -186,8 +161,9 @@ namespace Game.Tests
         [Fact]
         public void FiveWonLevelsReachTheServerLevelEventsFirstTierWhosePanelPaysItOnTheMap()
         {
-            using GameServer.Server server = StartOnlineToMap();
-            Click("Map/Location12/Level1");
+            StartServer();
+            StartToMap();
+            Click("Map/Location12/Level1", 90);
             for (int level = 1; level <= 5; level++)
             {
                 WinLevel();

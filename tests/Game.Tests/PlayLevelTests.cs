@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -14,34 +13,12 @@ namespace Game.Tests
     /// </summary>
     public class PlayLevelTests : EngineTest
     {
-        internal static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.RunFrames(120);
-        }
-
-        /// <summary>Mouse down on the first letter, over the others, up on the last, a frame each, as play's drag.</summary>
-        internal static void Drag(Pan pan, string word)
-        {
-            Vector3[] points = word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
-            foreach (Vector3 point in points)
-            {
-                Input.SetPointer(true, point);
-                Engine.RunFrames(1);
-            }
-            Input.SetPointer(false, points[points.Length - 1]);
-            Engine.RunFrames(2);
-        }
-
         internal static string Letters(ClassicGame game) => string.Concat(game._pan.panLettersList.Select(l => l.letter));
 
         [Fact]
         public void PlayingTheFirstLevelFillsTheGridCountsTheBonusWordRefusesAWrongOneAndLoadsTheNextLevel()
         {
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-            DataManager data = AppFacade.Instance.GetDataManager();
+            DataManager data = StartToHome();
             Click("Canvas/Play");
             Click("Map/Location12/Level1");
             // The map's daily sign-in has paid its coins by now.
@@ -83,10 +60,7 @@ namespace Game.Tests
         [Fact]
         public void TheLastLevelOfASubWorldPaysItsCoinsFromTheWinDialogAndGoesBackToTheMap()
         {
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-            DataManager data = AppFacade.Instance.GetDataManager();
+            DataManager data = StartToHome();
             data.LevelData.UnlockedLevel = 11;
             Click("Canvas/Play");
             Engine.RunFrames(300);

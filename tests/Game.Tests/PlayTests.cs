@@ -74,17 +74,6 @@ namespace Game.Tests
 
         static PanLetter LetterOf(Pan pan, string letter) => pan.panLettersList.Find(l => l.letter == letter);
 
-        static void Drag(Pan pan, string word)
-        {
-            for (int i = 0; i < word.Length; i++)
-            {
-                Input.SetPointer(true, LetterOf(pan, word[i].ToString()).transform.position);
-                Engine.RunFrames(1);
-            }
-            Input.SetPointer(false, LetterOf(pan, word[word.Length - 1].ToString()).transform.position);
-            Engine.RunFrames(1);
-        }
-
         [Fact]
         public void ADragOverThePanLettersAnswersTheWordOnTheBoard()
         {
@@ -92,7 +81,7 @@ namespace Game.Tests
             Pan pan = game._pan;
             Assert.Equal(new[] { "C", "A", "T", "O", "W" }, pan.panLettersList.ConvertAll(l => l.letter).ToArray());
 
-            Drag(pan, "CAT");
+            Drag(pan, "CAT", 1);
 
             Word cat = game.GetWordList().Find(w => w.answer == "CAT");
             Word cow = game.GetWordList().Find(w => w.answer == "COW");

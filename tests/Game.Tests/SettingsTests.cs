@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -17,37 +16,15 @@ namespace Game.Tests
     /// </summary>
     public class SettingsTests : EngineTest
     {
-        GameServer.Server server;
-
         string ServerLog => File.ReadAllText(Path.Combine(dataPath, "server", "requests.log"));
 
         void Start(bool online = false)
         {
-            if (online && server == null)
-            {
-                int port = LocalServer.FreePort();
-                server = new GameServer.Server(GameServer.Server.DefaultDataFolder, Path.Combine(dataPath, "server"));
-                server.Start(port);
-                Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            }
+            if (online && gameServer == null) StartServer();
             // The skin system is made once a run, as an app start makes it.
             typeof(SystemManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
+            StartToHome();
             Engine.RunFrames(30);
-        }
-
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.RunFrames(30);
-        }
-
-        static void Send(string path, string method)
-        {
-            GameObject.Find(path).SendMessage(method);
-            Engine.RunFrames(60);
         }
 
         static T Shown<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
@@ -56,16 +33,15 @@ namespace Game.Tests
 
         void OpenLevel1()
         {
-            Click("Canvas/Play");
+            Click("Canvas/Play", 30);
             Engine.RunFrames(120);
-            Click("Map/Location12/Level1");
+            Click("Map/Location12/Level1", 30);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.GAME_SCENE, 300));
             Engine.RunFrames(60);
         }
 
         public override void Dispose()
         {
-            server?.Dispose();
             Environment.SetEnvironmentVariable("GAME_LANGUAGE", null);
             Language.settings.defaultLangCode = "EN";
             IronSourceAgent.NotificationBackId = 0;
@@ -78,7 +54,7 @@ namespace Game.Tests
         {
             Start();
             OpenLevel1();
-            Click("SettingButton/Skin_A_SettingButton");
+            Click("SettingButton/Skin_A_SettingButton", 30);
             SettingPanel panel = MonoSingleton<StaticUI>.Instance.settingPanel;
             Assert.True(panel.IsShowing());
             Assert.Equal("BACK", panel.bottomButtonText.text);
@@ -104,7 +80,7 @@ namespace Game.Tests
             int balance = Data.CurrencyData.CurrentBalance;
             MonoSingleton<StaticUI>.Instance.settingPanel.OnClickRate();
             Engine.RunFrames(30);
-            Click("rate(Clone)/Star5");
+            Click("rate(Clone)/Star5", 30);
             Assert.All(Shown<RateDialog>().toggles, t => Assert.True(t.isOn));
             Send("rate(Clone)", "OnClickRate");
             Send("RateGiftDialog(Clone)", "Claim");
@@ -112,7 +88,7 @@ namespace Game.Tests
 
             MonoSingleton<StaticUI>.Instance.settingPanel.OnClickRate();
             Engine.RunFrames(30);
-            Click("rate(Clone)/Star2");
+            Click("rate(Clone)/Star2", 30);
             Assert.Equal(new[] { true, true, false, false, false }, Shown<RateDialog>().toggles.Select(t => t.isOn));
             Send("rate(Clone)", "OnClickRate");
             Shown<CommentDialog>().input.text = "Too many ads";
@@ -151,7 +127,7 @@ namespace Game.Tests
             IronSourceAgent.RemovePushAuthentication();
             Start();
             // The map's daily sign-in claims the first day; its end asks for the notifications.
-            Click("Canvas/Play");
+            Click("Canvas/Play", 30);
             Assert.True(Engine.RunUntil(() => GameObject.Find("PushDisAbleDialog(Clone)") != null, 600));
             Assert.Equal(1, CPlayerPrefs.GetInt("signCountKey"));
             Send("PushDisAbleDialog(Clone)", "OnDisableSureClick");
@@ -160,7 +136,7 @@ namespace Game.Tests
             Assert.Null(Shown<PushDialog>());
 
             IronSourceAgent.NotificationBackId = 1;
-            Click("Map/Location12/Level1");
+            Click("Map/Location12/Level1", 30);
             Assert.True(Engine.RunUntil(() => Shown<AnswerDialog>() != null, 300));
             Engine.RunFrames(5);
             Assert.Equal("CARE", Shown<AnswerDialog>().answerText.text);
@@ -170,14 +146,14 @@ namespace Game.Tests
         public void ASkinIsDownloadedBoughtWithCoinsUsedAndKeptAfterARestart()
         {
             Start(online: true);
-            Click("Canvas/Theme");
-            Click("SkinPickDialog(Clone)/ContentTrans/SkinBuyItem(Clone)/SButton");
+            Click("Canvas/Theme", 30);
+            Click("SkinPickDialog(Clone)/ContentTrans/SkinBuyItem(Clone)/SButton", 30);
             Assert.True(Engine.RunUntil(() => Data.SkinData.IsSkinDownloaded("2"), 300));
             Engine.RunFrames(5);
-            Click("SkinPickDialog(Clone)/ContentTrans/SkinBuyItem(Clone)/SButton");
+            Click("SkinPickDialog(Clone)/ContentTrans/SkinBuyItem(Clone)/SButton", 30);
             Data.CurrencyData.CreditBalance(500);
             int balance = Data.CurrencyData.CurrentBalance;
-            Click("SkinVideoDialog(Clone)/BuyButton");
+            Click("SkinVideoDialog(Clone)/BuyButton", 30);
             Assert.Equal(balance - 500, Data.CurrencyData.CurrentBalance);
             Assert.Equal("2", Data.SkinData.CurrentSkinName);
             Assert.Equal("Skin02_BG_Tex_Blur", MonoSingleton<StaticUI>.Instance.dialogMask.name);

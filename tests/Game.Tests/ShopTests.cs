@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -24,10 +23,7 @@ namespace Game.Tests
         {
             server = new LocalServer(_ => (404, new byte[0]));
             Application.logMessageReceived += OnLog;
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-            data = AppFacade.Instance.GetDataManager();
+            data = StartToHome();
         }
 
         public override void Dispose()
@@ -67,17 +63,7 @@ namespace Game.Tests
             if (GameObject.Find("Canvas/Play") != null) Click(GameObject.Find("Canvas/Play"), 120);
             if (level != null) Click(GameObject.Find(level), 120);
             var game = Object.FindObjectOfType<ClassicGame>();
-            foreach (string word in words)
-            {
-                Vector3[] points = word.Select(c => game._pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position).ToArray();
-                foreach (Vector3 point in points)
-                {
-                    Input.SetPointer(true, point);
-                    Engine.RunFrames(1);
-                }
-                Input.SetPointer(false, points[points.Length - 1]);
-                Engine.RunFrames(30);
-            }
+            foreach (string word in words) Drag(game._pan, word, 30);
             Engine.RunFrames(150);
             Assert.True(game.IsGameFinish());
             return game;

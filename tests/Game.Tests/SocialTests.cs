@@ -4,8 +4,6 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -19,15 +17,11 @@ namespace Game.Tests
     {
         const string Me = "1001", Friend = "1002";
         readonly string firebase;
-        readonly GameServer.Server server;
 
         public SocialTests()
         {
             firebase = Path.Combine(dataPath, "firebase.json");
-            int port = LocalServer.FreePort();
-            server = new GameServer.Server(GameServer.Server.DefaultDataFolder, Path.Combine(dataPath, "server"), firebase);
-            server.Start(port);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+            StartServer(firebase);
             Environment.SetEnvironmentVariable("FIREBASE_DATABASE", firebase);
             Environment.SetEnvironmentVariable("FB_USER_ID", Me);
             Environment.SetEnvironmentVariable("FB_FRIEND_IDS", Friend);
@@ -36,19 +30,11 @@ namespace Game.Tests
         public override void Dispose()
         {
             base.Dispose();
-            server.Dispose();
             foreach (string setting in new[] { "FIREBASE_DATABASE", "FB_USER_ID", "FB_FRIEND_IDS" })
                 Environment.SetEnvironmentVariable(setting, null);
         }
 
         static DataManager Data => AppFacade.Instance.GetDataManager();
-
-        static void Boot()
-        {
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
-        }
 
         /// <summary>The settings panel's Facebook button, until the player's profile is read.</summary>
         static void Login()
@@ -56,12 +42,6 @@ namespace Game.Tests
             GameObject.Find("StaticUI/settingPanel").SendMessage("OnClickFaceBook");
             Assert.True(Engine.RunUntil(() => Data.FireBaseData.FBUserID == Me, 300));
             Engine.RunFrames(60);
-        }
-
-        static void Send(string path, string method, object arg = null, int frames = 60)
-        {
-            GameObject.Find(path).SendMessage(method, arg);
-            Engine.RunFrames(frames);
         }
 
         /// <summary>The next message the game toasts.</summary>
@@ -73,12 +53,9 @@ namespace Game.Tests
 
         static void ToMap()
         {
-            EventSystem.Click(GameObject.Find("Canvas/Play"));
             // The day's sign-in opens by itself and closes once it is claimed.
-            Engine.RunFrames(400);
+            Click("Canvas/Play", 400);
         }
-
-        static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 
         const string Ranks = "MapActivityCanvas/GlobalRankPanel(Clone)";
         const string Friends = Ranks + "/LocalFriendsPanel(Clone)/warpContent/content/";
@@ -100,19 +77,9 @@ namespace Game.Tests
         static void WinFirstLevel()
         {
             ToMap();
-            EventSystem.Click(GameObject.Find("Map/Location12/Level1"));
-            Engine.RunFrames(120);
+            Click("Map/Location12/Level1");
             Pan pan = UnityEngine.Object.FindObjectOfType<ClassicGame>()._pan;
-            foreach (string word in new[] { "CARE", "ACRE", "RACE" })
-            {
-                foreach (Vector3 point in word.Select(c => pan.panLettersList.Find(l => l.letter == c.ToString()).transform.position))
-                {
-                    Input.SetPointer(true, point);
-                    Engine.RunFrames(1);
-                }
-                Input.SetPointer(false, Vector3.zero);
-                Engine.RunFrames(2);
-            }
+            foreach (string word in new[] { "CARE", "ACRE", "RACE" }) Drag(pan, word);
             Engine.RunFrames(150);
             ClassicGame game = UnityEngine.Object.FindObjectOfType<ClassicGame>();
             Assert.True(game.IsGameFinish());
@@ -125,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void TheFirstFacebookLoginGivesItsCoinsAndTheLoginGiftDialogOnce()
         {
-            Boot();
+            StartToHome();
             int balance = Data.CurrencyData.CurrentBalance;
             Login();
             GiftDialog gift = GameObject.Find("FBLoginGift(Clone)").GetComponent<GiftDialog>();
@@ -146,7 +113,7 @@ namespace Game.Tests
         public void TheFriendsRankListsTheFacebookFriendsWithTheScoresTheyKeepInFirebase()
         {
             FriendPlayed(40);
-            Boot();
+            StartToHome();
             Login();
             OpenFriendsRank();
             Assert.Equal(new[] { "1", "User " + Friend, "40", "2", "User " + Me, "0" },
@@ -157,7 +124,7 @@ namespace Game.Tests
         public void ACoinGiftSentToAFriendLandsInHisGiftsInFirebase()
         {
             FriendPlayed(40);
-            Boot();
+            StartToHome();
             Login();
             OpenFriendsRank();
             Assert.Equal("User " + Friend, Text(Friends + "00/_name"));
@@ -172,7 +139,7 @@ namespace Game.Tests
         {
             File.WriteAllText(firebase, new JObject { ["androidGift"] = new JObject { [Me] = new JObject { ["0"] = new JObject
                 { ["id"] = "g1", ["title"] = "gift", ["type"] = "1", ["fromfbid"] = Friend, ["fromfbName"] = "User " + Friend } } } }.ToString());
-            Boot();
+            StartToHome();
             Login();
             ToMap();
             Send("MapSidebar", "ShowPanel", 2);
@@ -189,7 +156,7 @@ namespace Game.Tests
         public void ThePlayersRowOfTheFriendsRankSharesHisRankOnFacebook()
         {
             FriendPlayed(40);
-            Boot();
+            StartToHome();
             Login();
             OpenFriendsRank();
             Send(Friends + "01", "SendCoin");
@@ -202,7 +169,7 @@ namespace Game.Tests
         [Fact]
         public void TheWeeklyGlobalRankAfterALevelWinListsTheScoreThePlayerUploaded()
         {
-            Boot();
+            StartToHome();
             WinFirstLevel();
             ToMap();
             Send("MapActivityCanvas", "ShowRankPanel");
@@ -215,7 +182,7 @@ namespace Game.Tests
         [Fact]
         public void ASecondDeviceOfTheFacebookUserIsOfferedTheCloudSaveAndPlaysOnFromItsLevel()
         {
-            Boot();
+            StartToHome();
             Login();
             WinFirstLevel();
             // The level's sync found its own earlier save, not a further one: no choice offered.
@@ -229,14 +196,13 @@ namespace Game.Tests
             DataSyncManager.DeviceId = IronSourceAgent.GetDeviceId(); // the id this process keeps is the first device's
             try
             {
-                Boot();
+                StartToHome();
                 Login();
                 Assert.Equal(new[] { "2", "1" }, new[] { "WebLevel", "LocalLevel" }.Select(t => Text("ChooseSyncDataDialog(Clone)/" + t)));
                 Send("ChooseSyncDataDialog(Clone)", "OnChooseOnlineData");
                 Send("ChooseSyncDataTipDialog(Clone)", "OnConfirm");
                 ToMap();
-                EventSystem.Click(GameObject.Find("Map/Location12/Level2"));
-                Engine.RunFrames(120);
+                Click("Map/Location12/Level2");
                 Assert.NotNull(UnityEngine.Object.FindObjectOfType<ClassicGame>());
                 Assert.Equal(1, Data.LevelData.CurrentLevel);
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -12,14 +11,11 @@ namespace Game.Tests
         [Fact]
         public void TheGameStartsOfflineAndItsMapShowsTheLibrarysWorldAndLevels()
         {
-            SceneTable.RegisterAll();
-            SceneManager.LoadScene(SceneDefine.LOADIND_SCENE);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 900));
+            StartToHome();
             Assert.NotNull(AppFacade.Instance.GetManager<KeyEventManager>("KeyEventManager"));
             Assert.Equal(5, AppFacade.Instance.GetDataManager().WordData.wordLib.GetSubWorldCount());
 
-            EventSystem.Click(GameObject.Find("Canvas/Play"));
-            Engine.RunFrames(120);
+            Click("Canvas/Play");
 
             Assert.Equal(SceneDefine.MAP_SCENE, SceneManager.GetActiveScene().name);
             Assert.Equal("Meadow", GameObject.Find("MapCanvas/WorldName").GetComponent<UnityEngine.UI.Text>().text);
