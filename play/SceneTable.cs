@@ -18,7 +18,7 @@ public static partial class SceneTable
         Scenes.Register(SceneDefine.MAP_SCENE, () => { Map(); DailyPanel(); MapPushLogic(); });
         Scenes.Register(SceneDefine.GAME_SCENE, () => Level(typeof(ClassicGame)));
         Scenes.Register(PreloadDefine.DAILY_SCENE, DailyLevel);
-        Scenes.Register("SkinScene", () => Build(PlayScene.Skin()));
+        Scenes.Register("SkinScene", () => Build(PlayScene.Skin(), Dialogs()));
         Scenes.Register(PreloadDefine.BUTTERFLY_SCENE, () => ButterflyLevel(ButterflyLevelParts));
         Scenes.Register(PreloadDefine.MAP_BUTTERFLY_SCENE, ButterflyMap);
         Scenes.Register(PreloadDefine.COMMON_HALLOWEEN_MAP, HalloweenMap);
@@ -130,7 +130,8 @@ public static partial class SceneTable
     }
 
     /// <summary>A level scene: the camera, the cell pool, the game and the LevelMaster that starts it, and the skin of
-    /// its skill buttons unless a skin scene loaded with it brings one (SkinScene, for the butterfly game).</summary>
+    /// its skill buttons and its dialogs unless a skin scene loaded with it brings them (SkinScene, for the butterfly
+    /// game).</summary>
     static void Level(Type game, params Type[] more) => Level(null, game, more);
 
     /// <summary>A level scene whose parts beyond these the scene's own method adds to the board and the LevelMaster, with a root of their own.</summary>
@@ -143,7 +144,7 @@ public static partial class SceneTable
         PlayScene.Wire(pool, board, master);
         WireLevelJobs(pool, board, master);
         GameObject own = parts?.Invoke(board, master);
-        Build(new[] { skin, Camera(), pool, board, master, own, Dialogs() }.Where(r => r != null).ToArray());
+        Build(new[] { skin, Camera(), pool, board, master, own, skin != null ? Dialogs() : null }.Where(r => r != null).ToArray());
         SettingButton();
     }
 

@@ -3,7 +3,8 @@
  * (classic world/sub-world/level, the daily level, or the butterfly level) and starts the game
  * that the scene wires into gamePtr. It also owns the scene's UI layers: JoinHighestUIGroup,
  * JoinPriorUIGroup and JoinBaseUIGroup lift a transform into a layer, and ResetToParentNode puts
- * it back where it was, and it keeps the in-game video button in step with ad availability.
+ * it back where it was, and it keeps the in-game video button in step with ad availability and
+ * offers the wrong-word video after a wrong word.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,6 +41,7 @@ public class LevelMaster : MonoBehaviour
     void Start()
     {
         LoadCurrentLevel();
+        gamePtr.WrongAnswer += OfferWrongWordVideo;
         gamePtr.Init();
         CheckTVButton();
     }
@@ -115,6 +117,18 @@ public class LevelMaster : MonoBehaviour
         }
         target.SetParent(group, true);
         target.SetAsLastSibling();
+    }
+
+    /// <summary>
+    /// After a wrong word, offers the wrong-word video when the ad config allows it (a player short of coins, every few
+    /// wrong words).
+    /// </summary>
+    private void OfferWrongWordVideo()
+    {
+        if (AppFacade.Instance.GetAdManager().WrongWordVideoIsAvailable())
+        {
+            DialogController.instance.ShowDialog(DialogType.WrongWordRewardVideoDialog);
+        }
     }
 
     /// <summary>

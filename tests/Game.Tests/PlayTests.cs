@@ -49,6 +49,7 @@ namespace Game.Tests
 
             AppFacade.Instance.AddManager<DownLoadManager>("DownloadManager");
             AppFacade.Instance.AddManager<SceneLoadManager>("SceneLoadManager");
+            AppFacade.Instance.AddManager<AdManager>("AdManager");
             DataManager data = AppFacade.Instance.AddManager<DataManager>("DataManager");
             data.WordData.wordLib = WordLib();
             data.LevelData.gameMode = LevelData.GameMode.Classic;

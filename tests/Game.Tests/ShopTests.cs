@@ -220,5 +220,32 @@ namespace Game.Tests
             Engine.RunFrames(120);
             Assert.Contains(log, l => l.StartsWith("IronSource.loadBanner"));
         }
+
+        [Fact]
+        public void TheThirdWrongWordOfAPlayerShortOfCoinsOffersTheWrongWordVideoWhoseRewardLands()
+        {
+            Console("Unlocklevel,4");
+            // The butterfly catch guide, which a wrong word opens until it is done, is behind this player.
+            CPlayerPrefs.SetBool("noviceguidance_catchbutterfly", true);
+            Click(GameObject.Find("Canvas/Play"), 120);
+            Click(GameObject.Find("Map/Location12/Level5"), 120);
+            data.CurrencyData.DebitBalance(data.CurrencyData.CurrentBalance - 100);
+            var game = Object.FindObjectOfType<ClassicGame>();
+            string letters = string.Concat(game._pan.panLettersList.Select(l => l.letter));
+            foreach (string wrong in new[] { letters.Substring(0, 2), letters.Substring(1, 2), letters.Substring(2, 2) })
+            {
+                Assert.Null(Object.FindObjectOfType<WrongWordRewardVideoDialog>());
+                Drag(game._pan, wrong, 30);
+            }
+            var offer = Object.FindObjectOfType<WrongWordRewardVideoDialog>();
+            Assert.NotNull(offer);
+
+            int balance = data.CurrencyData.CurrentBalance;
+            offer.PlayBtnClick();
+            Engine.RunFrames(60);
+            Object.FindObjectOfType<GiftDialog>()?.Claim();
+            Engine.RunFrames(60);
+            Assert.Equal(balance + 25, data.CurrencyData.CurrentBalance);
+        }
     }
 }
