@@ -22,14 +22,11 @@ public static partial class SceneTable
 
         // The reward box dialog: a gift icon (DailySignChildGift) per reward, in one of its two gift slots.
         HalloweenRewardDialog reward = map.giftBoxDialog;
-        reward.IconNumPrefab = GiftIconPrefab(reward.IconNumPrefab);
-        reward.IconSalePrefab = GiftIconPrefab(reward.IconSalePrefab);
+        reward.IconNumPrefab = MapPrefab(reward.IconNumPrefab, typeof(DailySignChildGift));
+        reward.IconSalePrefab = MapPrefab(reward.IconSalePrefab, typeof(DailySignChildGift));
         reward.GiftContainer = new[] { Child(reward.gameObject, "Gift1"), Child(reward.gameObject, "Gift2") };
-        foreach (Dialog dialog in new Dialog[] { map.taldaNorDialog, reward })
-        {
-            dialog.isStatic = true;
-            dialog.gameObject.SetActive(false);
-        }
+        SceneDialog(map.taldaNorDialog);
+        SceneDialog(reward);
         foreach (GameObject hidden in new[] { map.nextTurnDialog.gameObject, map.fullWinDialog.gameObject, map.guideMask, map.halloweenBoxGuide, map.halloweenLoseGuide })
             hidden.SetActive(false);
         Build(Camera(), root, Dialogs());
@@ -38,22 +35,15 @@ public static partial class SceneTable
     /// <summary>A butterfly level scene (ButterFlyGameScene, and the event's HalloweenGameScene): the butterfly game,
     /// whose win dialog (ButterFlyWinDialog) waits inactive on its winDialog until the level is won; its ad button fades
     /// with a CanvasGroup, and it shows one of four chapter reward icons (coins, three hints: blank art).</summary>
-    static void ButterflyLevel(System.Func<GameObject, GameObject, GameObject> parts = null)
+    static void ButterflyLevel(System.Func<GameObject, GameObject, GameObject> parts)
     {
         Level(parts, typeof(ButterFlyGame), typeof(StatusPanel), typeof(ItemSpawnContainer), typeof(MidItemJudgment));
         var game = UnityEngine.Object.FindObjectOfType<ButterFlyGame>();
-        if (game.winDialog.GetComponent<ButterFlyWinDialog>() != null) return;
         game.winDialog.SetActive(false);
         var win = game.winDialog.AddComponent<ButterFlyWinDialog>();
         UnityEngine.Object.DestroyImmediate(win.butterflyGame.gameObject);
         win.butterflyGame = game;
         win.adButton.gameObject.AddComponent<CanvasGroup>();
-        win.rewardSprites = Enumerable.Range(0, 4).Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
-    }
-
-    static GameObject GiftIconPrefab(GameObject placeholder)
-    {
-        UnityEngine.Object.DestroyImmediate(placeholder);
-        return Engine.NewPrefab("GiftIcon", null, typeof(DailySignChildGift));
+        win.rewardSprites = Blank(4);
     }
 }

@@ -8,18 +8,6 @@ using UnityEngine.UI;
 
 public static partial class SceneTable
 {
-    /// <summary>A handler the inspector wires to a toggle: the toggle's value goes to the target's method.</summary>
-    public class PersistentCall : MonoBehaviour
-    {
-        public MonoBehaviour target;
-        public string method;
-
-        void Awake()
-        {
-            GetComponent<Toggle>().onValueChanged.AddListener(on => target.gameObject.SendMessage(method, on));
-        }
-    }
-
     /// <summary>The level scene's settings button; the skin (built with the scene or loaded with it) holds its art.</summary>
     static void SettingButton()
     {
@@ -54,10 +42,9 @@ public static partial class SceneTable
         var rate = (RateDialog)dialogs[(int)DialogType.rate];
         rate.toggles = Enumerable.Range(1, 5).Select(i =>
         {
-            GameObject star = Engine.NewPrefab("Star" + i, rate.transform, typeof(Toggle), typeof(PersistentCall));
-            star.GetComponent<PersistentCall>().target = rate;
-            star.GetComponent<PersistentCall>().method = "toggleAction" + i;
-            return star.GetComponent<Toggle>();
+            var star = Engine.NewPrefab("Star" + i, rate.transform, typeof(Toggle)).GetComponent<Toggle>();
+            star.onValueChanged.AddPersistentListener(rate, "toggleAction" + i);
+            return star;
         }).ToArray();
 
         var pick = (SkinPickDialog)dialogs[(int)DialogType.SkinPickDialog];

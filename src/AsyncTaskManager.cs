@@ -22,21 +22,11 @@ public class AsyncTaskManager : MonoBehaviour
     private void Report(string taskName, AsyncTaskState state, int result)
     {
         BetaLog.Log.Info(string.Format("async task {0}: {1} ({2})", taskName, state, result));
-        if (taskName == "FbLoginDialogShowQueue" && result == 0)
+        if (taskName == "FbLoginDialogShowQueue" && result == 0 && !AppFacade.Instance.GetDataManager().PlayerData.FbLoginGiftClaimed)
         {
-            ShowFbLoginGift();
+            AppFacade.Instance.GetDataManager().PlayerData.FbLoginGiftClaimed = true;
+            DialogController.instance.ShowDialog(DialogType.FBLoginGift, DialogShow.STACK,
+                new DialogData(AppFacade.Instance.GetDataManager().SourceData.FacebookLoginCoin));
         }
-    }
-
-    private void ShowFbLoginGift()
-    {
-        PlayerData player = AppFacade.Instance.GetDataManager().PlayerData;
-        if (player.FbLoginGiftClaimed)
-        {
-            return;
-        }
-        player.FbLoginGiftClaimed = true;
-        DialogController.instance.ShowDialog(DialogType.FBLoginGift, DialogShow.STACK,
-            new DialogData(AppFacade.Instance.GetDataManager().SourceData.FacebookLoginCoin));
     }
 }

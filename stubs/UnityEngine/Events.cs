@@ -40,6 +40,10 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public override void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in persistentCalls.ToArray()) ((UnityAction<T0>)Delegate.CreateDelegate(typeof(UnityAction<T0>), call.Key, call.Value))(arg0);
+            foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
+        }
     }
 }
