@@ -13,8 +13,7 @@ public static partial class SceneTable
     {
         Level(typeof(DailyGame));
         var game = Object.FindObjectOfType<DailyGame>();
-        Object.DestroyImmediate(game.ButterflyGameObject);
-        game.ButterflyGameObject = Engine.NewPrefab("Butterfly", null, typeof(Animator), typeof(Flower));
+        game.ButterflyGameObject = MapPrefab(game.ButterflyGameObject, typeof(Animator), typeof(Flower));
         var flower = game.ButterflyGameObject.GetComponent<Flower>();
         Object.DestroyImmediate(flower.Animatorself.gameObject);
         Object.DestroyImmediate(flower.recttransform.gameObject);

@@ -18,8 +18,7 @@ public static partial class SceneTable
             art.SetActive(false);
         }
         GameObject button = Root("SettingButton", typeof(SkinAttacher), typeof(SettingButtonScript));
-        typeof(SkinAttacher).GetField("m_prefabName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(button.GetComponent<SkinAttacher>(), SkinHelper.SettingBtnName);
+        Put(button.GetComponent<SkinAttacher>(), "m_prefabName", SkinHelper.SettingBtnName);
         Build(button);
     }
 
