@@ -956,7 +956,8 @@ public class AdManager : MonoBehaviour
     {
         PropStatisticsData.RewardLocation location = PropStatisticsData.RewardLocation.ad_unknown;
         var isHintReward = false;
-        // 25 coins and ad_unknown are the reward for an unrecognised eventName.
+        // 25 coins and ad_unknown are the reward for a null or unrecognised eventName. This covers
+        // the parameterless ShowRewardVideo, which records no event name.
         int rewardCoin = 25;
         if (eventName != null)
         {

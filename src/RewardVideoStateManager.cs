@@ -1,7 +1,6 @@
 /*
  * Tracks the rewarded videos AdManager shows: which location (event name) the playing video was
- * shown for, handed back with the plug-in's rewarded and show-failed events (a video shown for no
- * location, such as GDAd's, is not AdManager's to reward), and per location when
+ * shown for, handed back with the plug-in's rewarded and show-failed events, and per location when
  * its last video closed, so a location is available again only after its wait time in seconds.
  */
 using System;
@@ -52,7 +51,7 @@ public class RewardVideoStateManager
         string eventName = currentEventName;
         MarkClosed(eventName);
         currentEventName = null;
-        if (eventName != null && OnRewardedVideoAdRewardedEvent != null)
+        if (OnRewardedVideoAdRewardedEvent != null)
         {
             OnRewardedVideoAdRewardedEvent(eventName, placement);
         }
