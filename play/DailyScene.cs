@@ -1,8 +1,8 @@
 // The daily puzzle's objects beyond those of a level scene, as its scene and prefab files hold them: the butterfly
 // prefab (Flower and its Animator) that DailyGame puts on the cells, the CenterPoint of the progress bar that caught
 // butterflies fly to, and the gift box of the daily win dialog (GiftBoxlightani with its Text, Gift and GiftBGpar, and
-// the gift sprites); on the map, today's three stars in the daily panel and its star effect, hidden until a win, and
-// the label of the coin balance on the kept coin icon.
+// the gift sprites); on the map, the daily panel's play button, today's three stars in it and its star effect, hidden
+// until a win, and the label of the coin balance on the kept coin icon.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,6 +33,8 @@ public static partial class SceneTable
     static void DailyPanel()
     {
         var select = Object.FindObjectOfType<DailySelectController>();
+        Child(Object.FindObjectOfType<MapDailySlider>().content.gameObject, "Play", typeof(Button)).GetComponent<Button>().onClick
+            .AddPersistentListener(select, "ClickPlay");
         select.getStarEffect.SetActive(false);
         select.todayStars.stars = Enumerable.Range(1, 3).Select(i => Child(select.todayStars.gameObject, "Star" + i, typeof(Image))).ToArray();
         foreach (GameObject star in select.todayStars.stars)

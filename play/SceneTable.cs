@@ -69,7 +69,7 @@ public static partial class SceneTable
         return animator;
     }
 
-    /// <summary>The home screen; its play button (wired in the scene) opens the classic map.</summary>
+    /// <summary>The home screen; its play button (wired in the scene) opens the classic map, its settings button the settings panel.</summary>
     static void Login()
     {
         GameObject canvas = Root("Canvas", typeof(MyCanvasController), typeof(FirstSceneController));
@@ -77,6 +77,8 @@ public static partial class SceneTable
         play.transform.SetParent(canvas.transform, false);
         play.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE));
         ThemeButton(canvas);
+        GameObject setting = Child(canvas, "Setting", typeof(UnityEngine.UI.Button), typeof(SettingButtonScript));
+        setting.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(setting.GetComponent<SettingButtonScript>(), "SettingButtonClick");
         Build(Camera(), canvas, Dialogs());
     }
 
@@ -176,10 +178,13 @@ public static partial class SceneTable
         prefabs = new Dialog[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
-            Type type = DialogFor(names[i], dialogTypes);
+            bool plain = plainDialogs.Contains(names[i]);
+            Type type = plain ? typeof(Dialog) : DialogFor(names[i], dialogTypes);
             if (type == null) continue;
             prefabs[i] = (Dialog)Resources.Load("Dialog/" + names[i], type);
             if (prefabs[i].GetComponent<Canvas>() == null) prefabs[i].gameObject.AddComponent<Canvas>();
+            if (plain) Engine.NewPrefab("CloseButton", prefabs[i].transform, typeof(UnityEngine.UI.Button))
+                .GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(prefabs[i], "ClickClose");
         }
         ShopPrefabs(prefabs);
         SettingsDialogs(prefabs);
@@ -201,6 +206,10 @@ public static partial class SceneTable
         { "PushDisAbleDialog", "PushDialog" },
         { "PushContinueDialog", "PushDialog" },
     };
+
+    /// <summary>Dialogs that no class is made for: their prefabs are plain Dialogs (a page of art, a message, the FAQ's
+    /// web page, which a browser would draw) with a close button.</summary>
+    static readonly string[] plainDialogs = { "SpecialLevelDialog", "WebDialog", "FBLoginFail", "HowToPlayGoodScoreDialog" };
 
     static Type DialogFor(string typeName, List<Type> dialogTypes)
     {

@@ -944,6 +944,7 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public void ShowRewardVideo()
     {
+        rewardVideoStateManager.ShowRewardVideo(null);
         IronSourceAgent.ShowRewardBasedVideo();
     }
 

@@ -1,6 +1,6 @@
 /*
- * Controller of the map's daily puzzle selection: whether today's puzzle was played, the locked
- * hint, the star effect and today's stars after a daily game, and the stone the player last clicked.
+ * Controller of the map's daily puzzle selection: whether today's puzzle was played, its play, the
+ * locked hint, the star effect and today's stars after a daily game, and the stone the player last clicked.
  */
 using System;
 using UnityEngine;
@@ -29,6 +29,18 @@ public class DailySelectController : MonoBehaviour
     {
         DateTime now = DateTime.Now;
         return !CUtils.GetTodayisnotPlayed(now.Year, now.Month, now.Day);
+    }
+
+    /// <summary>
+    /// The panel's play: today's puzzle in daily mode, as the daily item opens the first one; once
+    /// today is played the panel stays.
+    /// </summary>
+    public void ClickPlay()
+    {
+        if (getDailyPlayState())
+            return;
+        AppFacade.Instance.GetDataManager().LevelData.gameMode = LevelData.GameMode.Daily;
+        AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(PreloadDefine.DAILY_SCENE);
     }
 
     public void ShowLockedGuide()

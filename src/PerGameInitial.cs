@@ -1,6 +1,7 @@
 /*
  * Per-game bookkeeping of the bonus words: the progress target is set when a game begins, and
- * every newly found extra word adds to the player's bonus progress and to the level's count.
+ * every newly found extra word adds to the player's bonus progress, to the level's count and to the
+ * bonus-word quests.
  */
 public static class PerGameInitial
 {
@@ -20,5 +21,6 @@ public static class PerGameInitial
     {
         AppFacade.Instance.GetDataManager().PlayerData.ExtraProgress++;
         LevelMaster.instance.gamePtr.bonusWordCount++;
+        AppFacade.Instance.GetEventQuestManager().AddItemNum(Const.EventQuestType.BOUNS, 1);
     }
 }

@@ -1,6 +1,7 @@
 /*
  * Tracks the rewarded videos AdManager shows: which location (event name) the playing video was
- * shown for, handed back with the plug-in's rewarded and show-failed events, and per location when
+ * shown for, handed back with the plug-in's rewarded and show-failed events (a video that AdManager did
+ * not show, such as GDAd's, is rewarded by the one who showed it), and per location when
  * its last video closed, so a location is available again only after its wait time in seconds.
  */
 using System;
@@ -13,6 +14,7 @@ public class RewardVideoStateManager
     public event Action<string, IronSourceError> OnRewardedVideoAdShowFailEvent;
 
     private string currentEventName;
+    private bool showing;
     private readonly Dictionary<string, float> closedAt = new Dictionary<string, float>();
 
     public void OnStart()
@@ -35,6 +37,7 @@ public class RewardVideoStateManager
     public void ShowRewardVideo(string eventName)
     {
         currentEventName = eventName;
+        showing = true;
     }
 
     /// <summary>
@@ -48,6 +51,9 @@ public class RewardVideoStateManager
 
     private void RewardedVideoAdRewarded(IronSourcePlacement placement)
     {
+        if (!showing)
+            return;
+        showing = false;
         string eventName = currentEventName;
         MarkClosed(eventName);
         currentEventName = null;
@@ -59,6 +65,9 @@ public class RewardVideoStateManager
 
     private void RewardedVideoAdShowFailed(IronSourceError error)
     {
+        if (!showing)
+            return;
+        showing = false;
         string eventName = currentEventName;
         currentEventName = null;
         if (OnRewardedVideoAdShowFailEvent != null)
@@ -70,6 +79,7 @@ public class RewardVideoStateManager
     private void RewardedVideoAdClosed()
     {
         MarkClosed(currentEventName);
+        showing = false;
     }
 
     private void MarkClosed(string eventName)

@@ -11,7 +11,7 @@ namespace Game.Tests
     /// <summary>
     /// The first daily puzzle, from the map's daily item at level 31: its guide names the butterfly's word and leaves the
     /// pan open, a wrong word is refused, the last word wins; the win dialog gives what it shows, the day's stars are
-    /// saved and shown on the map, and the next daily game opens the next daily level.
+    /// saved and shown on the map, and on the next day the daily panel's play opens the next daily level.
     /// </summary>
     public class DailyTests : EngineTest
     {
@@ -55,9 +55,14 @@ namespace Game.Tests
             Assert.All(DailySelectController.instance.todayStars.stars, star => Assert.True(star.activeSelf));
             Assert.Equal(1, data.LevelData.DailyLevelIndex);
 
-            // The next daily game, loaded as the daily item loads it, is the next daily level, started anew.
-            data.LevelData.gameMode = LevelData.GameMode.Daily;
-            AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(PreloadDefine.DAILY_SCENE);
+            // Played today: the daily item opens the panel, whose play leaves it there.
+            GameObject.Find("MapActivityCanvas").SendMessage("Go");
+            Engine.RunFrames(60);
+            Click("MapActivityCanvas/content/Play");
+            Assert.Equal(SceneDefine.MAP_SCENE, SceneManager.GetActiveScene().name);
+            // The next day (no stars won on it yet), the panel's play opens the next daily level, started anew.
+            CPlayerPrefs.SetInt("DailyStars_" + today.Year + "_" + today.Month + "_" + today.Day, 0);
+            Click("MapActivityCanvas/content/Play", 0);
             Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<DailyGame>() != null, 300));
             Engine.RunFrames(5);
             Assert.Equal("ROWNC", Letters());

@@ -59,6 +59,7 @@ namespace Game.Tests
 
             Assert.False(box.gameObject.activeSelf);
             Assert.Equal(balance + 2 * GD.Config("bonus_reward"), data.CurrencyData.CurrentBalance);
+            Assert.False(DialogController.instance.IsDialogShowing());
             Assert.Null(game.transform.parent);
 
             StaticUI.Instance.settingPanel.ClickSelectHowToPlay();

@@ -124,6 +124,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FoundBonusWordsCountForTheDailyQuestAndTheAchievement()
+        {
+            StartToMap();
+            Click("Map/Location12/Level1", 90);
+            ClassicGame game = Object.FindObjectOfType<ClassicGame>();
+            foreach (string word in new[] { "ACE", "ARC", "ARE", "CAR", "EAR" }) Drag(game._pan, word);
+            BackToMap();
+            Click("MapSidebar/EventQuestWindow/questWindow", 90);
+
+            Assert.Contains("5/5", Object.FindObjectsOfType<QuestPanelItem>().Select(q => q.ProgressText.text));
+            Assert.Contains("5/10", Object.FindObjectsOfType<AchievementPanelItem>().Select(a => a.ProgressText.text));
+        }
+
+        [Fact]
         public void ATimedEventQuestIsPlayedFromItsGoButtonAndPaysWhenClaimed()
         {
             StartToMap();

@@ -50,6 +50,7 @@ namespace Game.Tests
             AppFacade.Instance.AddManager<DownLoadManager>("DownloadManager");
             AppFacade.Instance.AddManager<SceneLoadManager>("SceneLoadManager");
             AppFacade.Instance.AddManager<AdManager>("AdManager");
+            AppFacade.Instance.AddManager<EventQuestManager>("EventQuestManager");
             DataManager data = AppFacade.Instance.AddManager<DataManager>("DataManager");
             data.WordData.wordLib = WordLib();
             data.LevelData.gameMode = LevelData.GameMode.Classic;
