@@ -43,6 +43,11 @@ public class ButterFlyFailDialog : InGameDialog
 		// The loss and current catch count are recorded on opening, so they stand even if the
 		// player later buys moves.
 		AppFacade.Instance.GetDataManager().LevelData.butterflyModeQuitType = LevelData.ButterflyModeQuitType.Lose;
+		if (CUtils.IsHalloweenGame())
+		{
+			// A lost event level resets the event's turn when its map loads again.
+			AppFacade.Instance.GetDataManager().BigActivitysdata.halloweenType = LevelData.ButterflyModeQuitType.Lose;
+		}
 		AppFacade.Instance.GetDataManager().LevelData.CatchedButterflyCount = butterflyGame.catchedCount;
 		bool rebirthConsume = AppFacade.Instance.GetDataManager().BusinessData.IsHasHintDoubleKey;
 		m_Cost = GD.Config("buy_move");
@@ -100,16 +105,21 @@ public class ButterFlyFailDialog : InGameDialog
 	}
 
 	/// <summary>
-	/// The game exits first, then waits for the close animation before choosing between a retry
-	/// dialog and the Login scene.
+	/// The game exits first, then waits for the close animation before choosing between the event
+	/// map, a retry dialog and the Login scene.
 	/// </summary>
 	protected virtual IEnumerator CloseButtonCor()
 	{
 		butterflyGame.OnExitGame();
 		yield return new WaitForSeconds(closeAnimation.length);
 		base.gameObject.SetActive(false);
-		// With no lives left the retry dialog is skipped and the Login scene is loaded.
-		if (AppFacade.Instance.GetDataManager().PlayerData.LifeCount > 0)
+		// An event level goes back to the event map. With no lives left the retry dialog is
+		// skipped and the Login scene is loaded.
+		if (CUtils.IsHalloweenGame())
+		{
+			AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(PreloadDefine.COMMON_HALLOWEEN_MAP, LoadSceneMode.Single);
+		}
+		else if (AppFacade.Instance.GetDataManager().PlayerData.LifeCount > 0)
 		{
 			butterflyGame.ClearCacheData();
 			InGameRetryDialog.SetActive(true);

@@ -168,6 +168,18 @@ public class ButterFlyWinDialog : InGameDialog
             // The reward is granted here with the coin-fly animation, and it must happen before
             // Close, because OnDisable then finds rewardItemId reset and skips it.
             TryAddReward(true);
+            // The map's level moves on with the index, as a tap on the next level would set it: the
+            // next of this sub-world, or the first of the next open one.
+            LevelData levelData = AppFacade.Instance.GetDataManager().LevelData;
+            if (levelData.ButterflyCurrentLevel + 1 < AppFacade.Instance.GetDataManager().ButterflyData.GetSubworld(levelData.ButterflyCurrentSubworld).levelCount)
+            {
+                levelData.ButterflyCurrentLevel++;
+            }
+            else if (levelData.ButterflyCurrentSubworld < levelData.ButterflyUnlockSubworld)
+            {
+                levelData.ButterflyCurrentSubworld++;
+                levelData.ButterflyCurrentLevel = 0;
+            }
             butterflyGame.ReadyToNextGame(() =>
             {
                 butterflyGame.ChangePeriod(ButterflyGamePeriod.InitNewLevelPeriod);

@@ -43,6 +43,11 @@ public class ButterflyGiveUpDialog : MonoBehaviour
 		AppFacade.Instance.GetDataManager().ScoreData.PlayerScore = 0;
 		AppFacade.Instance.GetDataManager().LevelData.ButterflyLevelFailedTimes++;
 		AppFacade.Instance.GetDataManager().LevelData.butterflyModeQuitType = LevelData.ButterflyModeQuitType.GiveUp;
+		if (CUtils.IsHalloweenGame())
+		{
+			// A given-up event level resets the event's turn when its map loads again.
+			AppFacade.Instance.GetDataManager().BigActivitysdata.halloweenType = LevelData.ButterflyModeQuitType.GiveUp;
+		}
 		if (LevelMaster.instance != null)
 		{
 			LevelMaster.instance.gamePtr.UpLoadFailPassEvent();
@@ -52,7 +57,7 @@ public class ButterflyGiveUpDialog : MonoBehaviour
 	protected virtual IEnumerator YesButtonCor()
 	{
 		yield return new WaitForSeconds(YesAnimation.length);
-		AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("ButterFlyGameMap", LoadSceneMode.Single);
+		AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(CUtils.IsHalloweenGame() ? PreloadDefine.COMMON_HALLOWEEN_MAP : "ButterFlyGameMap", LoadSceneMode.Single);
 	}
 
 	/// <summary>

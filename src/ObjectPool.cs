@@ -1,7 +1,7 @@
 /*
  * The game scene's pools: grid cells, butterfly entities and effect objects, each made from its
- * prefab as a child of this object. A recycled object is deactivated and put back under it;
- * callers activate what they allocate.
+ * prefab as a child of this object. A recycled object is deactivated and put back under it (a
+ * cell hidden again, for the next level to show); callers activate what they allocate.
  */
 using UnityEngine;
 
@@ -52,7 +52,12 @@ public class ObjectPool : MonoBehaviour
     void Awake()
     {
         instance = this;
-        cellPool = ComponentPool(cellPrefab);
+        cellPool = new SimpleObjectPool<Cell>(() => Make(cellPrefab), cell =>
+        {
+            cell.isShown = false;
+            cell.letterText.text = string.Empty;
+            PutBack(cell.gameObject);
+        });
         PreCellPool = ComponentPool(preCellPrefab);
         NormalButterflyPool = ComponentPool(normalButterflyPrefab);
         HintButterFlyPool = ComponentPool(hintButterflyPrefab);

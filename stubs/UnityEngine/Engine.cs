@@ -203,6 +203,8 @@ namespace UnityEngine
             switch (target)
             {
                 case GameObject go:
+                    // As in Unity, the branch is disabled first, while all of it still exists: OnDisable reaches the children.
+                    if (go.activeInHierarchy) go.Deactivated();
                     foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
                     // Every OnDestroy runs before any part is gone: a component still reaches its siblings there, as in Unity.
                     Component[] parts = go.components.Where(c => !(c is Transform) && !c.destroyed).ToArray();

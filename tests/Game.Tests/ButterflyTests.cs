@@ -80,6 +80,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PlayOnAfterAWinPlaysTheNextLevelByItsOwnWordsAndItsWinOpensTheOneAfter()
+        {
+            // A player who has won the first level: the map opens on the second.
+            EnterButterflyMap(levels =>
+            {
+                levels.UnlockButterflyNewLevel();
+                levels.ButterFlyUnLockedLevel = 1;
+            });
+            Click("ButterflyMap/taldaNorDialog/Play", 300);
+            foreach (string word in data.LevelData.gameLevelData.answerList) Drag(word, 60);
+            Shown<ButterFlyWinDialog>(w => w.playOnButtonCanvasgroup.alpha == 1).PlayOnButtonClick();
+            ButterFlyGame game = Shown<ButterFlyGame>(g => !g.winDialog.activeSelf && g._pan.lineDrawer.canControl);
+            Engine.RunFrames(300);
+
+            // Level 1-3, on cells the last level showed: its first word alone does not win it.
+            Drag("REACH", 200);
+            Send("LevelMaster/CatchGuide(Clone)", "FlyInGuideGotItFunc", null, 1);
+            Assert.False(game.winDialog.activeSelf);
+            foreach (string word in new[] { "RACE", "HARE", "ACRE" }) Drag(word, 200);
+            Engine.RunFrames(250);
+            Assert.True(game.winDialog.activeSelf);
+            Assert.Equal(3, data.LevelData.GetButterflyUnlockLevel(0));
+        }
+
+        [Fact]
         public void TheFirstLevelsGuidedWordsCatchItsButterfliesToTheTargetAndTheWinUnlocksTheNextLevel()
         {
             EnterButterflyMap();
