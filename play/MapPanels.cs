@@ -47,7 +47,7 @@ public static partial class SceneTable
 
         bar.PanelPrefabList = new GameObject[bar.SlideCaseButtonList.Length];
         bar.PanelPrefabList[0] = WorldsListPrefab();
-        bar.PanelPrefabList[1] = MapPanel<RankPanel>("RankPanel", p => p.infoCardPrefab = MapPrefab(p.infoCardPrefab, typeof(RankInfoCard)));
+        bar.PanelPrefabList[1] = MapPanel<RankPanel>("RankPanel", p => p.infoCardPrefab = FriendRow(MapPrefab(p.infoCardPrefab, typeof(Button), typeof(RankInfoCard))));
         bar.PanelPrefabList[6] = DailySignPrefab();
         bar.PanelPrefabList[7] = EventsPrefab();
         bar.PanelPrefabList[8] = QuestsPrefab();

@@ -1,6 +1,6 @@
 // The level scenes' objects beyond their root components, as their scene files hold them: the skin of the skill
 // buttons (blank art) with the SkinAttacher of each skinned button, the pan's line renderer, and the win dialog,
-// which waits inactive until the level is won, with its flying coin.
+// which waits inactive until the level is won, with its flying coin and the rows of the friends passed.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -81,6 +81,14 @@ static class PlayScene
             classic.winDialog.gameObject.AddComponent<Canvas>();
             // The coin that flies from the win dialog to the balance after a sub-world's last level.
             classic.winDialog.rubyFly.AddComponent<RubyFly>();
+            // The friends passed: four rows (a friend's score, photo and rank) on the strip that slides, 200 apart.
+            winFriendComp friends = classic.winDialog._winFriendComp;
+            friends.winInfoList = new winInfoScripts[4];
+            for (int i = 0; i < friends.winInfoList.Length; i++)
+            {
+                friends.winInfoList[i] = Child(friends.header, "winInfo" + i, typeof(winInfoScripts)).GetComponent<winInfoScripts>();
+                friends.winInfoList[i].transform.localPosition = new Vector3(i * 200, 0, 0);
+            }
             classic.winDialog.gameObject.SetActive(false);
         }
     }

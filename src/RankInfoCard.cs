@@ -71,7 +71,7 @@ public class RankInfoCard : MonoBehaviour
         {
             selfPhoto.texture = DefaultSprite.texture;
         }
-        selfCanvasGroup = selfTransform.GetComponent<CanvasGroup>();
+        selfCanvasGroup = selfTransform ? selfTransform.GetComponent<CanvasGroup>() : null;
 
         if (fbid == AppFacade.Instance.GetDataManager().FireBaseData.FBUserID)
         {
@@ -138,7 +138,7 @@ public class RankInfoCard : MonoBehaviour
         }
 
 
-        if (isSelf)
+        if (isSelf && selfTransform)
         {
             SetSelf(url, rankNum, name, score, isSelfs, fbid, allid, selfTransform);
         }
@@ -235,7 +235,7 @@ public class RankInfoCard : MonoBehaviour
     bool realFriend = true;
     void Update()
     {
-        if (isSelf)
+        if (isSelf && selfTransform)
         {
             if (this.transform.position.y >= selfTransform.position.y)
             {

@@ -1,6 +1,7 @@
 // Stand-in for the game's code and dictionary servers. /words/insert/checkCode looks the bonus code up in
 // ServerData/codes.json ({"CODE": {"number": coins, "type": "coins"}}, any case) and refuses an unknown one with a
-// message; /api/dictionary/searchvs answers the definitions of ServerData/dictionary.txt (word, part of speech and
+// message, as it does a code that the device or the email has claimed (the claims kept in claims.json of its state
+// folder); /api/dictionary/searchvs answers the definitions of ServerData/dictionary.txt (word, part of speech and
 // text, tab-separated, one a line), which holds the words of the shipped levels.
 using System;
 using System.Collections.Generic;
@@ -13,11 +14,15 @@ namespace GameServer
     sealed class Lookups
     {
         readonly JObject codes;
+        readonly string claimsFile;
+        readonly JObject claims;
         readonly ILookup<string, string[]> definitions;
 
-        public Lookups(string dataFolder)
+        public Lookups(string dataFolder, string claimsFile)
         {
             codes = JObject.Parse(File.ReadAllText(Path.Combine(dataFolder, "codes.json")));
+            this.claimsFile = claimsFile;
+            claims = Server.Load(claimsFile);
             definitions = File.ReadAllLines(Path.Combine(dataFolder, "dictionary.txt"))
                 .Select(line => line.Split('\t')).Where(f => f.Length == 3).ToLookup(f => f[0].ToLowerInvariant());
         }
@@ -25,9 +30,18 @@ namespace GameServer
         /// <summary>row = {email, deviceid, bonuscode}: code 200 and the code's reward, or another code and a message.</summary>
         public JObject CheckCode(string row)
         {
-            string code = ((string)JObject.Parse(row)["bonuscode"] ?? "").Trim();
+            JObject ask = JObject.Parse(row);
+            string code = ((string)ask["bonuscode"] ?? "").Trim();
             JToken reward = codes.GetValue(code, StringComparison.OrdinalIgnoreCase);
             if (reward == null) return new JObject { ["code"] = 404, ["message"] = "This code is not valid." };
+            lock (claims)
+            {
+                var claimed = (JArray)(claims[((JProperty)reward.Parent).Name] ??= new JArray());
+                if (claimed.Any(c => (string)c["deviceid"] == (string)ask["deviceid"] || (string)c["email"] == (string)ask["email"]))
+                    return new JObject { ["code"] = 403, ["message"] = "This code has already been claimed." };
+                claimed.Add(new JObject { ["deviceid"] = ask["deviceid"], ["email"] = ask["email"] });
+                Server.Save(claimsFile, claims);
+            }
             return new JObject
             {
                 ["code"] = 200,

@@ -1,7 +1,8 @@
 // Stand-in for the game's own HTTP servers (the maker's config, time, rank, save-sync, code, dictionary, file and
 // report servers), one HttpListener on 127.0.0.1 speaking HTTP/1.1 with keep-alive. It answers only the paths the
 // game asks (see src/, where each request is made): configs and files from its data folder (ServerData, shipped
-// beside it), saves and scores kept in its state folder, and every POST appended to the log file requests.log there.
+// beside it), saves, scores and claimed codes kept in its state folder, and every POST appended to the log file
+// requests.log there.
 // Plain: it stores and gives back, ranks scores, checks codes and tells the time; it holds no other game rule.
 using System;
 using System.Collections.Generic;
@@ -48,7 +49,7 @@ namespace GameServer
             configs = new Configs(dataFolder);
             saves = new SaveSync(Path.Combine(stateFolder, "saves.json"));
             rank = new Rank(Path.Combine(stateFolder, "rank.json"));
-            lookups = new Lookups(dataFolder);
+            lookups = new Lookups(dataFolder, Path.Combine(stateFolder, "claims.json"));
             gifts = new Gifts(firebaseDatabase);
         }
 

@@ -121,6 +121,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSideBarsFriendsRankListsEveryFriendAndThePlayer()
+        {
+            FriendPlayed(40);
+            StartToHome();
+            Login();
+            ToMap();
+            Click("MapSidebar/Case1");
+            Assert.Equal(new[] { "User " + Friend, "User " + Me }, GameObject.Find("MapSidebar/SlideCase/RankPanel(Clone)/friendsInfoTrans").transform
+                .Cast<Transform>().Select(card => card.GetComponent<RankInfoCard>()._name.text));
+        }
+
+        [Fact]
         public void ACoinGiftSentToAFriendLandsInHisGiftsInFirebase()
         {
             FriendPlayed(40);
