@@ -55,7 +55,7 @@ public class ObjectPool : MonoBehaviour
         cellPool = new SimpleObjectPool<Cell>(() => Make(cellPrefab), cell =>
         {
             cell.isShown = false;
-            cell.letterText.text = string.Empty;
+            cell.HideText();
             PutBack(cell.gameObject);
         });
         PreCellPool = ComponentPool(preCellPrefab);
