@@ -77,9 +77,15 @@ public static partial class SceneTable
         play.transform.SetParent(canvas.transform, false);
         play.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE));
         ThemeButton(canvas);
+        SettingButton(canvas);
+        Build(Camera(), canvas, Dialogs());
+    }
+
+    /// <summary>The canvas's settings button: its click opens the settings panel.</summary>
+    static void SettingButton(GameObject canvas)
+    {
         GameObject setting = Child(canvas, "Setting", typeof(UnityEngine.UI.Button), typeof(SettingButtonScript));
         setting.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(setting.GetComponent<SettingButtonScript>(), "SettingButtonClick");
-        Build(Camera(), canvas, Dialogs());
     }
 
     /// <summary>A scene of its own (started with --scene TestMain): the UIWarpContent list under TestMain, 1920 high,
@@ -102,6 +108,7 @@ public static partial class SceneTable
     {
         GameObject canvas = Root("MapCanvas", typeof(MapCanvas), typeof(MapView));
         ButterflyEntry(canvas);
+        SettingButton(canvas);
         // The map art of a sub-world path, by its MapNum: the first sub-world's path has 12 level markers, the others 18.
         canvas.AddComponent<MapWorld>().mapList = new[] { MapLocationPrefab("Location12", 12), MapLocationPrefab("Location18", 18) };
         canvas.GetComponent<MapView>().SlideSliceNum = new int[3];

@@ -85,11 +85,34 @@ public class SettingPanel : BasePanel
 
         StartCoroutine(InitSettingPanel());
         EventUtil.EventDispatcher.AddEventListener(GlobalEvents.FaceBookLoginSuccess, OnFbLogined);
+        EventUtil.EventDispatcher.AddEventListener(GlobalEvents.SettingPanelBottomButtonClick, OnBottomButtonClicked);
     }
 
     protected override void OnDestroy()
     {
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.FaceBookLoginSuccess, OnFbLogined);
+        EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.SettingPanelBottomButtonClick, OnBottomButtonClicked);
+    }
+
+    // HOME on the map goes to the home screen; BACK in a level goes to the map the level was opened from.
+    private void OnBottomButtonClicked()
+    {
+        switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
+        {
+            case SceneDefine.MAP_SCENE:
+                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("Login");
+                break;
+            case SceneDefine.GAME_SCENE:
+            case PreloadDefine.DAILY_SCENE:
+                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE);
+                break;
+            case PreloadDefine.BUTTERFLY_SCENE:
+                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("ButterFlyGameMap");
+                break;
+            case PreloadDefine.COMMON_HALLOWEEN_GAMESCENE:
+                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(PreloadDefine.COMMON_HALLOWEEN_MAP);
+                break;
+        }
     }
 
 

@@ -50,7 +50,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLevelScenesSettingsButtonOpensTheSettings()
+        public void TheLevelScenesSettingsButtonOpensTheSettingsWhoseBackGoesToTheMapAndWhoseHomeThereGoesHome()
         {
             Start();
             OpenLevel1();
@@ -58,6 +58,15 @@ namespace Game.Tests
             SettingPanel panel = MonoSingleton<StaticUI>.Instance.settingPanel;
             Assert.True(panel.IsShowing());
             Assert.Equal("BACK", panel.bottomButtonText.text);
+            panel.BottomButtonClick();
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.MAP_SCENE, 300));
+
+            Engine.RunFrames(60);
+            Click("MapCanvas/Setting", 30);
+            Assert.True(panel.IsShowing());
+            Assert.Equal(panel.homeSprite, panel.bottomButtonImage.sprite);
+            panel.BottomButtonClick();
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Login", 300));
         }
 
         [Fact]
