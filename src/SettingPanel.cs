@@ -100,14 +100,14 @@ public class SettingPanel : BasePanel
         switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
         {
             case SceneDefine.MAP_SCENE:
-                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("Login");
+                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.LOGIN_SCENE);
                 break;
             case SceneDefine.GAME_SCENE:
             case PreloadDefine.DAILY_SCENE:
                 AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(SceneDefine.MAP_SCENE);
                 break;
             case PreloadDefine.BUTTERFLY_SCENE:
-                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("ButterFlyGameMap");
+                AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(PreloadDefine.MAP_BUTTERFLY_SCENE);
                 break;
             case PreloadDefine.COMMON_HALLOWEEN_GAMESCENE:
                 AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync(PreloadDefine.COMMON_HALLOWEEN_MAP);

@@ -66,7 +66,7 @@ namespace Game.Tests
             Assert.True(panel.IsShowing());
             Assert.Equal(panel.homeSprite, panel.bottomButtonImage.sprite);
             panel.BottomButtonClick();
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Login", 300));
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SceneDefine.LOGIN_SCENE, 300));
         }
 
         [Fact]
