@@ -136,9 +136,10 @@ public class ActivityData
 	}
 
     static bool IsTagMatchCondition(string tags){
-        // Does a substring match on the raw Tags string; for example, Tags "A,B" with PlayerTag
-        // "B" gives true.
-        return tags.Contains(AppFacade.Instance.GetDataManager().BusinessData.PlayerTag);
+        // Matches whole comma-separated entries of the Tags string; for example, Tags "A,B" with
+        // PlayerTag "B" gives true.
+        string playerTag = AppFacade.Instance.GetDataManager().BusinessData.PlayerTag;
+        return !string.IsNullOrEmpty(playerTag) && tags.Split(',').Any(t => t.Trim() == playerTag);
     }
 
 
@@ -314,8 +315,8 @@ public class ActivityItemData
 
 
 
-        // Continues only when GearDictionary has a key equal to the clamped combo size.
-        if (selfProgress.GearDictionary.ContainsKey(progress))
+        // Continues only when GearDictionary has a key whose last digit equals the clamped combo size.
+        if (selfProgress.GearDictionary.Keys.Any(k => k % 10 == progress))
         {
             #region get current combo gear and sort
             //获取当前combo对应的档位,并按小到大排序
