@@ -26,9 +26,9 @@ public class ActivityItemNativeData
 
     public void IncreaseProgress(ActivityItemGearData ActivityItemGearData, int num)
     {
-        // If progress is already past the target, this only sets Finish and returns, with no add
-        // and no save. At an exact match it still adds num.
-        if (progress > ActivityItemGearData.gear)
+        // If progress has already reached the target, this only sets Finish and returns, with no add
+        // and no save.
+        if (progress >= ActivityItemGearData.gear)
         {
             BetaLog.Log.Info("此档位满足奖励条件了");
             Finish = true;
