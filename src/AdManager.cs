@@ -116,12 +116,14 @@ public class AdManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike OnConfigDataGot, there is no null check on ADsConfig here, so a tag change before any
-    /// config arrives throws.
+    /// Like OnConfigDataGot, a null ADsConfig leaves the interstitial settings and video counters
+    /// untouched; the user tag is still set.
     /// </summary>
     private void OnPlayerTagChanged(string playTag)
     {
         IronSourceAgent.SetUserTag(playTag);
+        if (ADsConfig == null)
+            return;
         IronSourceAgent.SetInterstitialConfig(ADsConfig.InterstitialCompleteWaitTime, ADsConfig.InterstitialMaxCount);
         ResetRewardVideoTimes();
     }
@@ -330,6 +332,11 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public bool ShopVideoIsAvailable()
     {
+        if (!NormalVideoIsAvailable())
+        {
+            return false;
+        }
+
         if (ADsConfig.ShopRewardVideoConfig == null || !ADsConfig.ShopRewardVideoConfig.IsShown)
         {
             BetaLog.Log.Info("reward video invalid - shop video close");
