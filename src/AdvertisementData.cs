@@ -30,6 +30,7 @@ public class AdvertisementData : IData
         set { 
             m_ChannelGroupId = value; 
             CPlayerPrefs.SetString ("channel_organic", value);
+            m_IsHasGroupId = true;
         }
     }
 
