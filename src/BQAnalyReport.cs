@@ -92,7 +92,7 @@ public class BQAnalyReport
          new JProperty("systemLanguage", Application.systemLanguage.ToString()),
          new JProperty("phoneSystem", SystemInfo.operatingSystem),
          new JProperty("oldUserid", CUtils.GetUserIDForBQ()),
-         new JProperty("installTime", AppFacade.Instance.GetDataManager().PlayerData.InstallAppTime.Date.ToString("yyyy-MM-dd-HH")),
+         new JProperty("installTime", AppFacade.Instance.GetDataManager().PlayerData.InstallAppTime.ToString("yyyy-MM-dd-HH")),
          new JProperty("InstallationChannel", InstallationChannel),
          new JProperty("ChannelType", ChannelType),
          new JProperty("CampaignId", CampaignId),
@@ -246,6 +246,7 @@ public class BQAnalyReport
 
         AppFacade.Instance.GetDownloadManager().PostForm("http://analytics.example/words/insertbq/UserTagChange", form, (string text, Dictionary<string, string> responseHeaders) => {
             Log.Info("BQ王小明" + text);
+            UPlayerPrefs.SetString("NeedReportTagChange", _json.ToString());
             GameAnalytics.fabridLogEvent("PlayerTagChange_successful");
         }
         , (string error) => {
@@ -258,7 +259,6 @@ public class BQAnalyReport
     {
         if(UPlayerPrefs.GetString("NeedReportTagChange")!=str)
         {
-            UPlayerPrefs.SetString("NeedReportTagChange", str);
             Log.Info("需要上报tagchange变化表");
             return true;
         }
@@ -551,7 +551,6 @@ public class BQAnalyReport
         {
             return;
         }
-        AppFacade.Instance.GetDataManager().PlayerData.FaqReportFbbaseDataFBId = id;
 
         string userName;
         Facebook.Unity.Utilities.TryGetValue(aFbReusltData, "name", out userName);
@@ -594,6 +593,7 @@ public class BQAnalyReport
         AppFacade.Instance.GetDownloadManager().PostForm("http://analytics.example/words/insertbq/FbBaseData", form, (string text, Dictionary<string, string> responseHeaders) =>
         {
             Log.Info("BQ王小明bigquery FBbaseData result " + text);
+            AppFacade.Instance.GetDataManager().PlayerData.FaqReportFbbaseDataFBId = id;
         }
         , (string error) =>
         {
