@@ -468,9 +468,9 @@ public class BaseGame : MonoBehaviour
 
     public void UpLoadNotLevelPassEvent()
     {
-        // endTime is set only in GameComplete; here it may still be its default, which makes the
-        // span negative and clamps it to zero.
-        TimeSpan ts = endTime - startTime;
+        // endTime is set only in GameComplete, so the span here runs to the current time, less the
+        // time out of focus as in GameComplete.
+        TimeSpan ts = DateTime.Now - startTime - uselessTime;
         if (ts < TimeSpan.Zero)
         {
             ts = TimeSpan.Zero;
@@ -482,7 +482,7 @@ public class BaseGame : MonoBehaviour
 
     public void UpLoadFailPassEvent()
     {
-        TimeSpan ts = endTime - startTime;
+        TimeSpan ts = DateTime.Now - startTime - uselessTime;
         if (ts < TimeSpan.Zero)
         {
             ts = TimeSpan.Zero;
