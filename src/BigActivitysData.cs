@@ -234,7 +234,6 @@ public class BigActivitysData
            new EventHandlerHTTPString (OnLoadNetSuperData),
            new EventHandlerOnError (OnLoadNetError)
        );
-        loadConfigTimes = 5;
     }
 
     public void LevelPassCheckActivity ()
@@ -301,6 +300,7 @@ public class BigActivitysData
                 }
             }
         }
+        request.Dispose ();
     }
 
     /// <summary>
