@@ -276,6 +276,8 @@ public class BusinessConfigManager : MonoBehaviour
         {
             AppFacade.Instance.GetDataManager().BusinessData.RequestTextState = RequestState.RequestFail;
             DebugInfo("商业化配置加载失败");
+            EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataRequestFail);
+            return;
         }
 
         EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataRequestSuccess);
