@@ -79,6 +79,10 @@ public class ButterFlyFailDialog : InGameDialog
 		{
 			BQAnalyReport.HintConsumeNew(LevelMaster.instance.gamePtr.GetCheckoutSchedule(), m_Cost, "Rebirth", LevelMaster.instance.gamePtr.GetButterflySchedule(), 100);
 		}
+		if (LevelMaster.instance == null)
+		{
+			return;
+		}
 		LevelMaster.instance.JoinHighestUIGroup(trailPar.transform);
 		// The trail particle flies to the moves label, then is returned to its parent and reset so
 		// it can be reused next time.
