@@ -605,8 +605,8 @@ public class ButterFlyGame : BaseGame
 
     /// <summary>
     /// Butterflies caught while this coroutine yields are added to butterflyCatchedList, not to the
-    /// list being iterated. They are picked up by the recursive call at the end, so the foreach
-    /// never sees its collection change.
+    /// list being iterated. They are picked up by the recursive call at the end. The foreach walks a
+    /// copy, since a second run of this coroutine clears butterflyCatchedListStackTemp.
     /// </summary>
     public IEnumerator CatchedButterflyStageCor()
     {
@@ -615,7 +615,7 @@ public class ButterFlyGame : BaseGame
             butterflyCatchedListStackTemp.AddRange(butterflyCatchedList);
             butterflyCatchedList.Clear();
         }
-        foreach (ButterflyEntity butterfly in butterflyCatchedListStackTemp)
+        foreach (ButterflyEntity butterfly in new List<ButterflyEntity>(butterflyCatchedListStackTemp))
         {
             // hasCalledCatched keeps a butterfly from flying to the icon twice if it shows up in
             // more than one batch.
@@ -908,6 +908,7 @@ public class ButterFlyGame : BaseGame
     {
         if (isSuccessFull)
         {
+            isSuccessFull = false;
             GameComplete(); 
         }
     }
