@@ -80,7 +80,6 @@ public class ButterFlyGameRetryDialog : Dialog {
             AppFacade.Instance.GetDataManager().PlayerData.RecoveryLifeStartTime = DateTime.Now;
         }
         AppFacade.Instance.GetDataManager().PlayerData.LifeCount = life - 1;
-        AppFacade.Instance.GetDataManager().PlayerData.RecoveryLifeStartTime = DateTime.Now;
 
         AppFacade.Instance.GetDataManager().LevelData.gameMode = LevelData.GameMode.ButterFly;
         // Writes back the index it just read, so the same level reloads.
