@@ -42,15 +42,15 @@ public class ButterFlyMapBackDuration : MonoBehaviour {
             return;
 
         TimeSpan timeSpan = ButterflyEndTime - AppFacade.Instance.GetDataManager().CurrentActivityData.ServerTime;
-        // "Days Left" shows only past 1 full day; a 1 day 5 hour span still shows "05:00:00"
-        // because Hours drops the day.
+        // "Days Left" shows only past 1 full day; a 1 day 5 hour span shows "29:00:00"
+        // because the total hours are used.
         if (timeSpan.Days > 1)
         {
             leftTimeText.text = string.Format("{0} Days Left", timeSpan.Days);
         }
         else
         {
-            leftTimeText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
+            leftTimeText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
         }
     }
 
