@@ -18,6 +18,7 @@ public class ButterFlyMapLevelBtn : MonoBehaviour {
     private int level;
     Action<int> onLevelClick;
     private Button btn;
+    private bool tappedSinceUnlock;
     // Use this for initialization
     void Start () {
         // The drop animator stays off until Unlock plays it.
@@ -54,6 +55,7 @@ public class ButterFlyMapLevelBtn : MonoBehaviour {
 
     void OnLevelClick()
     {
+        tappedSinceUnlock = true;
         if (onLevelClick != null)
         {
             onLevelClick(level);
@@ -112,6 +114,7 @@ public class ButterFlyMapLevelBtn : MonoBehaviour {
     {
         //当前关卡
         levelState = BF_LevelBtnState.current;
+        tappedSinceUnlock = false;
 
         var animator = gameObject.GetComponent<Animator>();
         if(animator != null)
@@ -139,7 +142,7 @@ public class ButterFlyMapLevelBtn : MonoBehaviour {
 
             Timer.Schedule(this, 1.1f, () => 
             {
-                if (onLevelClick != null)
+                if (onLevelClick != null && !tappedSinceUnlock)
                 {
                     onLevelClick(level);
                 }

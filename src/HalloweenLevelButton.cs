@@ -15,6 +15,7 @@ public class HalloweenLevelButton : MonoBehaviour
     private int level;
     private Action<int> onLevelClick;
     private Button btn;
+    private bool tappedSinceUnlock;
 
     private void Start()
     {
@@ -46,6 +47,7 @@ public class HalloweenLevelButton : MonoBehaviour
 
     private void OnLevelClick()
     {
+        tappedSinceUnlock = true;
         if (onLevelClick != null)
         {
             onLevelClick(level);
@@ -109,6 +111,7 @@ public class HalloweenLevelButton : MonoBehaviour
     public void Unlock(float landWaitTime = 0)
     {
         levelState = HW_LevelBtnState.current;
+        tappedSinceUnlock = false;
         ImageUnlocked.SetActive(true);
 
         // Before Start has run btn is null, so the visuals update but no click is enabled or sent.
@@ -119,9 +122,10 @@ public class HalloweenLevelButton : MonoBehaviour
         btn.enabled = true;
 
         BoxPar.SetActive(true);
-        // A newly unlocked level clicks itself after one second.
+        // A newly unlocked level clicks itself after one second, unless it was tapped before.
         Timer.Schedule(this, 1f, () => {
-            OnLevelClick();
+            if (!tappedSinceUnlock)
+                OnLevelClick();
         });
     }
 }
