@@ -92,7 +92,6 @@ public class ButterFlyTaldaNorDialog : Dialog
         AppFacade.Instance.GetLocalNotificationManager().SendButterflyNotify();
 
         AppFacade.Instance.GetDataManager().PlayerData.LifeCount = oldLife - 1;
-        AppFacade.Instance.GetDataManager().PlayerData.RecoveryLifeStartTime = DateTime.Now;
 
         AppFacade.Instance.GetDataManager().LevelData.gameMode = LevelData.GameMode.ButterFly;
         AppFacade.Instance.GetDataManager().LevelData.ButterFlyLevelIndex = level;
