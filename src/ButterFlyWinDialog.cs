@@ -397,6 +397,7 @@ public class ButterFlyWinDialog : InGameDialog
         {
             // Disabled at once so the ad cannot be requested twice while it is loading or playing.
             adButton.interactable = false;
+            canClicked = false;
             GDAd.Reward(RewardAdScene.GameChapterDouble, (result, error) =>
             {
                 StartCoroutine(AdFinishAnimation(result));
