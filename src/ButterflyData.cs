@@ -26,6 +26,8 @@ public class ButterflyData : IConfigData{
 	public  ButterflyData()
 	{
         m_CacheFileId = UPlayerPrefs.GetString("ButtflyCacheFileId");
+        if (UPlayerPrefs.HasKey("ButtflyGroupAB"))
+            GroupAB = UPlayerPrefs.GetString("ButtflyGroupAB");
         if (UPlayerPrefs.HasKey("ButtflyABRand"))
         {
             m_RandId = UPlayerPrefs.GetInt("ButtflyABRand");
@@ -214,6 +216,7 @@ public class ButterflyData : IConfigData{
             BQAnalyReport.PlayerTagChange();
         }
         GroupAB= Convert.ToString (jsonObject ["abid"]);
+        UPlayerPrefs.SetString("ButtflyGroupAB", GroupAB);
 		SetButterflyData (JsonConvert.DeserializeObject<ButterflyData> (async_str));
 		CheckUnlockButterfly ();
 
