@@ -108,12 +108,11 @@ public class ButterflySubworld : MonoBehaviour
 
 	void OnLevelClick (int level)
 	{
-		AppFacade.Instance.GetDataManager().LevelData.ButterflyCurrentLevel = level;
-
 		int unlockedLevel = AppFacade.Instance.GetDataManager().LevelData.GetButterflyUnlockLevel(subWorldIndex);
 		// Levels beyond the unlock index are ignored. The handler gets the absolute level, the
 		// subworld and the local level.
 		if (level <= unlockedLevel) {
+			AppFacade.Instance.GetDataManager().LevelData.ButterflyCurrentLevel = level;
 			if (_LevelClick != null) {
 				_LevelClick.Invoke (level + startLevelIndex, subWorldIndex, level);
 			}
@@ -162,6 +161,8 @@ public class ButterflySubworld : MonoBehaviour
 				PlayUnlockLevelAni();
 				butterFly.FlyByStraight(buttons[unlockedLevel-1].transform.localPosition, buttons[unlockedLevel].transform.localPosition);
 				EnablePageView(butterFly.FlyMoveDuration);
+			} else {
+				EnablePageView(0);
 			}
 		} else {
 			
@@ -230,12 +231,13 @@ public class ButterflySubworld : MonoBehaviour
 	ButterflyGiftBox GetToOpenBox()
 	{
 		int unlockedLevel = AppFacade.Instance.GetDataManager().LevelData.GetButterflyUnlockLevel (subWorldIndex);
-		// Boxes sit after levels 3, 6 and 9; any other unlock index has no box to open.
-		if (unlockedLevel == 3) {
+		// Boxes sit after levels 3, 6 and 9; any other unlock index, or an already opened box,
+		// has no box to open.
+		if (unlockedLevel == 3 && !isGiftBoxOpened (0)) {
 			return giftBoxs [0];
-		} else if (unlockedLevel == 6) {
+		} else if (unlockedLevel == 6 && !isGiftBoxOpened (1)) {
 			return giftBoxs [1];
-		} else if (unlockedLevel == 9) {
+		} else if (unlockedLevel == 9 && !isGiftBoxOpened (2)) {
 			return giftBoxs [2];
 		}
 
