@@ -22,7 +22,7 @@ public class ButterflyTargetGuide : NoviceGuide
     {
         fakeExtraWordIconTrans.position = extraWordIconTrans.position;
         MovesWithCollectParent = MovesWithCollect.parent;
-        MovesWithCollectSibing = MovesWithCollectParent.GetSiblingIndex();
+        MovesWithCollectSibing = MovesWithCollect.GetSiblingIndex();
         LevelMaster.instance.JoinHighestUIGroup(MovesWithCollect);
         outlineObj.enabled = true;
     }
