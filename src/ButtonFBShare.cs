@@ -174,12 +174,15 @@ public class ButtonFBShare : MonoBehaviour
             string path = Application.persistentDataPath + "/" + XUtils.GetTimeStamp() + ".png";
             // CreateNew throws if the timestamped file already exists; the catch below logs the
             // error and no upload starts.
-            Stream stream = new FileStream(path, FileMode.CreateNew);
-            BinaryWriter writer = new BinaryWriter(stream, Encoding.Unicode);
-            writer.Write(bytes);
-            writer.Close();
-            stream.Close();
+            using (Stream stream = new FileStream(path, FileMode.CreateNew))
+            using (BinaryWriter writer = new BinaryWriter(stream, Encoding.Unicode))
+            {
+                writer.Write(bytes);
+                writer.Close();
+                stream.Close();
+            }
             BetaLog.Log.Info(path);
+            ShowLoading();
             AppFacade.Instance.GetFireBaseManager().UploadFileFirebaseStorage(path, XUtils.GetTimeStamp() + ".png", delegate (string _url)
             {
                 CallbackURL(_url);
@@ -235,11 +238,13 @@ public class ButtonFBShare : MonoBehaviour
         try
         {
             string path = Application.persistentDataPath + "/" + XUtils.GetTimeStamp() + ".png";
-            Stream stream = new FileStream(path, FileMode.CreateNew);
-            BinaryWriter writer = new BinaryWriter(stream, Encoding.Unicode);
-            writer.Write(bytes);
-            writer.Close();
-            stream.Close();
+            using (Stream stream = new FileStream(path, FileMode.CreateNew))
+            using (BinaryWriter writer = new BinaryWriter(stream, Encoding.Unicode))
+            {
+                writer.Write(bytes);
+                writer.Close();
+                stream.Close();
+            }
             BetaLog.Log.Info(path);
             // Loading is shown only after the file is written, so a write failure leaves the
             // indicator hidden and the callback gate closed.
