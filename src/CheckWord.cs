@@ -140,8 +140,15 @@ public class CheckWord : MonoBehaviour {
         // bool.ToString sends the error field as True or False.
         form.AddField("error", error.ToString());
         form.AddField("belongs", belongs);
-        // The request starts when constructed and nothing waits on it, so its response is never
-        // read.
+        // The request starts when constructed; its response is never read, and it is released once
+        // it completes.
         WWW www = new WWW("http://203.0.113.10/word/thinkphp_5.0.11/public/index.php/test/Wordchecks/wordcheck", form);
+        StartCoroutine(DisposeWhenDone(www));
+    }
+
+    private IEnumerator DisposeWhenDone(WWW www)
+    {
+        yield return www;
+        www.Dispose();
     }
 }
