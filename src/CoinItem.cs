@@ -33,7 +33,7 @@ public class CoinItem : MonoBehaviour
     IEnumerator DelayRecycle(GameObject par)
     {
         yield return new WaitForSeconds(1);
-        ObjectPool.instance.ButterflyTouchEffectPool_Coin.Recycle(par);
+        ObjectPool.instance.ButterflyCoinHintHitedEffectPool.Recycle(par);
     }
 
     IEnumerator DelayDestroy()
