@@ -295,8 +295,8 @@ public class ConsoleDialog : Dialog
 	}
 
 	/// <summary>
-	/// Recursively renders a JSON object. A value containing ':' is treated as a nested object and
-	/// parsed again, and any other value becomes a cloned Text beside ConfigText.
+	/// Recursively renders a JSON object. A value that is a nested JSON object is parsed again, and
+	/// any other value becomes a cloned Text beside ConfigText.
 	/// </summary>
 	private void SetHashTableText(string strConfig)
 	{
@@ -304,7 +304,7 @@ public class ConsoleDialog : Dialog
 		Hashtable hashTable = JsonConvert.DeserializeObject<Hashtable>(strConfig);
 		foreach (var i in hashTable.Keys)
 		{
-			if (!hashTable[i].ToString().Contains(":"))
+			if (!(hashTable[i] is JObject))
 			{
 				Text text = Instantiate(ConfigText, ConfigText.transform.parent);
 				text.text = hashTable[i].ToString();
@@ -486,8 +486,8 @@ public class ConsoleDialog : Dialog
 		string[] s1 = times.Split('-');
 		string[] s2 = s1[0].Split('.');
 		string[] s3 = s1[1].Split('.');
-		DateTime d1 = new DateTime(2018, int.Parse(s2[0]), int.Parse(s2[1]));
-		DateTime d2 = new DateTime(2018, int.Parse(s3[0]), int.Parse(s3[1]));
+		DateTime d1 = new DateTime(DateTime.Now.Year, int.Parse(s2[0]), int.Parse(s2[1]));
+		DateTime d2 = new DateTime(DateTime.Now.Year, int.Parse(s3[0]), int.Parse(s3[1]));
 		// The cap of 10000 iterations ends the loop even when the end date is not after the start
 		// date.
 		for (int i = 0; i < 10000; ++i)
