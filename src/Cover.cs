@@ -10,6 +10,7 @@ public class Cover : MonoBehaviour
     void Start()
     {
         UpdateCover();
+        UICamera.instance.onScreenSizeChanged -= UpdateCover;
         UICamera.instance.onScreenSizeChanged += UpdateCover;
     }
 
@@ -23,9 +24,16 @@ public class Cover : MonoBehaviour
         SceneManager.sceneLoaded -= OnLevelFinishedLoading;
     }
 
+    void OnDestroy()
+    {
+        if (UICamera.instance != null)
+            UICamera.instance.onScreenSizeChanged -= UpdateCover;
+    }
+
     void OnLevelFinishedLoading(Scene scene, LoadSceneMode mode)
     {
         UpdateCover();
+        UICamera.instance.onScreenSizeChanged -= UpdateCover;
         UICamera.instance.onScreenSizeChanged += UpdateCover;
     }
 
