@@ -4,6 +4,7 @@
  * re-reads the balance, resizes the font and tweens the shown number up from what the label
  * displays.
  */
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -63,7 +64,7 @@ public class CurrencyBallance : MonoBehaviour {
                 string labelText = label.text;
                 // The tween starts from the number currently in the label, so the separators added
                 // by N0 are stripped before parsing.
-                labelText = labelText.Replace(",", string.Empty);
+                labelText = labelText.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, string.Empty);
                 int oldBalance = int.Parse(labelText);
                 DOTween.To(() => {
                     return oldBalance;
