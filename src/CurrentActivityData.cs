@@ -38,8 +38,8 @@ public class CurrentActivityData
 
 
     /// <summary>
-    /// Prefs are read on the calling thread and only JSON parsing runs in the background, so the
-    /// fields stay null until it finishes; the lazy getters cover that window with empty objects.
+    /// Prefs are read and parsed on the calling thread, so the saved config is in place before any
+    /// getter or merge uses it; the lazy getters cover an empty save with empty objects.
     /// </summary>
     public void Initilize()
     {
@@ -50,11 +50,8 @@ public class CurrentActivityData
         string PlayerActivityConfig = CUtils.GetStringPlayerPrefs("PlayerActivityConfig", string.Empty);
         string ActivitysPlayerEverBeen = CPlayerPrefs.GetString("ActivitysPlayerEverBeen");
 
-        Loom.RunAsync(() =>
-        {
-            m_ActivityData = JsonConvert.DeserializeObject<ActivityData>(PlayerActivityConfig);
-            m_Activitys_Player_everbeen = JsonConvert.DeserializeObject<List<string>>(ActivitysPlayerEverBeen);
-        });
+        m_ActivityData = JsonConvert.DeserializeObject<ActivityData>(PlayerActivityConfig);
+        m_Activitys_Player_everbeen = JsonConvert.DeserializeObject<List<string>>(ActivitysPlayerEverBeen);
 
         Log.Info("本地活动配置" + CUtils.GetStringPlayerPrefs("PlayerActivityConfig", string.Empty));
 
@@ -245,7 +242,10 @@ public class CurrentActivityData
             for (int i = 0; i < deleteactivetys.Count; i++)
             {
                 Log.Info("清理掉过期活动ID" + deleteactivetys[i]);
-                ActivityData.activitys.Remove(deleteactivetys[i]);
+                lock (ActivityData)
+                {
+                    ActivityData.activitys.Remove(deleteactivetys[i]);
+                }
                 SaveActivityData();
             }
         }
