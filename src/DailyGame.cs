@@ -22,8 +22,8 @@ public class DailyGame : BaseGame {
     /// </summary>
     private string[] monthName =
     {
-        string.Empty, "January", "February", "March", "April", "May ", "June ", "July",
-        "August ", "September", "October ", "November", "December"
+        string.Empty, "January", "February", "March", "April", "May", "June", "July",
+        "August", "September", "October", "November", "December"
     };
     [Header("玩法特有")]
     public DailyProgressBar _dailyProgressComp;
@@ -218,7 +218,7 @@ public class DailyGame : BaseGame {
     public override void NewFindCellOperation(List<Cell> cells) {
         base.NewFindCellOperation(cells);
         foreach (var cell in cells) {
-            if (cell.hasFlower) {
+            if (cell.hasFlower && flowerCell) {
                 MoveNextLetter();
                 break;
             }
