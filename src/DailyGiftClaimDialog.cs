@@ -89,8 +89,8 @@ public class
     }
     
     /// <summary>
-    /// This uses the same two-slot layout rules as GiftShowDialog. Zero gifts throws on configs[1],
-    /// and more than two leaves extra icons unparented.
+    /// This uses the same two-slot layout rules as GiftShowDialog. Zero gifts shows no icon,
+    /// and only the first two icons are kept when there are more.
     /// </summary>
     public virtual void ShowGift(DailySignController controller, UserConfigDailyGiftItem configItem, string dayindex, System.Action closeAction = null)
     {
@@ -179,10 +179,15 @@ public class
         {
             configs[0].GetComponent<Transform>().SetParent(GiftContainerOne.GetComponent<Transform>(), false);
         }
-        else
+        else if (configs.Count >= 2)
         {
             configs[0].GetComponent<Transform>().SetParent(GiftContainerTwo1.GetComponent<Transform>(), false);
             configs[1].GetComponent<Transform>().SetParent(GiftContainerTwo2.GetComponent<Transform>(), false);
+            for (int i = configs.Count - 1; i >= 2; i--)
+            {
+                Destroy(configs[i]);
+                configs.RemoveAt(i);
+            }
         }
         
         DialogController.instance.ShowDialog((Dialog) this, DialogShow.STACK);
