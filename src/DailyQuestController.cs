@@ -505,8 +505,8 @@ public class DailyQuestController:CommonController
         foreach (QuestItem finishedQt in finishedNormalLists)
         {
             QuestItem qt = normalQuestItems.Find(obj => obj.itemID == finishedQt.itemID);
-            // Unlike the special lookups, a saved normal ID missing from config makes this throw.
-            qt.CopyItemState(finishedQt);
+            // Like the special lookups, a saved normal ID missing from config is skipped.
+            qt?.CopyItemState(finishedQt);
         }
         
         foreach (QuestItem finishedQt in finishedSpecialLists)
@@ -522,7 +522,7 @@ public class DailyQuestController:CommonController
             if (qt.DifficultDegree == EventQuestItem.DifficultyDegree.Normal)
             {
                 QuestItem curQuestItem = normalQuestItems.Find(obj => obj.itemID == qt.itemID);
-                curQuestItem.CopyItemState(qt);
+                curQuestItem?.CopyItemState(qt);
             }
             else if(qt.DifficultDegree == EventQuestItem.DifficultyDegree.Special)
             {
@@ -537,7 +537,7 @@ public class DailyQuestController:CommonController
             if (qt.DifficultDegree == EventQuestItem.DifficultyDegree.Normal)
             {
                 QuestItem curQuestItem = normalQuestItems.Find(obj => obj.itemID == qt.itemID);
-                curQuestItem.CopyItemState(qt);
+                curQuestItem?.CopyItemState(qt);
             }
             else if(qt.DifficultDegree == EventQuestItem.DifficultyDegree.Special)
             {
