@@ -88,7 +88,7 @@ public class DailySignController : MonoBehaviour
             stopScroll = true;
             if (null != tweener)
             {
-                tweener.Kill(false);
+                tweener.Kill(true);
             }
         }
     }
@@ -450,11 +450,12 @@ public class DailySignController : MonoBehaviour
     }
     public void ShowGetGiftAnim()
     {
-        // currentRewardGiftItem or tomorrowItem may be null; the exception is swallowed, which
-        // also skips closing the sidebar.
+        // currentRewardGiftItem may be null; the exception is swallowed, which
+        // also skips closing the sidebar. tomorrowItem is null on the last day.
         try {
             currentRewardGiftItem.ShowGetGiftAnim();
-            tomorrowItem.SetTomorrowTag();
+            if (tomorrowItem != null)
+                tomorrowItem.SetTomorrowTag();
             StartCoroutine(AutoSliderBack());
         }
         catch (Exception)
