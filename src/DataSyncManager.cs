@@ -145,6 +145,8 @@ public class DataSyncManager : MonoBehaviour {
                 AppFacade.Instance.GetAsyncTaskManager().OnAsyncTaskDone("FbLoginDialogShowQueue", 1);
             }
         }, (errCode, error) => {
+            if (isFbLoginWaitTimeOut) return;
+            EndWait();
             Log.Info("登录奖励 sync error " + error);
             AppFacade.Instance.GetAsyncTaskManager().OnAsyncTaskFail("FbLoginDialogShowQueue", 0);
         }));
@@ -170,6 +172,7 @@ public class DataSyncManager : MonoBehaviour {
                 OnEndWait();
             StartSyncOver = true;
         }, (errCode, error) => {
+            if (isAppStartWaitTimeOut) return;
             EndWait();
             if (OnEndWait != null)
                 OnEndWait();
