@@ -233,7 +233,7 @@ public class Dialog : MonoBehaviour
             Leave();
             // Static dialogs are reused, so the scale the hide animation left behind is reset for
             // the next Show.
-            anim.transform.localScale = Vector3.one;
+            if (anim != null) anim.transform.localScale = Vector3.one;
             gameObject.SetActive(false);
         }
         StaticUI.Instance.isDialogInClosing = false;
