@@ -87,6 +87,8 @@ public class DialogController : MonoBehaviour
 			}
 			if (option == DialogShow.REPLACE_CURRENT)
 			{
+				current.onDialogClosed = (Action<Dialog>)Delegate.Remove(current.onDialogClosed, new Action<Dialog>(OnOneDialogClosed));
+				dialogs.Pop();
 				current.Close();
 			}
 			else if (option == DialogShow.STACK)
