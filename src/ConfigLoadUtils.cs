@@ -61,6 +61,7 @@ public class ConfigLoadUtils
             if (timeOut > 0 && Time.realtimeSinceStartup - started > timeOut)
             {
                 Answer(owner, false, "timeout");
+                www.Dispose();
                 yield break;
             }
             yield return null;

@@ -161,6 +161,7 @@ public class DownLoadManager : MonoBehaviour
             {
                 if (errorCallback != null)
                     errorCallback("503");
+                www.Dispose();
                 yield break;
             }
         }
@@ -246,8 +247,7 @@ public class DownLoadManager : MonoBehaviour
         {
             if (assetBundle != null)
             {
-                byte[] result = webRequest.downloadHandler.data;
-                assetBundle(AssetBundle.LoadFromMemory(result));
+                assetBundle(((DownloadHandlerAssetBundle)webRequest.downloadHandler).assetBundle);
             }
             else
             {
@@ -371,8 +371,7 @@ public class DownLoadManager : MonoBehaviour
                 // The width and height only set the starting size, because LoadImage resizes the
                 // texture to the decoded image.
                 Texture2D localTexture = new Texture2D(width, height, TextureFormat.RGB24, false);
-                localTexture.LoadImage(localBytes);
-                if (localTexture != null)
+                if (localTexture.LoadImage(localBytes))
                 {
                     if (callback != null)
                     {
@@ -468,6 +467,7 @@ public class DownLoadManager : MonoBehaviour
                 callback(www.bytes);
             }
         }
+        www.Dispose();
     }
     public void WebRequestPostString(string url, string str, Action<bool> callback)
     {
@@ -506,6 +506,7 @@ public class DownLoadManager : MonoBehaviour
             {
                 callback(false);
             }
+            request.Dispose();
             yield break;
         }
         BetaLog.Log.Info(request.downloadHandler.text, null);
@@ -513,6 +514,7 @@ public class DownLoadManager : MonoBehaviour
             callback(true);
         }
         BetaLog.Log.Info(request.responseCode, null);
+        request.Dispose();
         
     }
     /// <summary>
@@ -529,9 +531,20 @@ public class DownLoadManager : MonoBehaviour
         yield return request.Send();
         if (!request.isNetworkError && request.responseCode == 200)
         {
-            // Parse throws on a body that is not JSON, and that ends the coroutine before Dispose
-            // runs.
-            JObject jobj = JObject.Parse(request.downloadHandler.text); 
+            // Parse throws on a body that is not JSON, and that is reported to errorCallback.
+            JObject jobj;
+            try
+            {
+                jobj = JObject.Parse(request.downloadHandler.text);
+            }
+            catch (Exception ex)
+            {
+                BetaLog.Log.Info(ex, null);
+                if (errorCallback != null)
+                    errorCallback(key, request.responseCode.ToString());
+                request.Dispose();
+                yield break;
+            }
             string id = Convert.ToString(jobj["gid"]) ;
             if (fileId == id)
             {
@@ -639,8 +652,9 @@ public class DownLoadManager : MonoBehaviour
         
         yield return request.Send();
         // Once the timer has fired, the result is dropped so the caller never gets both an error
-        // and a success; the request is then not disposed.
+        // and a success; the request is then disposed.
         if (isTimeout) {
+            request.Dispose();
             yield break;
             }
         isLoad = true;

@@ -297,8 +297,7 @@ public class FireBaseManager : MonoBehaviour
         StartCoroutine(SendGet(url2, formData));
     }
     /// <summary>
-    /// Polls every 0.06 s and gives up after 5 s, reporting code 503 without cancelling the
-    /// request. A transport error reports 404 and success reports 100.
+    /// Polls every 0.06 s and gives up after 5 s, reporting code 503 and disposing the request. A transport error reports 404 and success reports 100.
     /// </summary>
     IEnumerator SendGet(string _url, WWWForm formData, Action<bool,int> rquAction= null)
     {
@@ -317,6 +316,7 @@ public class FireBaseManager : MonoBehaviour
                 {
                     rquAction(false,503);
                 }
+                getData.Dispose();
                 yield break;
             }
         }
@@ -337,6 +337,7 @@ public class FireBaseManager : MonoBehaviour
                 rquAction(true,100);
             }
         }
+        getData.Dispose();
     }
 
     public void CheckFakeFriends(string json)

@@ -15,8 +15,10 @@ public class MapLocalRankPhoto : Photo
         {
             Texture2D texture = new Texture2D(120, 120);
             byte[] bytes = UPlayerPrefs.LoadFileByBytes(fbid + "fb.jpg");
-            texture.LoadImage(bytes);
-            photo.texture = texture;
+            if (texture.LoadImage(bytes))
+                photo.texture = texture;
+            else
+                base.Load();
         }
         else
         {

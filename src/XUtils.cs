@@ -98,18 +98,20 @@ public static class XUtils
 
     /// <summary>
     /// Loads a picture from the web into a texture of the given size and hands it to the callback; with
-    /// useCached, a picture loaded before is read from its cache file and a newly loaded one is saved there.
+    /// useCached, a picture loaded before is read from its cache file (loaded again when the file does not
+    /// decode) and a newly loaded one is saved there.
     /// A failed load is logged and calls nothing.
     /// </summary>
     public static IEnumerator LoadPicture(string url, Action<Texture2D> callback, int width, int height, bool useCached)
     {
         string cacheFile = Path.Combine(Application.temporaryCachePath, GetMD5(url));
         byte[] bytes = null;
+        var texture = new Texture2D(width, height);
         if (useCached && File.Exists(cacheFile))
         {
             bytes = File.ReadAllBytes(cacheFile);
         }
-        else
+        if (bytes == null || !texture.LoadImage(bytes))
         {
             var www = new WWW(url);
             yield return www;
@@ -120,9 +122,8 @@ public static class XUtils
             }
             bytes = www.bytes;
             if (useCached) File.WriteAllBytes(cacheFile, bytes);
+            texture.LoadImage(bytes);
         }
-        var texture = new Texture2D(width, height);
-        texture.LoadImage(bytes);
         callback?.Invoke(texture);
     }
 }

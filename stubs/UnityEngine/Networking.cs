@@ -254,14 +254,20 @@ namespace UnityEngine.Networking
             from = transfer;
         }
 
-        /// <summary>The request's bundle (the same one on every call), or null when it failed or is not a bundle download.</summary>
-        public static AssetBundle GetContent(UnityWebRequest www)
+        /// <summary>The request's bundle (the same one on every call), or null when it failed.</summary>
+        public AssetBundle assetBundle
         {
-            if (!(www.downloadHandler is DownloadHandlerAssetBundle h) || h.from == null || h.from.error != null) return null;
-            if (h.bundle == null)
-                h.bundle = h.from.cachedFile != null ? AssetBundle.LoadFromFile(h.from.cachedFile) : AssetBundle.LoadFromMemory(h.from.data);
-            return h.bundle;
+            get
+            {
+                if (from == null || from.error != null) return null;
+                if (bundle == null)
+                    bundle = from.cachedFile != null ? AssetBundle.LoadFromFile(from.cachedFile) : AssetBundle.LoadFromMemory(from.data);
+                return bundle;
+            }
         }
+
+        /// <summary>The request's bundle, or null when it failed or is not a bundle download.</summary>
+        public static AssetBundle GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
     }
 
     public abstract class UploadHandler
