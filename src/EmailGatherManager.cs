@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using EventUtil;
 using Newtonsoft.Json;
@@ -110,7 +111,7 @@ public class EmailGatherManager : MonoBehaviour
             WWWForm formData = new WWWForm();
             // The JSON is built by string formatting without escaping, so a quote or backslash in
             // the email makes the row invalid JSON.
-            string row = string.Format("{{\"email\":\"{0}\",\"deviceid\":\"{1}\",\"money\":{2}}}", email, deviceId, totalPayCoins);
+            string row = string.Format(CultureInfo.InvariantCulture, "{{\"email\":\"{0}\",\"deviceid\":\"{1}\",\"money\":{2}}}", email, deviceId, totalPayCoins);
             formData.AddField("row", row);
             AppFacade.Instance.GetDownloadManager().PostForm(Const.GATHER_EMAIL_URL, formData, delegate (string responseJson, Dictionary<string, string> responseHeaders)
             {
@@ -130,7 +131,7 @@ public class EmailGatherManager : MonoBehaviour
             String deviceId = GetDeviceId();
             float totalPayCoins = AppFacade.Instance.GetDataManager().BusinessData.PlayerCostAllMoneyNums;
             WWWForm formData = new WWWForm();
-            string row = string.Format("{{\"email\":\"{0}\",\"deviceid\":\"{1}\",\"money\":{2}}}", email, deviceId, totalPayCoins);
+            string row = string.Format(CultureInfo.InvariantCulture, "{{\"email\":\"{0}\",\"deviceid\":\"{1}\",\"money\":{2}}}", email, deviceId, totalPayCoins);
             formData.AddField("row", row);
             AppFacade.Instance.GetDownloadManager().PostForm(Const.REPORT_START_URL, formData, delegate (string responseJson, Dictionary<string, string> responseHeaders)
             {
