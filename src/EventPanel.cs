@@ -32,6 +32,8 @@ public class EventPanel : BasePanel
 
     GameObject halloweenItem;
 
+    bool showComingsoon;
+
     Dictionary<string, EventItem> eventItemList = new Dictionary<string, EventItem>();
     Queue<GameObject> ItemQueue = new Queue<GameObject>();
 
@@ -54,6 +56,8 @@ public class EventPanel : BasePanel
         // it and it stays at the top.
         GameObject obj = GameObject.Instantiate(EventTittleItem);
         obj.transform.SetParent(Content.transform, false);
+        if (!onlineCreat)
+            obj.transform.SetAsFirstSibling();
         ItemQueue.Enqueue(obj);
 
         if (onlineCreat)
@@ -61,6 +65,12 @@ public class EventPanel : BasePanel
             // Online offer rows are built only on the first run and are never queued, so a rebuild
             // keeps them and the new rows go after them.
             yield return MakeOnLineItem();
+        }
+        else if (showComingsoon)
+        {
+            obj = GameObject.Instantiate(Comingsoon);
+            obj.transform.SetParent(Content.transform, false);
+            ItemQueue.Enqueue(obj);
         }
 
         // 活动任务UI
@@ -189,8 +199,9 @@ public class EventPanel : BasePanel
         }
 
 
-        // "Coming soon" is the only online row that is queued, so a rebuild removes it and, with
-        // onlineCreat false, never puts it back.
+        // "Coming soon" is the only online row that is queued, so a rebuild removes it and
+        // MakePanel puts it back.
+        showComingsoon = !hasItem;
         if (!hasItem)
         {
             var obj = GameObject.Instantiate(Comingsoon);
