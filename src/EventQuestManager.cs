@@ -48,8 +48,8 @@ public class EventQuestManager : MonoBehaviour
         SaveEventQueue(AppFacade.Instance.GetDataManager().SourceData.ItemQueue);
     }
     /// <summary>
-    /// Any exception here, including one from a controller, is swallowed, so progress can be lost
-    /// without a log.
+    /// Any exception here, including one from a controller, is caught and logged, so progress can be lost
+    /// but not silently.
     /// </summary>
     public void AddItemNum(Const.EventQuestType type, int num)
     {
@@ -78,9 +78,9 @@ public class EventQuestManager : MonoBehaviour
                 RefreshItem();
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
-
+            Debug.LogException(e);
         }
     }
     public int GetEventNum()
