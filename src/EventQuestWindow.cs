@@ -79,6 +79,7 @@ public class EventQuestWindow : MonoBehaviour
         {
             // Scale is set back first so the fade-in can be seen.
             transform.localScale = Vector3.one;
+            transform.GetComponent<CanvasGroup>().DOKill();
             transform.GetComponent<CanvasGroup>().DOFade(1, 0.5f).SetDelay(0.1f).SetEase(Ease.Linear);
             DoChildMove(true);
         }

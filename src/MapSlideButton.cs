@@ -122,6 +122,7 @@ public class MapSlideButton : MonoBehaviour
             // The scale has to be restored before the fade, otherwise the fade-in runs on a
             // zero-sized object.
             transform.localScale = Vector3.one;
+            transform.GetComponent<CanvasGroup>().DOKill();
             transform.GetComponent<CanvasGroup>().DOFade(1, 0.5f).SetDelay(0.1f).SetEase(Ease.Linear);
         }
     }

@@ -243,6 +243,13 @@ namespace DG.Tweening
         internal static void Add(Tween t) { CheckReset(); tweens.Add(t); }
         internal static void Remove(Tween t) { tweens.Remove(t); }
 
+        internal static int Kill(object target, bool complete)
+        {
+            Tween[] killed = tweens.FindAll(t => t.active && ReferenceEquals(t.target, target)).ToArray();
+            foreach (Tween t in killed) t.DoKill(complete);
+            return killed.Length;
+        }
+
         static void Update()
         {
             CheckReset();
@@ -260,6 +267,9 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
             new Tweener(null, duration, t => { int from = getter(); return e => setter((int)Math.Round(from + (endValue - from) * e)); });
+
+        /// <summary>Kills the tweens whose target is the one given; returns how many.</summary>
+        public static int Kill(object targetOrId, bool complete = false) => TweenManager.Kill(targetOrId, complete);
     }
 
     /// <summary>The settings and callbacks chained on tweens.</summary>

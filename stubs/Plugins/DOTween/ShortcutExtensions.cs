@@ -145,6 +145,9 @@ namespace DG.Tweening
             return 0.5f * (2 * p1 + (p2 - p0) * u + (2 * p0 - 5 * p1 + 4 * p2 - p3) * u2 + (3 * p1 - p0 - 3 * p2 + p3) * u3);
         }
 
+        /// <summary>Kills the tweens on this component; returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
             new Tweener(target, duration, t => { float from = target.alpha; return e => target.alpha = from + (endValue - from) * e; });
 
