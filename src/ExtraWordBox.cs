@@ -114,11 +114,13 @@ public class ExtraWordBox : MonoBehaviour
         if (canClicked)
         {
             watchButton.GetComponent<Button>().interactable = false;
+            canClicked = false;
             Sound.instance.PlayButton(Sound.Button.Default);
             GDAd.Reward(RewardAdScene.ExtraWord, (result, error) =>
             {
                 if(error){
                     GDLog.BQADFailure(GDBQ_AdType.bonusword_ao);
+                    canClicked = true;
                     return;
                 }
                 if (result)
