@@ -68,13 +68,10 @@ public class ExtraWordDialog : Dialog
     {
         ProgressCount = AppFacade.Instance.GetDataManager().PlayerData.ExtraProgress;
         TargetCount = AppFacade.Instance.GetDataManager().PlayerData.ExtraTarget;
-        // The config value replaces the stored ExtraTarget for display, but CheckClaimButton still
-        // compares against ExtraTarget.
-        TargetCount =GD.Config("bonus_word");
         reward = GD.Config("bonus_reward");
         RewardCoinText.text = "+" + reward.ToString();
         CheckClaimButton();
-        // If bonus_word is 0 this divides by zero and gives Infinity or NaN; e.g. 7/10 gives a
+        // If ExtraTarget is 0 this divides by zero and gives Infinity or NaN; e.g. 7/10 gives a
         // fill of 0.7.
         SlideFillImage.fillAmount = (float) ProgressCount / (float) TargetCount;
         ProgressText.text = ProgressCount.ToString() + "/" + TargetCount.ToString();
