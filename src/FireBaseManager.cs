@@ -161,9 +161,8 @@ public class FireBaseManager : MonoBehaviour
     {
         Action<string> action = (result) =>
         {
-            // Null or empty JSON makes this dictionary null, and the ContainsKey below then
-            // throws.
-            var invitedFrineds = JsonConvert.DeserializeObject<Dictionary<string, string>>(result);
+            // Null or empty JSON is treated as an empty dictionary.
+            var invitedFrineds = JsonConvert.DeserializeObject<Dictionary<string, string>>(result ?? string.Empty) ?? new Dictionary<string, string>();
             for (int i = 0; i < friendsId.Count; i++)
             {
                 if (invitedFrineds.ContainsKey(friendsId[i]))
@@ -288,12 +287,13 @@ public class FireBaseManager : MonoBehaviour
         WWWForm formData = new WWWForm();
         formData.AddField("id", AppFacade.Instance.GetDataManager().FireBaseData.FBUserID);
         formData.AddField("friend", fromFBid);
-        formData.AddField("name", AppFacade.Instance.GetDataManager().FireBaseData.FBUsername);
+        FBFriendItem fromFriend = FaceBookManager.GetFriendByID(fromFBid);
+        formData.AddField("name", fromFriend.name);
         formData.AddField("title", "gift");
         formData.AddField("type", 1);
         formData.AddField("des", "normal");
         formData.AddField("time", XUtils.GetTimeStamp().ToString());
-        formData.AddField("photoUrl", AppFacade.Instance.GetDataManager().FireBaseData.FaceBookImageUrl);
+        formData.AddField("photoUrl", fromFriend.photoUrl);
         StartCoroutine(SendGet(url2, formData));
     }
     /// <summary>
@@ -391,7 +391,7 @@ public class FireBaseManager : MonoBehaviour
     /// </summary>
     private void PlayAICallback(string result)
     {
-        List<FBFriendItem> aiFriendsList = JsonConvert.DeserializeObject<List<FBFriendItem>>(result);
+        List<FBFriendItem> aiFriendsList = JsonConvert.DeserializeObject<List<FBFriendItem>>(result ?? string.Empty) ?? new List<FBFriendItem>();
 
         Dictionary<string ,FBFriendItem> keyValuePairs = new Dictionary<string, FBFriendItem>();
 
