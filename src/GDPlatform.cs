@@ -42,8 +42,7 @@ public class GDPlatform : MonoBehaviour
 
     private void Start()
     {
-        // The SDK instance may not exist; every use is checked for it except in
-        // ReceiveConversionData.
+        // The SDK instance may not exist; every use is checked for it.
         if (FTDSdk.getInstance())
         {
             FTDSdk.getInstance().setOnlineTimeParams(GDLog.GetBiLogDataOnStart());
@@ -118,7 +117,10 @@ public class GDPlatform : MonoBehaviour
     /// </summary>
     public void ReceiveConversionData(string conversionData)
     {
-        FTDSdk.getInstance().sendAttributeData("appflyer", conversionData);
+        if (FTDSdk.getInstance())
+        {
+            FTDSdk.getInstance().sendAttributeData("appflyer", conversionData);
+        }
         GD.UserLayer.SetConversionData(conversionData);
 
         if (shouldBQSend && !isBQSending)
@@ -133,9 +135,9 @@ public class GDPlatform : MonoBehaviour
     /// </summary>
     System.Collections.IEnumerator TryBQLog(string conversionData)
     {
-        while (shouldBQSend && !isBQSending)
+        while (shouldBQSend)
         {
-            if (GD.IsLoadingFinish)
+            if (GD.IsLoadingFinish && !isBQSending)
             {
                 GDDebug.Print("FBPB BQ Send");
                 isBQSending = true;
