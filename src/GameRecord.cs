@@ -262,11 +262,14 @@ public class GameRecord
         // An empty word list would divide by zero.
         GDLog.UseHint(itemId, this.allCatch, 100 * filledWordCount / wordListCount, this.wrongRowCombo, isCostCoin);
         int coinNum = GD.ItemConfig(itemId).item_price;
-        this.usedCoins += coinNum;
+        if (isCostCoin)
+        {
+            this.usedCoins += coinNum;
+        }
         switch (itemId)
         {
             // Only these three item ids are counted as hints 1 to 3. The item price is added to
-            // usedCoins for every id.
+            // usedCoins for every id when coins are paid.
             case 30201:
                 this.usedHint1++;
                 break;
