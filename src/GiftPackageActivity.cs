@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -175,9 +176,9 @@ public class GiftPackageActivity : PromoteDialog
         //计算打折比例
         if (promotionItem.iapItem.originPriceMultiples != null)
         {
-            // float.Parse follows the current culture, so a "2.5" value reads differently where
+            // float.Parse uses the invariant culture, so a "2.5" value reads the same where
             // the decimal mark is a comma.
-            float fOriginPriceMultiples = float.Parse(promotionItem.iapItem.originPriceMultiples);
+            float fOriginPriceMultiples = float.Parse(promotionItem.iapItem.originPriceMultiples, CultureInfo.InvariantCulture);
             // A multiple of 2.5 gives (2.5 - 1) / 2.5 * 100 = 60, shown as "60%"; "1" gives 0%.
             float fDiscount = (fOriginPriceMultiples - 1) / fOriginPriceMultiples * 100;
             discountText.text = String.Format("{0}%", Math.Ceiling(fDiscount));
