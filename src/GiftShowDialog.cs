@@ -42,7 +42,7 @@ public class
     /// <summary>
     /// Only the first two non-zero rewards are shown, in a fixed order: coins, hint counts, then
     /// hint sale durations. With zero entries, configs[1] below throws. With more than two, the
-    /// extra icons are instantiated but never parented.
+    /// extra icons are instantiated and then destroyed.
     /// </summary>
     public virtual void ShowButterflyGift(ButterFlyGiftItem configItem, bool isLast = false)
     {
@@ -124,6 +124,10 @@ public class
         {
             configs[0].GetComponent<Transform>().SetParent(GiftContainerTwo1.GetComponent<Transform>(), false);
             configs[1].GetComponent<Transform>().SetParent(GiftContainerTwo2.GetComponent<Transform>(), false);
+            for (int i = 2; i < configs.Count; i++)
+            {
+                Destroy(configs[i]);
+            }
         }
         
         //设置一般模式 或者 活动最后一天模式下的gift box

@@ -102,12 +102,13 @@ public class HalloweenRewardDialog : Dialog
 
 			}
 		}
-		// Only two containers exist, so any icons beyond the first two are created but never given
-		// a parent.
+		// Only two containers exist, so any icons beyond the first two are destroyed.
 		if (giftObjects.Count > 0)
 			giftObjects[0].GetComponent<Transform>().SetParent(GiftContainer[0].GetComponent<Transform>(), false);
 		if (giftObjects.Count > 1)
 			giftObjects[1].GetComponent<Transform>().SetParent(GiftContainer[1].GetComponent<Transform>(), false);
+		for (int i = 2; i < giftObjects.Count; i++)
+			Destroy(giftObjects[i]);
 		if (isLast)
 		{
 			GiftBox1.SetActive(false);
