@@ -228,7 +228,7 @@ public class GloFriendsPanel : MonoBehaviour
         if (dataIndex == 1000)
         {
             if (card)
-                card.Init(AppFacade.Instance.GetDataManager().RankData.ScoreRankData.data.gloInfoList[dataIndex], selfGameObject, selfRanking);
+                card.Init(AppFacade.Instance.GetDataManager().RankData.ScoreRankData.data.gloInfoList[dataIndex], selfGameObject, selfRanking + 1);
         }
         else
         {
