@@ -42,8 +42,8 @@ public class HalloweenGiftBox : MonoBehaviour {
         if (isContainsKey == false) this.gifts = AppFacade.Instance.GetDataManager().BigActivitysdata.bActivitysData.data.rewards["1001"];
         setOpenState(bOpen);
         if (bOpen) {
-            // Clearing the list changes the list stored in the reward table, not a copy.
-            this.gifts.Clear();
+            // An opened box gets its own empty list; the list in the reward table is left as is.
+            this.gifts = new List<string>();
         }
         
     }
