@@ -285,6 +285,7 @@ public class
             return;
         }
 
+        isAniFinished = false;
         base.Close();
         if (doClaim != null)
         {

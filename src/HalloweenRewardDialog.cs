@@ -126,9 +126,8 @@ public class HalloweenRewardDialog : Dialog
 		GiftBoxStar.SetActive(false);
 		GiftBoxLastStar.SetActive(false);
 		this.Show();
-		// rewardGift.Count counts skipped types too, so it can differ from the number of icons
-		// shown.
-		StartCoroutine(ShowBoxAni(isLast, rewardGift.Count));
+		// The number of icons created decides which background is shown.
+		StartCoroutine(ShowBoxAni(isLast, giftObjects.Count));
 	}
 	/// <summary>
 	/// Timeline: after 0.5s the box opens, 1s later the background scales in for one or two gifts,
@@ -171,6 +170,7 @@ public class HalloweenRewardDialog : Dialog
 		{
 			return;
 		}
+		isAniFinished = false;
             base.Close();
         // Rewards are granted after base.Close, so each close that gets past the check grants the
         // whole dictionary once.
