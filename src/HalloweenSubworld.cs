@@ -230,7 +230,7 @@ public class HalloweenSubworld : MonoBehaviour
 			var giftBox = GetToOpenBox();
 			if (giftBox != null)
 			{
-				buttons[2].setDotState(true);
+				buttons[unlockedLevel - 1].setDotState(true);
 				if (unlockedLevel == 3)
 				{
 					Ani.Play("HalloweenMap3_Giftmin");
