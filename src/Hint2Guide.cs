@@ -31,7 +31,10 @@ public class Hint2Guide : NoviceGuide
     private void OnDisable()
     {
         if (button != null)
+        {
             button.interactable = true;
+            button.onClick.RemoveListener(OnClickSkill);
+        }
         else
             targetTrans.GetComponent<Button>().interactable = true;
         LevelMaster.instance.ResetToParentNode(targetTrans);
