@@ -139,6 +139,11 @@ public class HowToPlayNavigation : MonoBehaviour {
         pageView.OnPageChanged = null;
     }
 
+    void OnDestroy()
+    {
+        Destroy();
+    }
+
 
     public void NextPage()
     {
