@@ -10,6 +10,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -1359,14 +1360,14 @@ public class IapItem
         
         string rawStr = productPrice ?? $"${this.productDollarPrice}";
 
-        string currencySymbol = Regex.Replace(rawStr, @"\d+\.?\d*", string.Empty);
+        string currencySymbol = Regex.Replace(rawStr, @"\d+(?:,\d{3})*\.?\d*", string.Empty);
 
-        Match match = Regex.Match(rawStr, @"\d+\.?\d*");
+        Match match = Regex.Match(rawStr, @"\d+(?:,\d{3})*\.?\d*");
         if (match.Success && originPriceMultiples != null)
         {
             // The N1 format rounds to one decimal and may add the current culture's group
             // separators, as in "1,234.5".
-            originPrice = currencySymbol + string.Format("{0:N1}", float.Parse(match.ToString()) * float.Parse(originPriceMultiples));
+            originPrice = currencySymbol + string.Format("{0:N1}", float.Parse(match.ToString().Replace(",", string.Empty), CultureInfo.InvariantCulture) * float.Parse(originPriceMultiples, CultureInfo.InvariantCulture));
         }
 
         return originPrice;
