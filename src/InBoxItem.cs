@@ -122,7 +122,7 @@ public class InBoxItem : MonoBehaviour
         if (cliamone){
 
             cliamone = false;
-            StartCoroutine(GetCoinDialog());
+            StartCoroutine(isRank ? GetCoinDialogRank() : GetCoinDialog());
             buton.interactable = true;
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.FaceBookNeedRefreshGift);
             EventUtil.EventDispatcher.TriggerEvent<bool,bool>(GlobalEvents.RubyBalanceSet,true,true);
