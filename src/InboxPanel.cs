@@ -78,7 +78,7 @@ public class InboxPanel : BasePanel {
         // Keeps one row per sender of type "1" gifts, e.g. three type "1" gifts from one friend
         // give one row with times 3. For other types FindIndex finds no match, so those gifts get
         // no row.
-        var nonDuplicateList = list.Where((x, i) => list.FindIndex(z => z.fromfbid == x.fromfbid&&x.type=="1") == i).ToList();
+        var nonDuplicateList = list.Where((x, i) => x.type=="1" && list.FindIndex(z => z.fromfbid == x.fromfbid&&z.type=="1") == i).ToList();
 		if (countList == 0)
 		{
 			InviteGameObject.SetActive(true);
@@ -204,7 +204,7 @@ public class InboxPanel : BasePanel {
             EventUtil.EventDispatcher.TriggerEvent<bool, bool>(GlobalEvents.RubyBalanceSet, true, true);
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.FaceBookNeedRefreshGift);
             if (InviteGameObject)
-                InviteGameObject.SetActive(true);
+                InviteGameObject.SetActive(ContenTransform.GetComponentsInChildren<InboxRankPanelItem>().Length == 0);
             ClaimAllGameObject.SetActive(false);
         }
         if (getFailed){
