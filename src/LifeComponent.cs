@@ -88,7 +88,7 @@ public class LifeComponent : MonoBehaviour
                 interval -= addLifeSpan;
                 ++count;
             }
-            SetHeart(GD.Heart + count);
+            SetHeart(Math.Max(GD.Heart, Math.Min(GD.Heart + count, GD.Config("heart_full"))));
             // The start time is moved back by the leftover so partial progress toward the next
             // heart is kept.
             AppFacade.Instance.GetDataManager().PlayerData.RecoveryLifeStartTime = DateTime.Now - interval;
@@ -136,7 +136,7 @@ public class LifeComponent : MonoBehaviour
                 }
 
                 AppFacade.Instance.GetDataManager().PlayerData.RecoveryLifeStartTime = DateTime.Now;
-                SetHeart(GD.Heart + count);
+                SetHeart(Math.Max(GD.Heart, Math.Min(GD.Heart + count, GD.Config("heart_full"))));
                 UpdateLifeCountText();
                 heartObj.GetComponent<Animator>().Play("Life_add");
             }
