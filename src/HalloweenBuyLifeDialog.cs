@@ -50,8 +50,10 @@ public class HalloweenBuyLifeDialog : Dialog
     private void SetTimeDisplay()
     {
         timeSpanDisplay = AppFacade.Instance.GetDataManager().PlayerData.RecoveryHalloweenLifeStartTime + addLifeSpan - DateTime.Now;
+        if (timeSpanDisplay < TimeSpan.Zero)
+            timeSpanDisplay = TimeSpan.Zero;
         // Only the Minutes and Seconds parts are shown, so any hours are dropped; a span already
-        // past gives negative parts.
+        // past shows 00:00.
         NextLifeTime.text = string.Format("{0:D2}:{1:D2}", timeSpanDisplay.Minutes, timeSpanDisplay.Seconds);
     }
 

@@ -46,8 +46,7 @@ public class LifeStatusDialog : Dialog
             }
             else
             {
-                timeDisplay.text = string.Format("{0:D2}:{1:D2}", interval.Minutes,
-                    interval.Seconds);
+                timeDisplay.text = string.Format("{0:D2}:{1:D2}", 0, 0);
             }
         }
         else
