@@ -185,7 +185,8 @@ public class LineDrawer : MonoBehaviour
             // circle; later letters need the finger inside the ring.
             if (selectedPanLetter.Count == 0)
             {
-                if (Vector3.Distance(_pan.deskImage.transform.position, mousePoint) <= OUTERRADIUS)
+                if (Vector3.Distance(_pan.deskImage.transform.position, mousePoint) <= OUTERRADIUS &&
+                    (_pan.GetFixedAnswer().Length == 0 || _pan.GetFixedAnswer()[0].ToString() == nearestLetter.letter))
                 {
                     nearestLetter.IsSelected(true);
                     selectedPanLetter.Add(nearestLetter);
@@ -219,7 +220,8 @@ public class LineDrawer : MonoBehaviour
                     // taken; any other letter is ignored without feedback.
                     if (_pan.GetFixedAnswer().Length > 0)
                     {
-                        if (_pan.GetFixedAnswer()[selectedPanLetter.Count].ToString() == nearestLetter.letter)
+                        if (selectedPanLetter.Count < _pan.GetFixedAnswer().Length &&
+                            _pan.GetFixedAnswer()[selectedPanLetter.Count].ToString() == nearestLetter.letter)
                         {
                             nearestLetter.IsSelected(true);
                             selectedPanLetter.Add(nearestLetter);
@@ -393,6 +395,7 @@ public class LineDrawer : MonoBehaviour
             isStartInValidArea = false;
         }
         selectedPanLetter.Clear();
+        linkedWord = string.Empty;
         SetLineWidth(0.1f);
         _lineRenderer.positionCount = 0;
 
