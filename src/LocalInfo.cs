@@ -46,8 +46,8 @@ public class LocalInfo
         string today = DateTime.Today.ToString();
         //当前是不是第二天登录的
         string yestoday = DateTime.Today.AddDays(-1).ToString();
-        // Streak starts at 1; it only goes up when the last recorded day is yesterday and never
-        // resets here.
+        // Streak starts at 1; it only goes up when the last recorded day is yesterday and resets
+        // to 1 on any other new day.
         int connectDay = UPlayerPrefs.GetInt("CrossyPlayerContinueLoginDays", 1);
         // Must be computed before today is added, or Last() would be today.
         bool lastLoginYesterday = loginday != null && loginday.Count > 0 && loginday.Last() == yestoday;
@@ -55,6 +55,8 @@ public class LocalInfo
         {
             loginday.Add(today);
             SaveLoginDay();
+            if (!lastLoginYesterday)
+                UPlayerPrefs.SetInt("CrossyPlayerContinueLoginDays", 1);
         }
         if(lastLoginYesterday)
         {
