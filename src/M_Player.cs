@@ -107,6 +107,7 @@ public class PlayerData : IData
         m_TotalExtraAdded = CUtils.GetIntPlayerPrefs("total_extra_added", 0);
         m_VideoShowTimes = CUtils.GetIntPlayerPrefs("shop_video_showtimes", 0);
         m_VideoShowFailTimes = UPlayerPrefs.GetInt("reward_video_show_fail_count", 0);
+        m_VideoTotalShowTimes = UPlayerPrefs.GetInt("reward_video_total_showtimes", 0);
         m_ButterflyVideoShowTimes = UPlayerPrefs.GetInt("Butterfly_RewardVideo_ShowTimes", 0);
         m_HalloweenLifeVideoShowTimes = UPlayerPrefs.GetInt("HalloweenLife_RewardVideo_ShowTimes", 0);
         m_PlayerOpenGameTimes = CUtils.GetIntPlayerPrefs("PlayerOpenGameTimes", 0);
@@ -124,6 +125,8 @@ public class PlayerData : IData
         m_FbLoginGiftClaimed = CPlayerPrefs.GetBool("GetFacebookLoginGift", false);
         mapDailyGuidIsShowed = CUtils.GetBoolPlayerPrefs("PlayerMapDailyGuidIsShowed", false);
         m_IsSubscription = CUtils.GetBoolPlayerPrefs("Player_Subscription", false);
+        m_IsPopupSpecialOffer = CPlayerPrefs.GetBool("Player_sop", false);
+        m_LocalNotification = CPlayerPrefs.GetBool("localnotification_enabled", false);
         m_IapNetUrl = CUtils.GetStringPlayerPrefs("IapNetUrl", string.Empty);
         m_PlayerPreserve = CUtils.GetStringPlayerPrefs("PlayerPreserve", string.Empty);
         m_PlayerWordGroup = CUtils.GetStringPlayerPrefs("PlayerWordGroup", "Default");
