@@ -49,6 +49,7 @@ public class MapButterFly : MonoBehaviour
     }
 
     bool stopButterflyWingSound;
+    private Coroutine wingSoundRoutine;
     private GameObject target;
 
     /// <summary>
@@ -69,12 +70,15 @@ public class MapButterFly : MonoBehaviour
         if (trackEntry.animation.name == "idle")
         {
             stopButterflyWingSound = false;
-            StartCoroutine(PlayButterflyWingSound());
+            if (wingSoundRoutine != null)
+            {
+                StopCoroutine(wingSoundRoutine);
+            }
+            wingSoundRoutine = StartCoroutine(PlayButterflyWingSound());
         }
         else
         {
-            // The flag is shared by every running sound loop, so one non-idle start ends them all
-            // at their next wake-up.
+            // A non-idle start ends the running sound loop at its next wake-up.
             stopButterflyWingSound = true;
         }
     }
