@@ -631,8 +631,8 @@ public class MapSlideButton : MonoBehaviour
         }
         
         bool isNeedSunscriptionRemind = false;
-        // ConfigData is read here without a null check, unlike in FlushAutoDialog.
-        IapStore iapStore = AppFacade.Instance.GetDataManager().BusinessData.ConfigData.IapStore;
+        // ConfigData may still be null before the user config has loaded, as in FlushAutoDialog.
+        IapStore iapStore = AppFacade.Instance.GetDataManager().BusinessData.ConfigData?.IapStore;
         IapItem iapItem = null;
 
         if (iapStore != null)
