@@ -39,7 +39,7 @@ public class HalfHint : NoviceGuide
                          {
                              changedContentPosition = true;
                          }
-                     });
+                     }).SetTarget(this);
         }
         EventDispatcher.TriggerEvent<bool>(GlobalEvents.HideSkills, false);
     }
@@ -95,6 +95,11 @@ public class HalfHint : NoviceGuide
     public void GetIt()
     {
         
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 
 }

@@ -20,7 +20,7 @@ public class MultiHintGuid : NoviceGuide
             {
                 changedContentPosition = true;
 			}
-		});
+		}).SetTarget(this);
 
 		//image最终显示出来的时机不一样 需要在手点击的时候就关掉技能栏 否则技能栏会覆盖在手指之上
 		EventUtil.EventDispatcher.TriggerEvent<bool>(GlobalEvents.HideSkills, false);
@@ -60,5 +60,10 @@ public class MultiHintGuid : NoviceGuide
 	//给教学按钮添加点击事件
 	public void GetIt()
     {
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 }

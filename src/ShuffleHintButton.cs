@@ -36,7 +36,7 @@ public class ShuffleHintButton : NoviceGuide
                     // to 100 gives +60.
                     ChangeContentPosition(fakeshuffle.localPosition.y - shuffPositiony);
                 }
-            });
+            }).SetTarget(this);
             
         }
         EventUtil.EventDispatcher.TriggerEvent<bool>(GlobalEvents.HideSkills, false);
@@ -66,5 +66,10 @@ public class ShuffleHintButton : NoviceGuide
     
     public void GetIt()
     {
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 }

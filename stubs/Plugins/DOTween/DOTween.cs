@@ -285,6 +285,8 @@ namespace DG.Tweening
         /// <summary>-1 loops forever; each loop restarts from the start.</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
+        /// <summary>The object the tween belongs to, for DOTween.Kill (a tween on a destroyed object stops).</summary>
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target as Object; return t; }
         /// <summary>The duration given is a speed in units per second (path tweens).</summary>
         public static T SetSpeedBased<T>(this T t) where T : Tween { t.speedBased = true; return t; }
         /// <summary>A path tween turns its target toward the point lookAhead (a fraction of the path) ahead.</summary>
