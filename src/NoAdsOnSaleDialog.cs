@@ -32,11 +32,17 @@ public class NoAdsOnSaleDialog : Dialog
 		EventUtil.EventDispatcher.RemoveEventListener<BaseFramework.EventInfo>(GlobalEvents.PurchaseFailed, OnPurchaseFailed);
 	}
 
+	private Coroutine clearLoadingRoutine;
+
 	public void OnBuyProduct()
 	{
 		Sound.instance.PlayButton();
 		loading.SetActive(value: true);
-		StartCoroutine(ClearLoading());
+		if (clearLoadingRoutine != null)
+		{
+			StopCoroutine(clearLoadingRoutine);
+		}
+		clearLoadingRoutine = StartCoroutine(ClearLoading());
 	}
 
 	private IEnumerator ClearLoading()
