@@ -77,7 +77,8 @@ public class LocalInfo
         {
             if(loginday.Count - 1 - i >= 0)
             {
-                if (GetBoolSameWeek(DateTime.Parse(loginday[loginday.Count - 1 - i]), time))
+                DateTime day;
+                if (DateTime.TryParse(loginday[loginday.Count - 1 - i], out day) && GetBoolSameWeek(day, time))
                     bo = true;
             }
         }

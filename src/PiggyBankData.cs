@@ -60,7 +60,13 @@ public class PiggyBankData : IData
 
         if (CPlayerPrefs.HasKey("pb_c_2"))
         {
-            m_ClaimTime = Convert.ToDateTime(CPlayerPrefs.GetString("pb_c_2"));
+            // Saved with the current culture; text that this culture cannot parse leaves the claim
+            // time unset.
+            DateTime claimTime;
+            if (DateTime.TryParse(CPlayerPrefs.GetString("pb_c_2"), out claimTime))
+            {
+                m_ClaimTime = claimTime;
+            }
         }
 
         if (CPlayerPrefs.HasKey("ab_purchase"))

@@ -174,7 +174,7 @@ public class RankInfoCard : MonoBehaviour
             sendIds = CUtils.GetSendFriend();
             string[] ssre2 = sendIds.Split('!');
             string sendtime = ssre2[0].ToString();
-            DateTime oldDate2 = DateTime.Parse(sendtime);
+            DateTime.TryParse(sendtime, out DateTime oldDate2);
             // The stored value is split on '!', and the toast shows the time left until six hours
             // after the first part. With 2 h 30 min left, TimeSpan prints "02:30:00.1234567" and
             // Remove(8) keeps "02:30:00".

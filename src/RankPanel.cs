@@ -75,7 +75,7 @@ public class RankPanel : BasePanel, IFBListener
 
         string[] ssre2 = sendIds.Split('!');
         string sendtime = ssre2[0].ToString();
-        olDateTime = DateTime.Parse(sendtime);
+        DateTime.TryParse(sendtime, out olDateTime);
         DateTime newDateTime = DateTime.Now.AddHours(-6);
         // If the stored time is older than six hours ago, the window resets: the store is
         // rewritten with the current time and no ids count as sent. Otherwise the part after '!'
