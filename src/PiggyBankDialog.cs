@@ -170,11 +170,13 @@ public class PiggyBankDialog : ShopBaseDialog
 				(promotionItemList[i] as ShopPiggyBankItem).Reset();
 			}
 		}
-		// The one-second delay lets the claim visuals play before the full-state objects are
+		// The one-second delay lets the claim visuals play before the previous state objects are
 		// hidden and the dialog rebuilds.
 		Timer.Schedule(this, 1f, delegate
 		{
 			SetGameObjectsActive(FullObjects, active: false);
+			SetGameObjectsActive(AboveLimitObjects, active: false);
+			SetGameObjectsActive(LittleObjects, active: false);
 			Init();
 		});
 	}
