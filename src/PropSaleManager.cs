@@ -3,8 +3,9 @@
  * run one after another. Init loads the list from player prefs, or on first run builds it from the
  * hint half-price end times in SkillData; every change rewrites the whole list as JSON under one
  * key. For a given type, the earliest entry in the list is the running sale and the newest entry
- * marks when the whole chain ends. Expired entries are removed lazily, one per call, by
- * AddPropSale and CheckToGetSaleEndTime, and IsDuringSale calls the latter to get that cleanup.
+ * marks when the whole chain ends. Expired entries are removed lazily: AddPropSale removes all of
+ * them for the type, CheckToGetSaleEndTime one per call, and IsDuringSale calls the latter to get
+ * that cleanup.
  */
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -107,14 +108,14 @@ class PropSaleManager
     {
         System.DateTime time = System.DateTime.Now;
         PropSale firstSale = getFirstSaleItem(propType);
-        // Only the first entry of the type is checked, so one call removes at most one expired
-        // entry.
+        // Expired entries of the type are removed from the front until one still running is found.
         if (firstSale != null)
         {
             //Validation,remeve invalid sale item
-            if (time >= firstSale.endTime)
+            while (firstSale != null && time >= firstSale.endTime)
             {
                 allPropSale.Remove(firstSale);
+                firstSale = getFirstSaleItem(propType);
             }
         }
 
