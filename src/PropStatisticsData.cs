@@ -119,9 +119,8 @@ public class PropStatisticsData : IData
         if (isInGame)
         {
             // In-game totals are scoped to one level: a new level number discards what was
-            // gathered before. Reward and consume share curLevel, so a reward at a new level also
-            // makes the next consume at that level add to its existing totals instead of starting
-            // fresh.
+            // gathered before. Reward and consume share curLevel, so a new level seen by either one
+            // clears both totals.
             if (level == curLevel)
             {
                 rewardInGame.Add(hint1, hint2, hint3, coin, true);
@@ -130,6 +129,7 @@ public class PropStatisticsData : IData
             {
                 curLevel = level;
                 rewardInGame = new PropData();
+                consumeInGame = new PropData();
                 rewardInGame.Add(hint1, hint2, hint3, coin, true);
             }
             // Non-in-game rewards are always reported as Classic mode; only in-game ones read the
@@ -174,6 +174,7 @@ public class PropStatisticsData : IData
             {
                 curLevel = level;
                 consumeInGame = new PropData();
+                rewardInGame = new PropData();
                 consumeInGame.Add(hint1, hint2, hint3, coin, false);
             }
             gameMode = AppFacade.Instance.GetDataManager().LevelData.gameMode;
