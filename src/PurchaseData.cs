@@ -324,9 +324,9 @@ public class PurchaseData : IData
         set
         {
             m_LastOnceOfferRefreshTime = value;
-            // Written with the current culture, unlike the limited-sale times, so it is read back
-            // correctly only under the same culture.
-            UPlayerPrefs.SetString("LastOnceOfferRefreshTime", m_LastOnceOfferRefreshTime.ToString());
+            // Written with the invariant culture, like the limited-sale times, so it is read back
+            // correctly under any culture.
+            UPlayerPrefs.SetString("LastOnceOfferRefreshTime", m_LastOnceOfferRefreshTime.ToString(CultureInfo.InvariantCulture));
         }
     }
     /// <summary>
@@ -439,7 +439,8 @@ public class PurchaseData : IData
         set
         {
             m_SubscriptionBeginTime = value;
-            // Saved with the current culture; see the note on LastOnceOfferRefreshTime.
+            // Saved with the current culture, unlike LastOnceOfferRefreshTime, so it is read back
+            // correctly only under the same culture.
             CPlayerPrefs.SetString("sub_begin_time", value.ToString());
         }
     }
