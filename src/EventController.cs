@@ -92,15 +92,11 @@ public class EventController:CommonController
     public void SaveLocalConfig()
     {
         BetaLog.Log.Info("SaveLocalConfig");
-        Loom.RunAsync(() =>
+        // The serializing runs on the calling main thread; the prefs write is queued onto it.
+        string CurrentItemsStr = JsonConvert.SerializeObject(CurrentItems);
+        Loom.QueueOnMainThread(() =>
         {
-            // Only the serializing runs off the main thread; the prefs write is queued back onto
-            // it.
-            string CurrentItemsStr = JsonConvert.SerializeObject(CurrentItems);
-            Loom.QueueOnMainThread(() =>
-            {
-                CPlayerPrefs.SetString("EventCurentItems",CurrentItemsStr);
-            });
+            CPlayerPrefs.SetString("EventCurentItems",CurrentItemsStr);
         });
     }
 

@@ -133,18 +133,22 @@ public class QuestController : CommonController {
         // Deserialising runs off the main thread, so showItems and QuestLists stay at their
         // initial empty values until this finishes; events arriving earlier find nothing to count.
         Loom.RunAsync(()=> {
-            finishedQuestItems = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, QuestItem>>(fromDisk);
+            Dictionary<string, QuestItem> loadedFinished = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, QuestItem>>(fromDisk);
+            List<QuestItem> loadedShow = Newtonsoft.Json.JsonConvert.DeserializeObject<List<QuestItem>>(diskshow);
+            List<List<QuestItem>> loadedQuests = Newtonsoft.Json.JsonConvert.DeserializeObject<List<List<QuestItem>>>(config);
+            Loom.QueueOnMainThread(()=> {
+            finishedQuestItems = loadedFinished;
             if (finishedQuestItems == null)
             {
                 finishedQuestItems = new Dictionary<string, QuestItem>();
             }
-            showItems = Newtonsoft.Json.JsonConvert.DeserializeObject<List<QuestItem>>(diskshow);
+            showItems = loadedShow;
             if (showItems == null)
             {
                 showItems = new List<QuestItem>();
             }
 
-            QuestLists = Newtonsoft.Json.JsonConvert.DeserializeObject<List<List<QuestItem>>>(config);
+            QuestLists = loadedQuests;
             // Restores saved state into the config copies: each finished key is looked up across
             // all chains and only the first matching chain is updated.
             foreach (KeyValuePair<string,QuestItem> kvp  in finishedQuestItems)
@@ -192,6 +196,7 @@ public class QuestController : CommonController {
             }
 
             BetaLog.Log.Info("");
+            });
         }
         );
     }
@@ -361,16 +366,14 @@ public class QuestController : CommonController {
     }
 
     /// <summary>
-    /// Serialisation runs off the main thread and the write to prefs is queued back to it, so saved
-    /// data can lag a few frames behind showItems.
+    /// Serialisation runs on the calling main thread and the write to prefs is queued to it, so saved
+    /// data can lag a frame behind showItems.
     /// </summary>
     private void SaveShowItems()
     {
-        Loom.RunAsync(()=> {
-            String showItemstr = Newtonsoft.Json.JsonConvert.SerializeObject(showItems);
-            Loom.QueueOnMainThread(()=> {
-                CPlayerPrefs.SetString("mapSideQuestCurrentShow", showItemstr);
-            });
+        String showItemstr = Newtonsoft.Json.JsonConvert.SerializeObject(showItems);
+        Loom.QueueOnMainThread(()=> {
+            CPlayerPrefs.SetString("mapSideQuestCurrentShow", showItemstr);
         });
     }
 
@@ -462,10 +465,15 @@ public class QuestController : CommonController {
         {
             foreach (QuestItem q in sameClassList)
             {
-                // Ordinal string comparison of IDs picks the first entry in the chain that sorts
-                // after the claimed one; if none does, the chain has ended and the slot stays
-                // empty.
-                if (String.Compare(q.itemID, (qt.itemID)) > 0)
+                // IDs are compared by the number after their last '_' (the whole ID if it has none)
+                // when both have one, else as strings; the first entry in the chain that sorts
+                // after the claimed one is picked; if none does, the chain has ended and the slot
+                // stays empty.
+                int qId, qtId;
+                if ((int.TryParse(q.itemID.Substring(q.itemID.LastIndexOf('_') + 1), out qId)
+                     && int.TryParse(qt.itemID.Substring(qt.itemID.LastIndexOf('_') + 1), out qtId))
+                    ? qId > qtId
+                    : String.Compare(q.itemID, (qt.itemID)) > 0)
                 {
                     needShow = q;
                     break;
