@@ -169,9 +169,9 @@ public class RankData
         {
             return;
         }
-        // The year is added to the key, so the same refersTime read in a different calendar year
-        // counts as a new entry.
-        if (GetedRewardTime.Contains(string.Format("{0}_{1}", DateTime.Today.Year, calrefer.data.refersTime))==false)
+        // The year is written into the key, but the check matches only the refersTime part, so the
+        // same refersTime read in a different calendar year is still found.
+        if (GetedRewardTime.Contains(string.Format("_{0}|", calrefer.data.refersTime))==false)
         {
             BetaLog.Log.Info("需要给上周的奖励");
             // The week is marked as handled before the login check. If the player did not log in
@@ -324,18 +324,18 @@ public class RankData
         }
         int previousScore = 0;
 
-        // The check against Previouslevel * 700 runs only when the stored baseline is unparsable.
-        // Then the local previousScore is 0 and the whole total counts as gained.
+        // The check against Previouslevel * 700 runs on every upload. When the stored baseline is
+        // unparsable, the local previousScore is 0 and the whole total counts as gained.
         if (!int.TryParse(PreviousScore, out previousScore))
         {
             PreviousScore = AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore.ToString();
-            if (AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore - previousScore > Previouslevel * 700 )
-            {
-                AppFacade.Instance.GetDataManager().ProcessData.rankUploadInfo += string.Format("关卡{0}-分数{1}存在作弊",Previouslevel,AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore-previousScore);
-                // When flagged, the local baseline becomes the full total, so the weekly score
-                // sent for this upload is computed from 0.
-                previousScore = AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore;
-            }
+        }
+        if (AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore - previousScore > Previouslevel * 700 )
+        {
+            AppFacade.Instance.GetDataManager().ProcessData.rankUploadInfo += string.Format("关卡{0}-分数{1}存在作弊",Previouslevel,AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore-previousScore);
+            // When flagged, the local baseline becomes the full total, so the weekly score
+            // sent for this upload is computed from 0.
+            previousScore = AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore;
         }
         JObject strRow = new JObject(
                new JProperty("deviceId", IdfaID),
