@@ -85,6 +85,12 @@ public class RankGloInfoCard : MonoBehaviour
         }
         else
         {
+            if (isUserSelf)
+            {
+                selfGameObjectCanvasGroup.blocksRaycasts = true;
+                selfGameObjectCanvasGroup.interactable = true;
+                selfGameObjectCanvasGroup.alpha = 1;
+            }
             isUserSelf = false;
             isUserSelfInList = false;
             selfImage.SetActive(false);
