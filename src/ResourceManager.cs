@@ -327,7 +327,8 @@ public class ResourceManager : SafeCoroutineBehaviour {
             // unchanged.
             if(errorNum >= 3)
             {
-                errorCallback(false);
+                if (errorCallback != null)
+                    errorCallback(false);
                 break;
             }
         }
@@ -358,8 +359,8 @@ public class ResourceManager : SafeCoroutineBehaviour {
             abname += ".unity3d";
         }
         string uri = url + "/" + abname;
-        uri.Replace("\\", "/");
-        uri.Replace("\\", "/");
+        uri = uri.Replace("\\", "/");
+        uri = uri.Replace("\\", "/");
         // Passing a version lets Unity reuse a copy it already stored under the same version. A
         // CRC of 0 skips the checksum check.
         UnityWebRequest request = UnityWebRequest.GetAssetBundle(uri, version, 0);
@@ -390,6 +391,7 @@ public class ResourceManager : SafeCoroutineBehaviour {
         // already sent.
         if(isTimeOut == true)
         {
+            request.Dispose();
             yield break;
         }
         isLoad = true;
