@@ -90,6 +90,7 @@ public class SettingPanel : BasePanel
 
     protected override void OnDestroy()
     {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnSceneWasLoaded;
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.FaceBookLoginSuccess, OnFbLogined);
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.SettingPanelBottomButtonClick, OnBottomButtonClicked);
     }
