@@ -146,6 +146,7 @@ public class ShopPiggyBankClaimItem : ShopBaseItem
         imageSlider.DOFillAmount(0, 0.2f);
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PiggyBankClaim);
         // Called after the counters change, so the new cooldown starts at once.
+        TimersManager.ClearTimer(OnClockText);
         OnGetTimeSuccess();
 
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.ReadyAddCoin);
