@@ -55,6 +55,10 @@ public class ShopPiggyBankItem : ShopBaseItem
         {
             imageMore.SetActive(false);
         }
+        else
+        {
+            imageMore.SetActive(true);
+        }
 
     }
 
