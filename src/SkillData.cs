@@ -107,11 +107,12 @@ public class SkillData : IData
     public bool MultiHintUnlock
     {
         get { return m_MultiHintUnlock; }
-        // This setter does not persist, unlike the others. The "multihintunlock" value loaded at
-        // start is never written back here.
+        // This setter persists, like the others. The "multihintunlock" value loaded at
+        // start is written back here.
         set
         {
             m_MultiHintUnlock = value;
+            CPlayerPrefs.SetBool("multihintunlock", value);
         }
     }
     /// <summary>
