@@ -307,6 +307,8 @@ public class SkinBaseItem : MonoBehaviour {
     /// </summary>
     private void OnAssetbundleLoadResult(string skinName, bool result)
     {
+        if (m_data == null || !m_data.ThemeName.Equals(skinName))
+            return;
         SkinResourcesManifestData data = m_data;
         float progress = m_Progress;
         m_Progress = -1;
