@@ -223,8 +223,8 @@ public class SkinPickDialog : Dialog
 
     /// <summary>
     /// Adds one row per entry, skipping entries with no asset name and the Theme_skin_01 asset.
-    /// Unlocked skins get the unlocked row. Locked skins of type Buy, Collect or LimitCollect all
-    /// get the BuyItemObj row, and any other type gets none.
+    /// Unlocked skins get the unlocked row. Locked skins of type Buy, Collect or LimitCollect get
+    /// the BuyItemObj, CollectObj or LimitCollectObj row, and any other type gets none.
     /// </summary>
     void ShowSkinList(List<SkinResourcesManifestData> list)
     {
@@ -251,13 +251,13 @@ public class SkinPickDialog : Dialog
                     break;
 
                 case SkinType.Collect:
-                    var go2 = GameObject.Instantiate(BuyItemObj, ContentTrans);
+                    var go2 = GameObject.Instantiate(CollectObj, ContentTrans);
                     var item2 = go2.GetComponent<SkinBaseItem>();
                     item2.Data = item;
                     break;
 
                 case SkinType.LimitCollect:
-                    var go3 = GameObject.Instantiate(BuyItemObj, ContentTrans);
+                    var go3 = GameObject.Instantiate(LimitCollectObj, ContentTrans);
                     var item3 = go3.GetComponent<SkinBaseItem>();
                     item3.Data = item;
                     break;
