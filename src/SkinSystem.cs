@@ -364,13 +364,14 @@ public class SkinSystem : ISystem
             Log.Error("Download asssetbundle manifest error.");
         });
         string skinName = AppFacade.Instance.GetDataManager().SkinData.CurrentSkinName;
-        if (skinName == "1" || skinName == "SkinOriginal")
+        int themeNumber;
+        if (skinName == "1" || skinName == "SkinOriginal" || !Int32.TryParse(skinName, out themeNumber))
         {
             StaticUI.Instance.dialogMask = StaticUI.Instance.originalMask;
         }
         else
         {
-            string themeid = string.Format("{0:D2}", Int32.Parse(skinName));
+            string themeid = string.Format("{0:D2}", themeNumber);
             string assetFileId = "Skin" + themeid + "_BG_Tex_Blur";
             LoadAsset<Sprite>(SkinHelper.GetBlurTexturePath(assetFileId, skinName), assetFileId, texture =>
             {
