@@ -213,7 +213,7 @@ public class SkinBaseItem : MonoBehaviour {
             string prefabName = "skin_" + pre + "_preview";
             SkSystem.LoadAsset<GameObject>(SkinHelper.GetPrefabPath(prefabName, m_data.ThemeName), prefabName, (obj) =>
             {
-                Debug.Log(obj.name + "load success");
+                Debug.Log((obj != null ? obj.name : "null") + "load success");
 
                 DialogParams dialogParams = new DialogParams();
                 dialogParams.putExtraObject(DialogType.SkinVideoDialog.ToString(), Data);

@@ -103,7 +103,7 @@ public class SkinVideoDialog : Dialog
     void OnLoadSuccess(GameObject obj)
     {
         skinPrefab.SetActive(false);
-        Log.Info("Prefab load success " + obj.name);
+        Log.Info("Prefab load success " + (obj != null ? obj.name : "null"));
         if (obj != null && ContentTrans != null)
         {
             var target = GameObject.Instantiate(obj, ContentTrans);
@@ -146,7 +146,8 @@ public class SkinVideoDialog : Dialog
         if (item == null) {
             return;
         }
-        if (item.productId.Equals(Item.productId)) {
+        IapItem current = Item;
+        if (current != null && item.productId.Equals(current.productId)) {
         }
     }
 
