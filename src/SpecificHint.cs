@@ -14,7 +14,7 @@ public class SpecificHint : HintBase
 
     private Cell selectedCell;
 
-    private List<Cell> cellsHad;
+    private List<Cell> cellsHad = new List<Cell>();
 
     public LevelMaster _levelMaster;
 
@@ -389,8 +389,8 @@ public class SpecificHint : HintBase
                 }
                 _rawImageslice.enabled = true;
                 rawImageFadeTween = _rawImageslice.DOFade(0.588f, 0.3f);
-                // cellsHad is set here and later read by cancel and select. Those paths assume
-                // selection has been entered at least once.
+                // cellsHad is set here and later read by cancel and select. Before the first
+                // selection it is an empty list.
                 cellsHad = _levelMaster.gamePtr.GetAllCells();
                 foreach (Cell item in cellsHad)
                 {
