@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -126,10 +127,11 @@ public class StatusPanel : MonoBehaviour
 	{
 		collectNum++;
 		CollectItemAni(collectNum);
-		// Completion is reported on every collect once the count reaches the target, since
-		// alreadyFinish is only cleared in Init.
+		// Completion is reported once when the count reaches the target; alreadyFinish is only
+		// cleared in Init.
 		if (CheckFinish())
 		{
+			alreadyFinish = true;
 			butterflyGame.GameComplete();
 		}
 	}
@@ -156,9 +158,8 @@ public class StatusPanel : MonoBehaviour
 		{
 			endValue = target;
 		}
-		// The starting value is parsed from the label, so the label must always hold a plain
-		// integer when this runs.
-		int oldCatchedCount = int.Parse(collectText.text);
+		// The starting value is parsed from the label, ignoring any rich-text markup it holds.
+		int oldCatchedCount = ParseCount(collectText.text);
 		// Killing the previous tween keeps rapid catches from stacking scale animations on the
 		// same label.
 		if (collectTween != null)
@@ -173,10 +174,11 @@ public class StatusPanel : MonoBehaviour
 				oldCatchedCount = x;
 			}, endValue, 0.2f).SetUpdate(false).OnUpdate(delegate
 			{
-				collectText.DOColor(Color.white, 0f);
+				collectText.text = oldCatchedCount.ToString();
 			})
 				.OnComplete(delegate
 				{
+					collectText.DOColor(Color.white, 0f);
 					collectText.text = endValue.ToString();
 					collectText.transform.DOScale(1f, 0.3f);
 				})
@@ -193,8 +195,8 @@ public class StatusPanel : MonoBehaviour
 	/// </summary>
 	public void CollectButterfly(int count, Action finishCallback)
 	{
-		// This parse fails if the label still holds rich-text markup from an unfinished animation.
-		int oldCatchedCount = int.Parse(collectText.text);
+		// Rich-text markup left by an unfinished animation is ignored when parsing the label.
+		int oldCatchedCount = ParseCount(collectText.text);
 		int catchedCount = oldCatchedCount - count;
 		Debug.LogError("catchedCount is " + catchedCount);
 		collectNumTrans.DOScale(1.5f, 0.1f).OnComplete(delegate
@@ -219,5 +221,10 @@ public class StatusPanel : MonoBehaviour
 					collectText.text = "<size=45><color=#fbdb30>" + oldCatchedCount + "</color></size>";
 				});
 		});
+	}
+
+	private static int ParseCount(string text)
+	{
+		return int.Parse(Regex.Replace(text, "<[^>]*>", string.Empty));
 	}
 }
