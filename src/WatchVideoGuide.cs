@@ -66,6 +66,7 @@ public class WatchVideoGuide : MonoBehaviour
             // Gives the target its own raycaster so it stays clickable on its separate canvas.
             target.AddComponent<GraphicRaycaster>();
             canvas.overrideSorting = false;
+            LevelMaster.instance.userGuide.maskImage.enabled = false;
             Destroy(gameObject);
         });
     }
