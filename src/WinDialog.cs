@@ -100,6 +100,7 @@ public class WinDialog : MonoBehaviour
         }
 
         anim.SetTrigger("show");
+        BaseStart();
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.ComboStateShow, false, 0);
         // The order matters. CheckUnlock's counter coroutine waits 2.1 s before it reads the
         // scores, and WinScoreCalculate must run before DoFriendsAnimator, which compares friends
@@ -577,7 +578,7 @@ public class WinDialog : MonoBehaviour
     /// </summary>
     private bool IsPlayPiggyBankAnimation()
     {
-        var iapstore = AppFacade.Instance.GetDataManager().BusinessData.ConfigData.IapStore;
+        var iapstore = AppFacade.Instance.GetDataManager().BusinessData.ConfigData?.IapStore;
         if (iapstore == null)
         {
             return false;
