@@ -362,9 +362,12 @@ namespace Com.BDFramework.BeatyEliminate
                     isInClosing = false;
 
                     Destroy(_tempPanel);
-                    EventDispatcher.TriggerEvent(GlobalEvents.MapAlphaChange, 1.0f);
-                    MonoSingleton<StaticUI>.Instance.isMapSidebarShowing = false;
-                    EventDispatcher.TriggerEvent(GlobalEvents.MapHandGuideShow);
+                    if (_lastCaseIndex == -1)
+                    {
+                        EventDispatcher.TriggerEvent(GlobalEvents.MapAlphaChange, 1.0f);
+                        MonoSingleton<StaticUI>.Instance.isMapSidebarShowing = false;
+                        EventDispatcher.TriggerEvent(GlobalEvents.MapHandGuideShow);
+                    }
 
                 });
             Sound.instance.Play(Sound.Others.PanelClose, 1);
@@ -556,7 +559,7 @@ namespace Com.BDFramework.BeatyEliminate
                 yield break;
             if (AutoShowPanelQueue != null)
             {
-                AutoShowPanelQueue.Enqueue(DailySignID);
+                AutoShowPanelQueue = new Queue<int>(new[] { DailySignID }.Concat(AutoShowPanelQueue));
             }
             ShowPanel(DailySignID);
             if (ClickLayer)
