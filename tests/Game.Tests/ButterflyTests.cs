@@ -73,10 +73,24 @@ namespace Game.Tests
             Click("MapCanvas/ButterflyEnterBtn/Button", 300);
             Assert.Equal("50", Text("ButterflyMap/giftBoxDialog/GiftContainerTwo1/IconNum(Clone)/countText"));
             int coins = data.CurrencyData.CurrentBalance;
+            // A second tap while the dialog closes pays nothing more.
+            Click("ButterflyMap/giftBoxDialog/Claim", 0);
             Click("ButterflyMap/giftBoxDialog/Claim", 200);
             Assert.Equal(coins + 50, data.CurrencyData.CurrentBalance);
             Assert.Equal(0, data.LevelData.GetButterflyClaimBox(0));
             Assert.Equal("2 /2", Text("ButterflyMap/subworldText"));
+
+            // Winning the level again does not open the claimed box again, and the map still pages on.
+            Click("ButterflyMap/prevBtn", 30);
+            Click("ButterflyMap/pageView/content/SubWorld3(Clone)/Level3", 60);
+            Click("ButterflyMap/taldaNorDialog/Play", 300);
+            foreach (string word in new[] { "REACH", "RACE", "HARE", "ACRE" }) Drag(word, 200);
+            Send("Game/winDialog", "CloseButtonClick", null, 150);
+            // The day's sign-in, held back by the butterfly guide before, opens on the map and claims itself.
+            Click("Canvas/Play", 450);
+            Click("MapCanvas/ButterflyEnterBtn/Button", 300);
+            Assert.Null(GameObject.Find("ButterflyMap/giftBoxDialog"));
+            Assert.NotNull(GameObject.Find("ButterflyMap/nextBtn"));
         }
 
         [Fact]
@@ -164,8 +178,17 @@ namespace Game.Tests
             Assert.Equal(4, data.PlayerData.LifeCount);
             Assert.Equal("4", Text("Life/lifeCountText"));
 
+            // Back on the map and playing again below full hearts keeps the running heart timer.
+            DateTime spent = DateTime.Now - TimeSpan.FromMinutes(1);
+            data.PlayerData.RecoveryLifeStartTime = spent;
+            Send("StaticUI/settingPanel", "BottomButtonClick", null, 400);
+            Click("ButterflyMap/pageView/content/SubWorld3(Clone)/Level1", 60);
+            Click("ButterflyMap/taldaNorDialog/Play", 300);
+            Assert.Equal(3, data.PlayerData.LifeCount);
+            Assert.InRange(data.PlayerData.RecoveryLifeStartTime, spent, spent.AddSeconds(1));
+
             // A heart takes heart_time minutes: the device clock read as that long after the life was spent.
-            data.PlayerData.RecoveryLifeStartTime = DateTime.Now - TimeSpan.FromMinutes(GD.Config("heart_time"));
+            data.PlayerData.RecoveryLifeStartTime = DateTime.Now - TimeSpan.FromMinutes(2 * GD.Config("heart_time"));
             Engine.RunFrames(31);
             Assert.Equal(5, data.PlayerData.LifeCount);
             Assert.Equal("MAX", Text("Life/timeDisplay"));

@@ -60,7 +60,11 @@ namespace Game.Tests
                     HalloweenRewardDialog box = Shown<HalloweenRewardDialog>();
                     Engine.RunFrames(90);
                     box.closeReward();
-                    Assert.True(data.CurrencyData.CurrentBalance > coins);
+                    // A second close while the box hides pays nothing more.
+                    int paid = data.CurrencyData.CurrentBalance;
+                    box.closeReward();
+                    Assert.Equal(paid, data.CurrencyData.CurrentBalance);
+                    Assert.True(paid > coins);
                 }
             }
             Shown<HalloweenNextTurnDialog>().PlayOnButtonClick();

@@ -54,7 +54,9 @@ namespace Game.Tests
             Assert.True(box.gameObject.activeSelf);
             int balance = data.CurrencyData.CurrentBalance;
 
-            Tap(box.watchButton.gameObject);
+            // A close tapped while the video is out does not pay the reward a second time.
+            EventSystem.Click(box.watchButton.gameObject);
+            box.Close();
             Engine.RunFrames(150);
 
             Assert.False(box.gameObject.activeSelf);
