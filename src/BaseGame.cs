@@ -271,7 +271,7 @@ public class BaseGame : MonoBehaviour
 
     protected void ComponentInit()
     {
-        gameAniComp.TaldaNorOpt();
+        gameAniComp.StartOpt();
         _skillManager.InitStatus(this);
         _comboManager.Init(this);
         _userguid.SetUserGuidElements(wordList, gameLevelData.butterflyLevel?.answers);

@@ -15,7 +15,7 @@ public class ButterflyMapNewController : MonoBehaviour {
     public Button prevBtn;
     public Button nextBtn;
 
-    public ButterFlyTaldaNorDialog taldaNorDialog;
+    public ButterFlyStartDialog taldaNorDialog;
     public ButterFlyGameRetryDialog gameRetryDialog;
 
     public GiftShowDialog giftBoxDialog;

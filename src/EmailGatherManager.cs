@@ -19,7 +19,7 @@ public class EmailGatherManager : MonoBehaviour
         // A Facebook email arriving after startup is uploaded only if the player has not entered
         // one of their own.
         EventDispatcher.AddEventListener(GlobalEvents.FaceBookUserInfoLoaded, OnFacebookUserInfoLoaded);
-        ReportTaldaNor();
+        ReportStart();
     }
 
     private void OnDestroy()
@@ -123,7 +123,7 @@ public class EmailGatherManager : MonoBehaviour
         }
     }
 
-    public void ReportTaldaNor()
+    public void ReportStart()
     {
         String email = GetEmail();
         if (email != null)
@@ -135,10 +135,10 @@ public class EmailGatherManager : MonoBehaviour
             formData.AddField("row", row);
             AppFacade.Instance.GetDownloadManager().PostForm(Const.REPORT_START_URL, formData, delegate (string responseJson, Dictionary<string, string> responseHeaders)
             {
-                BetaLog.Log.Info("##EmailGather##report taldanor over : " + responseJson, null);
+                BetaLog.Log.Info("##EmailGather##report start over : " + responseJson, null);
             }, delegate (string error)
             {
-                BetaLog.Log.Error("##EmailGather##report taldanor error : " + error, null);
+                BetaLog.Log.Error("##EmailGather##report start error : " + error, null);
             });
         }
     }

@@ -1,7 +1,7 @@
 /*
  * Slides the play screen's panels and the coin balance in and out. Coin events drive the balance:
  * ReadyAddCoin raises it into the top UI group and slides it in, AddCoinAtOnce shows it instantly,
- * and AddCoinFinished schedules a slide-out. WinDialogPopupOpt and TaldaNorOpt bundle these moves
+ * and AddCoinFinished schedules a slide-out. WinDialogPopupOpt and StartOpt bundle these moves
  * for the win dialog and for the start of play.
  */
 using DG.Tweening;
@@ -145,7 +145,7 @@ public class GameAniComp : MonoBehaviour
     /// Panels slide in while the balance is hidden instantly, so it appears only when a coin event
     /// brings it in.
     /// </summary>
-    public void TaldaNorOpt()
+    public void StartOpt()
     {
         HandleSlideOpt(true);
         RubyBalanceSlideAtOnce(false);

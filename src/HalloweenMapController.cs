@@ -16,7 +16,7 @@ public class HalloweenMapController : MonoBehaviour
 
 	public Button HelpButton;
 
-	public HalloweenTaldaNorDialog taldaNorDialog;
+	public HalloweenStartDialog taldaNorDialog;
 	public HalloweenRewardDialog giftBoxDialog;
     public HalloweenNextTurnDialog nextTurnDialog;
     public HalloweenFullWinDialog fullWinDialog;

@@ -33,7 +33,7 @@ namespace Game.Tests
         /// <summary>Plays the event's next level from its start dialog.</summary>
         ButterFlyGame PlayLevel()
         {
-            Shown<HalloweenTaldaNorDialog>().OnPlayClick();
+            Shown<HalloweenStartDialog>().OnPlayClick();
             return Shown<ButterFlyGame>(g => g._pan.panLettersList.Count > 0 && g._pan.lineDrawer.canControl);
         }
 

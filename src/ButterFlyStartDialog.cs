@@ -7,7 +7,7 @@ using DG.Tweening;
 /// <summary>
 /// Start dialog for a map level; remembers the absolute level index until Play is pressed.
 /// </summary>
-public class ButterFlyTaldaNorDialog : Dialog
+public class ButterFlyStartDialog : Dialog
 {
 
 	private const string Key_ButterflyDialogClicked = "ButterflyDialogClicked";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public class HalloweenTaldaNorDialog : Dialog
+public class HalloweenStartDialog : Dialog
 {
 	public Text title;
 	public Text goal;
