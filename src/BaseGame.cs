@@ -96,8 +96,8 @@ public class BaseGame : MonoBehaviour
     {
         int i = 0, count = gameLevelData.answerList.Count;
 
-        _numRow = Convert.ToInt32(gameLevelData.answerLayout.row);
-        _numCol = Convert.ToInt32(gameLevelData.answerLayout.col);
+        _numRow = gameLevelData.answerLayout.row;
+        _numCol = gameLevelData.answerLayout.col;
 
         float combineWidth = 0;
         // Fit whichever axis is tighter: when rows leave more room per cell than columns, width

@@ -166,7 +166,7 @@ public class CombPanelContent : MonoBehaviour
         // -1 marks an empty reward slot; any other value indexes Gift_Item.
         if (itemData.gearReward1 != -1)
         {
-            GameObject imageItem = Instantiate(combPanel.Gift_Item[itemData.gearReward1]) as GameObject;
+            GameObject imageItem = Instantiate(combPanel.Gift_Item[itemData.gearReward1]);
             yield return imageItem;
             imageItem.transform.SetParent(rewardContent, false);
             imageItem.GetComponent<GiftItem>().SetText(this.itemData.gearReward1Num.ToString(), false);
@@ -175,7 +175,7 @@ public class CombPanelContent : MonoBehaviour
 
         if (itemData.gearReward2 != -1)
         {
-            GameObject imageItem = Instantiate(combPanel.Gift_Item[itemData.gearReward2]) as GameObject;
+            GameObject imageItem = Instantiate(combPanel.Gift_Item[itemData.gearReward2]);
             yield return imageItem;
             imageItem.transform.SetParent(rewardContent, false);
             imageItem.GetComponent<GiftItem>().SetText(this.itemData.gearReward2Num.ToString(), false);

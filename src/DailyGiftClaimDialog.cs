@@ -190,7 +190,7 @@ public class
             }
         }
         
-        DialogController.instance.ShowDialog((Dialog) this, DialogShow.STACK);
+        DialogController.instance.ShowDialog(this, DialogShow.STACK);
         StartCoroutine(ShowGiftAni(configs.Count));
     }
 

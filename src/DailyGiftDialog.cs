@@ -197,7 +197,6 @@ public class
             }
         }
         
-        DailyGiftDialog dlg = (DailyGiftDialog) this;
-        DialogController.instance.ShowDialog((Dialog) dlg, DialogShow.STACK);
+        DialogController.instance.ShowDialog(this, DialogShow.STACK);
     }
 }

@@ -144,7 +144,7 @@ public class DailySignItem : MonoBehaviour
         ConfigDataItem = configItem;
         if (ConfigDataItem.Hint3Unlock)
         {
-            GameObject GO = Instantiate(GiftHint3Lock) as GameObject;
+            GameObject GO = Instantiate(GiftHint3Lock);
             Hint3UnlockParticleSystem = GO.GetComponentInChildren<ParticleSystem>();
             iconList.Add(GO);
             // While unclaimed, tapping a Hint3-unlock day opens the multi-hint guide. The claimed

@@ -40,7 +40,7 @@ public static class DataHepler
 
         AppFacade.Instance.GetDownloadManager ()
              .WebRequestGetString (((byte)eventname).ToString (), url, form, fileId,
-            (EventHandlerWebRequestString)OnLoadSuccess, (EventHandlerWebRequestOnError)OnLoadError);
+            OnLoadSuccess, OnLoadError);
     }
     static void OnLoadError (string key, string error)
     {

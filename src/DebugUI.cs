@@ -48,7 +48,7 @@ public class DebugUI : MonoBehaviour
         float timeNow = Time.realtimeSinceStartup;
         if (timeNow > lastInterval + updateInterval)
         {
-            float fps = frames / (float) (timeNow - lastInterval);
+            float fps = frames / (timeNow - lastInterval);
             fpsText.text = "FPS:" + fps.ToString("0.#");
             frames = 0;
             lastInterval = timeNow;

@@ -258,7 +258,7 @@ public class GloFriendsPanel : MonoBehaviour
     {
         // Clones the inactive template's parent so each click opens a fresh copy placed under this
         // panel.
-        GameObject obj = Instantiate(this.PreViewPanel.transform.parent.gameObject) as GameObject;
+        GameObject obj = Instantiate(this.PreViewPanel.transform.parent.gameObject);
        
         obj.transform.GetChild(0).GetComponent<PreViewPanel>().InitSelf(AppFacade.Instance.GetDataManager().RankData.ScoreRankData.data.lastWeekgloInfoList);
         obj.transform.SetParent(this.transform, false);

@@ -87,7 +87,7 @@ public class InboxRankPanelItem : MonoBehaviour {
         DialogData DialogData = new DialogData(new Dictionary<string, int>() { { gifts[0], int.Parse(gifts[1]) } },
                                    "Rank Gift",
                                     1,
-                                    (System.Action)null,
+                                    null,
                                     PropStatisticsData.RewardLocation.activity_rankreward);
 
         DialogController.instance.ShowDialog(DialogType.ActivityReward, DialogShow.STACK, DialogData);

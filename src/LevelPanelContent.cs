@@ -113,7 +113,7 @@ public class LevelPanelContent : MonoBehaviour
     {
         if (itemData.gearReward1 != -1)
         {
-            GameObject imageItem = Instantiate(combPanel.ActivityGiftItmes[itemData.gearReward1]) as GameObject;
+            GameObject imageItem = Instantiate(combPanel.ActivityGiftItmes[itemData.gearReward1]);
             yield return imageItem;
             imageItem.transform.SetParent(rewardContent, false);
             imageItem.GetComponent<GiftItem>().SetText(this.itemData.gearReward1Num.ToString(), false);
@@ -122,7 +122,7 @@ public class LevelPanelContent : MonoBehaviour
         if (itemData.gearReward2 != -1)
         {
             Log.Info("level奖励" + itemData.gearReward2, null);
-            GameObject imageItem = Instantiate(combPanel.ActivityGiftItmes[itemData.gearReward2]) as GameObject;
+            GameObject imageItem = Instantiate(combPanel.ActivityGiftItmes[itemData.gearReward2]);
             yield return imageItem;
             imageItem.transform.SetParent(rewardContent, false);
             imageItem.GetComponent<GiftItem>().SetText(this.itemData.gearReward2Num.ToString(), false);

@@ -51,11 +51,11 @@ public class QuestPanel : BasePanel
 
         if (AppFacade.Instance.GetDataManager().SourceData.DailyQuestShow)
         {
-            item = (GameObject)GameObject.Instantiate(DailyQuest);
+            item = GameObject.Instantiate(DailyQuest);
             item.transform.SetParent(Content.transform, false);
             if (eventItemList.Count == 0)
             {
-                item = (GameObject)GameObject.Instantiate(DailyQuestComingsoon);
+                item = GameObject.Instantiate(DailyQuestComingsoon);
                 item.transform.SetParent(Content.transform, false);
             }
             else
@@ -63,7 +63,7 @@ public class QuestPanel : BasePanel
 
                 foreach (QuestItem qt in eventItemList)
                 {
-                    item = (GameObject)GameObject.Instantiate(EventItem);
+                    item = GameObject.Instantiate(EventItem);
                     item.transform.SetParent(Content.transform, false);
                     QuestPanelItem EventPanelItem = item.GetComponent<QuestPanelItem>();
                     EventPanelItem.SetInfo(qt, OnItemChanged);
@@ -76,18 +76,18 @@ public class QuestPanel : BasePanel
 
         if (AppFacade.Instance.GetDataManager().SourceData.QuestShow)
         {
-            item = (GameObject)GameObject.Instantiate(QuestTittle);
+            item = GameObject.Instantiate(QuestTittle);
             item.transform.SetParent(Content.transform, false);
             if (questItemList.Count == 0)
             {
-                item = (GameObject)GameObject.Instantiate(QuestsComingsoon);
+                item = GameObject.Instantiate(QuestsComingsoon);
                 item.transform.SetParent(Content.transform, false);
             }
             else
             {
                 foreach (QuestItem qt in questItemList)
                 {
-                    item = (GameObject)GameObject.Instantiate(AchivementItem);
+                    item = GameObject.Instantiate(AchivementItem);
                     item.transform.SetParent(Content.transform, false);
                     AchievementPanelItem achivementPanelItem = item.GetComponent<AchievementPanelItem>();
                     achivementPanelItem.SetInfo(qt, OnItemChanged);

@@ -112,7 +112,7 @@ public class RankPanel : BasePanel, IFBListener
 
         for (int i = 0; i < Friends.Count; i++)
         {
-            GameObject go = Instantiate(infoCardPrefab, friendsInfoTrans) as GameObject;
+            GameObject go = Instantiate(infoCardPrefab, friendsInfoTrans);
 
             // Yielding a GameObject waits one frame, so the cards appear one per frame.
             yield return go;

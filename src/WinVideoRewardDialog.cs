@@ -35,7 +35,7 @@ public class WinVideoRewardDialog : Dialog
 			float ecnomicRewardVideoRatio = AppFacade.Instance.GetDataManager().BusinessData.EcnomicRewardVideoRatio;
 			// The float product is truncated toward zero: a ratio of 1.5 on 25 coins credits 37,
 			// not 38.
-			reward = (int)(ecnomicRewardVideoRatio * (float)reward);
+			reward = (int)(ecnomicRewardVideoRatio * reward);
 		}
 		DescriptionText.text = string.Format(Language.Get("GiftDialog_des_getcoin"), reward.ToString());
 	}
@@ -73,7 +73,7 @@ public class WinVideoRewardDialog : Dialog
 			gameObj.transform.DOPath(waypoints, 1f, PathType.Linear);
 			// The delay grows with each coin: 0.06s, then 0.07s, and so on, about 1.05s for all
 			// ten.
-			yield return new WaitForSeconds(0.06f + 0.01f * (float)i);
+			yield return new WaitForSeconds(0.06f + 0.01f * i);
 			if (i == 5)
 			{
 				// The balance is credited once, mid-animation after the sixth coin, so the counter
