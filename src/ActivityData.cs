@@ -412,8 +412,7 @@ public class ActivityItemGearData
             // The last decimal digit of gearType selects the combo name: gearType 21 gives 1, and
             // gearType 15 gives 5.
             int num = gearType % 10;
-            ComboTypeName cbName = (ComboTypeName)System.Enum.ToObject(typeof(ComboTypeName), num);
-            return cbName;
+            return (ComboTypeName)System.Enum.ToObject(typeof(ComboTypeName), num);
         }
     }
 
@@ -477,7 +476,6 @@ public class ActivityItemGearData
         }
         // Mirrors GetDesResult using the finish-notice keys, so both texts follow the same combo
         // name for a given gear.
-        string FinishItemNotice = string.Format(Language.Get(result), gear.ToString());
-        return FinishItemNotice;
+        return string.Format(Language.Get(result), gear.ToString());
     }
 }

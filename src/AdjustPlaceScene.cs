@@ -20,7 +20,7 @@ public class AdjustPlaceScene : AdjustUI
     {
         for (int i = 0; i < objects.Length; i++)
         {
-            var num = adjustBottom(objects[i], true);
+            adjustBottom(objects[i], true);
         }
         return true;
     }
@@ -29,7 +29,7 @@ public class AdjustPlaceScene : AdjustUI
     {
         for (int i = 0; i < objects.Length; i++)
         {
-            var num = adjustBottom(objects[i], false);
+            adjustBottom(objects[i], false);
         } 
     }
     

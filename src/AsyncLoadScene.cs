@@ -124,8 +124,7 @@ public class AsyncLoadScene : MonoBehaviour
                     progressText.text = nowProcess + "%";
 					if (nowProcess >= 10 && !hasPlayed) {
                         hasPlayed = true;
-                        string str = "appear";
-                        animator.AnimationState.SetAnimation(1, str, false).Complete += (obj) => {
+                        animator.AnimationState.SetAnimation(1, "appear", false).Complete += (obj) => {
                             async.allowSceneActivation = true;
                         };
                     }

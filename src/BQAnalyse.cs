@@ -71,8 +71,6 @@ public class BQAnalyse {
             CUtils.SetUserID(SystemInfo.deviceUniqueIdentifier);
         }
         
-        TimeSpan t = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-        long unixTimestamp = System.Convert.ToInt64(t.TotalSeconds);
         
         JObject player = new JObject(new JProperty("userid", CUtils.GetUserID()),
                                     new JProperty("version", Application.version),
@@ -138,7 +136,6 @@ public class BQAnalyse {
                                     new JProperty("region", CUtils.GetCountryCode()),
                                     new JProperty("hintType", hintType),
                                     new JProperty("wordVersion", CUtils.GetWordVersionInfo()));
-        string jsonString = player.ToString();
         WWWForm form = new WWWForm();
         form.AddField("row", player.ToString());
         AppFacade.Instance.GetDownloadManager().PostForm("http://stats.example/words/inserthint", form, (string text, Dictionary<string, string> responseHeaders)=> {
@@ -175,7 +172,6 @@ public class BQAnalyse {
                                     new JProperty("version", Application.version),
                                     new JProperty("appid", Application.identifier),
                                     new JProperty("userType", userType));
-        string jsonString = player.ToString();
         WWWForm form = new WWWForm();
         form.AddField("row", player.ToString());
         AppFacade.Instance.GetDownloadManager().PostForm("http://stats.example/words/insertuser", form, (string text , Dictionary<string, string> responseHeaders)=> {
@@ -219,7 +215,6 @@ public class BQAnalyse {
                                     new JProperty("userType", userType),
                                     new JProperty("userFirstType", firstTag),
                                     new JProperty("firstDate", AppFacade.Instance.GetDataManager().PlayerData.InstallAppTime.Date.ToString("yyyy-MM-dd-HH")));
-        string jsonString = player.ToString();
         WWWForm form = new WWWForm();
         form.AddField("row", player.ToString());
         AppFacade.Instance.GetDownloadManager().PostForm("http://stats.example/words/insertuserchange", form, (string text , Dictionary<string, string> responseHeaders)=> {
@@ -400,7 +395,6 @@ public class BQAnalyse {
                                     new JProperty("userType", userType),
                                     new JProperty("leftCoin", AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance),
                                     new JProperty("wordVersion", CUtils.GetWordVersionInfo()));
-        string jsonString = player.ToString();
         WWWForm form = new WWWForm();
         form.AddField("row", player.ToString());
         AppFacade.Instance.GetDownloadManager().PostForm("http://stats.example/words/insertlevel", form, (string text , Dictionary<string, string> responseHeaders) =>{

@@ -118,7 +118,6 @@ public class BaseGame : MonoBehaviour
         // Cells never exceed 150 units, so small boards stay centred instead of stretching to fill
         // the panel.
         _cellSize = Mathf.Clamp(_cellSize, 0, 150);
-        float b = _cellSize * 0.02f;
         for (i = 0; i < count; i++)
         {
             string word = gameLevelData.answerList[i];
@@ -458,7 +457,6 @@ public class BaseGame : MonoBehaviour
             ts = TimeSpan.Zero;
         }
 
-        TimeSpan temp = System.DateTime.Now - startTime;
         // Passes startTime and endTime directly, without the out-of-focus adjustment.
         BQAnalyse.PostUserPassLevel_new(startTime, endTime);
         // The first argument marks the outcome: 1 here for a pass, 0 for a quit, 2 for a fail.

@@ -80,8 +80,6 @@ public class ButterFlyWinDialog : InGameDialog
             AppFacade.Instance.GetDataManager().BigActivitysdata.halloweenType = LevelData.ButterflyModeQuitType.Win;
             AppFacade.Instance.GetDataManager().BigActivitysdata.localHalloweenData.playedLevel++;
         }
-        int currentSubworld = AppFacade.Instance.GetDataManager().LevelData.ButterflyCurrentSubworld;
-        int currentLevel = AppFacade.Instance.GetDataManager().LevelData.ButterflyCurrentLevel;
         winMask.enabled = true;
 
         if (AppFacade.Instance.GetDataManager().LevelData.IsLastButterflyLevel())

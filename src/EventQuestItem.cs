@@ -207,8 +207,7 @@ public class EventQuestItem
         }
         // COIN, INVITEDFRIENDS and unmatched combo names leave des empty and still reach
         // Language.Get.
-        string tempResult =string.Format ( Language.Get(des), totalSubTaskCount.ToString());
-        return tempResult;
+        return string.Format ( Language.Get(des), totalSubTaskCount.ToString());
     }
 
     private string GetFinishItemNoticeResult()
@@ -274,7 +273,6 @@ public class EventQuestItem
                 }
                 break;
         }
-        string tempResult = string.Format(Language.Get(des), totalSubTaskCount.ToString());
-        return tempResult;
+        return string.Format(Language.Get(des), totalSubTaskCount.ToString());
     }
 }

@@ -235,8 +235,7 @@ public class EventWindow : EventQuestWindowParent {
 
     public override bool HasFinishedItem()
     {
-        int tempCurrentEventNums = AppFacade.Instance.GetEventQuestManager().HasFinished_Event();
-        return tempCurrentEventNums > 0;
+        return AppFacade.Instance.GetEventQuestManager().HasFinished_Event() > 0;
     }
 
     /// <summary>

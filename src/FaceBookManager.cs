@@ -176,8 +176,7 @@ public class FaceBookManager : MonoBehaviour
             tmpList.Add(AppFacade.Instance.GetDataManager().FireBaseData.listFriend[key]);
         }
 
-        var item = tmpList.OrderBy(x => x.GetScore()).ToList();
-        return item;
+        return tmpList.OrderBy(x => x.GetScore()).ToList();
     }
 
     /// <summary>

@@ -326,9 +326,7 @@ public class GloFriendsPanel : MonoBehaviour
     {
         // Reset time is the week start refersTime plus 604800 s (7 × 24 × 3600), i.e. one week
         // later.
-        var dateNow = CUtils.UnixToDateTime((AppFacade.Instance.GetDataManager().RankData.ScoreRankData.data.refersTime+604800) + string.Empty);
-       
-        return dateNow;
+        return CUtils.UnixToDateTime((AppFacade.Instance.GetDataManager().RankData.ScoreRankData.data.refersTime+604800) + string.Empty);
     }
 
     private void OnDestroy()

@@ -46,9 +46,7 @@ public class ScoreController : MonoBehaviour
 
     public int GetScore()
     {
-        int score = 0;
-        score = CPlayerPrefs.GetInt(KEY, 0);
-        return score;
+        return CPlayerPrefs.GetInt(KEY, 0);
     }
 
     public static ScoreController Instance = null;

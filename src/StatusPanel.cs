@@ -51,17 +51,10 @@ public class StatusPanel : MonoBehaviour
 	/// </summary>
 	public void InitTarget(int target)
 	{
-		Text text = targetText;
-		string text2 = "/";
-		int num;
-		this.target = (num = target);
-		string text3 = text2 + num.ToString();
-		text.text = text3;
-		Text text4 = collectText;
-		int value;
-		collectNum = (value = 0);
-		string text5 = value.ToString();
-		text4.text = text5;
+		this.target = target;
+		targetText.text = "/" + target.ToString();
+		collectNum = 0;
+		collectText.text = collectNum.ToString();
 		if (target > 9)
 		{
 			targetText.fontSize = 40;
