@@ -110,7 +110,7 @@ public static partial class SceneTable
         ButterflyEntry(canvas);
         SettingButton(canvas);
         // The map art of a sub-world path, by its MapNum: the first sub-world's path has 12 level markers, the others 18.
-        canvas.AddComponent<MapWorld>().mapList = new[] { MapLocationPrefab("Location12", 12), MapLocationPrefab("Location18", 18) };
+        canvas.AddComponent<MapWorld>().mapList = new[] { MapLocationPrefab("Location12", Const.NUM_FIRSTLEVEL), MapLocationPrefab("Location18", Const.NUM_LEVEL) };
         canvas.GetComponent<MapView>().SlideSliceNum = new int[3];
         GameObject sidebar = Root("MapSidebar", typeof(Com.BDFramework.BeatyEliminate.MapSidebar), typeof(MapSlideButton));
         // The sidebar's seven case buttons (the panels it slides out, daily sign the seventh).

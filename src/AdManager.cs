@@ -966,7 +966,7 @@ public class AdManager : MonoBehaviour
         var isHintReward = false;
         // 25 coins and ad_unknown are the reward for a null or unrecognised eventName. This covers
         // the parameterless ShowRewardVideo, which records no event name.
-        int rewardCoin = 25;
+        int rewardCoin = Const.VIDEO_REWARD;
         if (eventName != null)
         {
             if (eventName.Equals(REWARD_GAME))

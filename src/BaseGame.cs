@@ -106,12 +106,12 @@ public class BaseGame : MonoBehaviour
         {
             // Each cell plus a 2% gap between neighbours must fill the width, e.g. width 800 with
             // 8 columns gives 800 / (8 + 7 * 0.02) = about 98.3.
-            _cellSize = _rt.rect.width / ((_numCol) + (_numCol - 1) * 0.02f);
+            _cellSize = _rt.rect.width / ((_numCol) + (_numCol - 1) * Const.CELL_GAP_COEF);
             combineWidth = _rt.rect.width;
         }
         else
         {
-            _cellSize = _rt.rect.height / ((_numRow) + (_numRow - 1) * 0.02f);
+            _cellSize = _rt.rect.height / ((_numRow) + (_numRow - 1) * Const.CELL_GAP_COEF);
             combineWidth = _rt.rect.height;
         }
 
@@ -460,7 +460,7 @@ public class BaseGame : MonoBehaviour
         // Passes startTime and endTime directly, without the out-of-focus adjustment.
         BQAnalyse.PostUserPassLevel_new(startTime, endTime);
         // The first argument marks the outcome: 1 here for a pass, 0 for a quit, 2 for a fail.
-        BQAnalyReport.LevelPass(1, (int) ts.TotalSeconds, bonusWordCount, openShopTimes, Conjunction, watchVideoCount,
+        BQAnalyReport.LevelPass(Const.WIN, (int) ts.TotalSeconds, bonusWordCount, openShopTimes, Conjunction, watchVideoCount,
             leftMove, leftbutterfly);
     }
 
@@ -474,7 +474,7 @@ public class BaseGame : MonoBehaviour
             ts = TimeSpan.Zero;
         }
 
-        BQAnalyReport.LevelPass(0, (int) ts.TotalSeconds, bonusWordCount, openShopTimes, Conjunction, watchVideoCount,
+        BQAnalyReport.LevelPass(Const.DONTWIN, (int) ts.TotalSeconds, bonusWordCount, openShopTimes, Conjunction, watchVideoCount,
             leftMove, leftbutterfly);
     }
 
@@ -486,7 +486,7 @@ public class BaseGame : MonoBehaviour
             ts = TimeSpan.Zero;
         }
 
-        BQAnalyReport.LevelPass(2, (int) ts.TotalSeconds, bonusWordCount, openShopTimes, Conjunction, watchVideoCount,
+        BQAnalyReport.LevelPass(Const.FAIL, (int) ts.TotalSeconds, bonusWordCount, openShopTimes, Conjunction, watchVideoCount,
             leftMove, leftbutterfly);
     }
 

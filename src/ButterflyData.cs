@@ -277,19 +277,19 @@ public class ButterflyData : IConfigData{
 			// levels form one more, rounded up. E.g. level 49: 49-12=37, 37/18=2 rem 1, so 3.
 			int subOfUnlockLevel = 0;
             // 解锁关卡数过去了12。
-			int time1 = UnlockLevel - 12;
-			int time2 = time1 % 18;
-			if (time1 > 18) {  
-				subOfUnlockLevel = time1 / 18 + (time2 > 0 ?1: 0);
+			int time1 = UnlockLevel - Const.NUM_FIRSTLEVEL;
+			int time2 = time1 % Const.NUM_LEVEL;
+			if (time1 > Const.NUM_LEVEL) {  
+				subOfUnlockLevel = time1 / Const.NUM_LEVEL + (time2 > 0 ?1: 0);
 			} else if (time1 > 0) {
 				subOfUnlockLevel = 1;
 			}
 
 			int subOfCurLevel = 0;
-			time1 = level - 12;
-			time2 = time1 % 18;
-			if (time1 > 18) {  
-				subOfCurLevel = time1 / 18 + (time2 > 0?1: 0);
+			time1 = level - Const.NUM_FIRSTLEVEL;
+			time2 = time1 % Const.NUM_LEVEL;
+			if (time1 > Const.NUM_LEVEL) {  
+				subOfCurLevel = time1 / Const.NUM_LEVEL + (time2 > 0?1: 0);
 			} else if (time1 > 0) {
 				subOfCurLevel = 1;
 			}
@@ -319,10 +319,10 @@ public class ButterflyData : IConfigData{
 	{
 		if (sub == 0) {
 
-			return 12;
+			return Const.NUM_FIRSTLEVEL;
 
 		} else {
-			return 12 + sub * 18;
+			return Const.NUM_FIRSTLEVEL + sub * Const.NUM_LEVEL;
 
 		} 
 	}

@@ -52,10 +52,10 @@ public class CheckWord : MonoBehaviour {
         for (int i = 0; i < 9; i++)
         {
             yield return new WaitForSeconds(0.2f);
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < Const.NUM_SUBWORLD; j++)
             {
                 yield return new WaitForSeconds(0.2f);
-                for (int k = 0; k < 18; k++)
+                for (int k = 0; k < Const.NUM_LEVEL; k++)
                 {
                     // This wait runs for every index even where no level exists, so a pass takes
                     // at least 810 × 0.2 = 162 seconds, plus 54 × 0.2 = 10.8 for the outer waits.
@@ -98,10 +98,10 @@ public class CheckWord : MonoBehaviour {
         for (int i = 0; i < 9; i++)
         {
             yield return new WaitForSeconds(0.2f);
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < Const.NUM_SUBWORLD; j++)
             {
                 yield return new WaitForSeconds(0.2f);
-                for (int k = 0; k < 18; k++)
+                for (int k = 0; k < Const.NUM_LEVEL; k++)
                 {
                     yield return new WaitForSeconds(0.2f);
                     if (wordlib.worldlist.Count > i)

@@ -363,7 +363,7 @@ public class ClassicGame : BaseGame
         AppFacade.Instance.GetDataManager().LevelData.CurrentLevel = (level + 1) % maxLevelCount;
         if (level == maxLevelCount - 1)//当前子界面进行到最后一关
         {
-            AppFacade.Instance.GetDataManager().LevelData.CurrentSubWorld = (subWorld + 1) % 5;
+            AppFacade.Instance.GetDataManager().LevelData.CurrentSubWorld = (subWorld + 1) % Const.NUM_SUBWORLD;
             if (subWorld == 4)
             {
                 AppFacade.Instance.GetDataManager().LevelData.CurrentWorld += 1;

@@ -72,7 +72,7 @@ public class CommentDialog : Dialog {
         // rateGiveCoin flag is set just after the gift dialog replaces this one.
         if (GiveCoin && !CPlayerPrefs.GetBool("rateGiveCoin", false) && startCount >= 4)
         {
-            DialogController.instance.ShowDialog(DialogType.RateGiftDialog, DialogShow.REPLACE_CURRENT, new DialogData(25, null));
+            DialogController.instance.ShowDialog(DialogType.RateGiftDialog, DialogShow.REPLACE_CURRENT, new DialogData(Const.RATE_REWARD, null));
             CPlayerPrefs.SetBool("rateGiveCoin", true);
         }
         else {

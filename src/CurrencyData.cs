@@ -21,7 +21,7 @@ public class CurrencyData : IData
 	public void Initilize()
 	{
 		// New players start with 200 coins when no stored balance exists.
-		m_CurrentBalance = CPlayerPrefs.GetInt("coins",200);
+		m_CurrentBalance = CPlayerPrefs.GetInt("coins",Const.DEFAULT_CURRENCY);
         if (UPlayerPrefs.HasKey("new_curreny"))
         {
             int newycurreny= UPlayerPrefs.GetInt("new_curreny");

@@ -124,7 +124,7 @@ public class EventController:CommonController
     public void CreatCurrentItems()
     {
         // Event items are created only once the unlocked level reaches 15.
-        if (AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel < 15)
+        if (AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel < Const.EventsOpenLevel)
         {
             return;
         }

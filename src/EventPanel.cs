@@ -75,7 +75,7 @@ public class EventPanel : BasePanel
 
         // 活动任务UI
         if (AppFacade.Instance.GetDataManager().SourceData.EventShow &&
-            AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel > 15)
+            AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel > Const.EventsOpenLevel)
         {
             // With no current quests, no quest rows are added; the title and the other rows still
             // appear.

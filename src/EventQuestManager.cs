@@ -73,7 +73,7 @@ public class EventQuestManager : MonoBehaviour
             SaveEventCurrentItems();
             EventDispatcher.TriggerEvent(GlobalEvents.ReflashTips);
             //解锁15级，重新判断event是否开启（这里开启的时候，重新投放一次事件列表
-            if (AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel == 15)
+            if (AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel == Const.EventsOpenLevel)
             {
                 RefreshItem();
             }

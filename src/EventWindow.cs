@@ -62,7 +62,7 @@ public class EventWindow : EventQuestWindowParent {
         ChanedImage();
         // Start sets the red-dot flag from the unlock level and daily play state; CreatTurnImage
         // later overwrites it from bigActivityOpen alone.
-        hasredDot = AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel >= 31
+        hasredDot = AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel >= Const.DailyUnlockLevel
                     && !DailySelectController.instance.getDailyPlayState();
 
         // The dot appears 1.5 seconds after Start, and only if no dialog has hidden it in the

@@ -101,7 +101,7 @@ public class GDLog {
         // The stored unlocked-level count is shifted by one to give the level number. With nothing
         // stored yet this reports Level 1 and 200 coins.
         int level = UPlayerPrefs.GetInt("ButterFlyUnLockedLevel", 0) + 1;
-        int coins = CPlayerPrefs.GetInt("coins", 200);
+        int coins = CPlayerPrefs.GetInt("coins", Const.DEFAULT_CURRENCY);
         int hint1s = CPlayerPrefs.GetInt("normalhint_remain_count", 0);
         int hint2s = CPlayerPrefs.GetInt("specifichint_remain_count", 0);
         int hint3s = CPlayerPrefs.GetInt("multihint_remain_count", 0);

@@ -197,7 +197,7 @@ public class HalloweenSubworld : MonoBehaviour
 			var Ani = this.gameObject.GetComponent<Animator>();
 			Ani.enabled = false;
 			var trun = AppFacade.Instance.GetDataManager().BigActivitysdata.localHalloweenData.turn;
-			for (int i = 0; i < 5; ++i)
+			for (int i = 0; i < LevelCount; ++i)
 			{
 				buttons[i].SetClickListener(OnLevelClick);
 				buttons[i].SetLevel(i);
@@ -274,7 +274,7 @@ public class HalloweenSubworld : MonoBehaviour
 			}
 			else
 			{
-				var isEnd = unlockedLevel >= 5;
+				var isEnd = unlockedLevel >= LevelCount;
 				if (!isEnd)
 				{
 					PlayUnlockLevelAni();
@@ -312,7 +312,7 @@ public class HalloweenSubworld : MonoBehaviour
 	public void BoxAfterAni(int unlockedLevel)
 	{
 		var Ani = this.gameObject.GetComponent<Animator>();
-		var isEnd = unlockedLevel >= 5;
+		var isEnd = unlockedLevel >= LevelCount;
 		if (!isEnd)
 		{
 			if (unlockedLevel == 3)
@@ -345,7 +345,7 @@ public class HalloweenSubworld : MonoBehaviour
 			{
 				isFromeEnter = false;
 				var time2 = unlockLevel > 0 ? 1 : 0;
-				var isEnd = unlockLevel >= 5;
+				var isEnd = unlockLevel >= LevelCount;
 				if (!isEnd)
 				{
 					Timer.Schedule(this, time2, () =>
@@ -390,7 +390,7 @@ public class HalloweenSubworld : MonoBehaviour
 		{
 			return giftBoxs[0];
 		}
-		else if (unlockedLevel1 == 5)
+		else if (unlockedLevel1 == LevelCount)
 		{
 			return giftBoxs[1];
 		}

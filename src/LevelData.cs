@@ -390,8 +390,8 @@ public class LevelData : IData
 
             // Other sub worlds have 18 levels each, counted after the 12 intro levels. Example:
             // world 1, sub world 2, level 3 gives ((5+2-1)*18+12+3)+1 = 124.
-            return ((m_CurrentWorld * 5 +
-                     m_CurrentSubWorld - 1) * 18 + 12 + m_CurrentLevel) + 1;
+            return ((m_CurrentWorld * Const.NUM_SUBWORLD +
+                     m_CurrentSubWorld - 1) * Const.NUM_LEVEL + Const.NUM_FIRSTLEVEL + m_CurrentLevel) + 1;
         }
     }
 
@@ -405,8 +405,8 @@ public class LevelData : IData
             if (m_UnLockedWorld == 0 && m_UnlockedSubWorld == 0)
                 return m_UnlockedLevel + 1;
 
-            return ((m_UnLockedWorld * 5 +
-                     m_UnlockedSubWorld - 1) * 18 + 12 + m_UnlockedLevel) + 1;
+            return ((m_UnLockedWorld * Const.NUM_SUBWORLD +
+                     m_UnlockedSubWorld - 1) * Const.NUM_LEVEL + Const.NUM_FIRSTLEVEL + m_UnlockedLevel) + 1;
         }
     }
 
@@ -419,7 +419,7 @@ public class LevelData : IData
                 return 18;
             // First absolute level of the next sub world. Example: world 0, sub world 1 gives
             // 1*18+12 = 30.
-            return (m_UnLockedWorld * 5+m_UnlockedSubWorld) * 18 + 12;           
+            return (m_UnLockedWorld * Const.NUM_SUBWORLD+m_UnlockedSubWorld) * Const.NUM_LEVEL + Const.NUM_FIRSTLEVEL;           
         }
     }
 
@@ -457,7 +457,7 @@ public class LevelData : IData
     public int TotalSubWordIndex
     {
         // One-based running index of the sub world, five sub worlds per world.
-        get { return CurrentWorld * 5 + CurrentSubWorld + 1; }
+        get { return CurrentWorld * Const.NUM_SUBWORLD + CurrentSubWorld + 1; }
     }
     
     public string UserId { get; set; }

@@ -110,7 +110,7 @@ public class LifeComponent : MonoBehaviour
     bool IsLifeContInfinity()
     {
         // A LifeCount of 999 is the marker for unlimited lives.
-        return AppFacade.Instance.GetDataManager().PlayerData.LifeCount == 999;
+        return AppFacade.Instance.GetDataManager().PlayerData.LifeCount == Const.LifeCountInfinity;
     }
 
     void UpdateCountDownTime()
@@ -186,12 +186,12 @@ public class LifeComponent : MonoBehaviour
     void UpdateLifeCountText()
     {
         int curlifeCount = AppFacade.Instance.GetDataManager().PlayerData.LifeCount;
-        lifeCountText.text = curlifeCount == 999 ? "∞" : curlifeCount.ToString();
+        lifeCountText.text = curlifeCount == Const.LifeCountInfinity ? "∞" : curlifeCount.ToString();
         if (curlifeCount == GD.Config("heart_full"))
         {
             timeDisplay.text = MaxLabel;
         }
-        else if (curlifeCount == 999)
+        else if (curlifeCount == Const.LifeCountInfinity)
         {
             TimeSpan interval = AppFacade.Instance.GetDataManager().PlayerData.InfinityLifeStartTime + InfinityLifeSpan - DateTime.Now;
             timeDisplay.text = string.Format("{0:D2}:{1:D2}", interval.Minutes,

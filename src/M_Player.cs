@@ -253,7 +253,7 @@ public class PlayerData : IData
             bool report = true;
             // The 999 check must come before the heart_full check, or the marker would be clamped
             // to full.
-            if (value == 999)
+            if (value == Const.LifeCountInfinity)
             {
                 m_LifeCount = value;
                 InfinityLifeStartTime = DateTime.Now;

@@ -79,7 +79,7 @@ public class MapDailySlider : MonoBehaviour
     public void ShowDailyPanel()
     {
         //小于31先条用户引导
-        if(AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel < 31)
+        if(AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel < Const.DailyUnlockLevel)
         {
             Toast.instance.ShowMessage(Language.Get("Guide_DailyUnlock"), 2.5f, ToastPositionEnum.high);
             return;
@@ -217,7 +217,7 @@ public class MapDailySlider : MonoBehaviour
             return;
         }
 
-        if (!AppFacade.Instance.GetDataManager().PlayerData.MapDailyGuidIsShowed && AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel >= 31 && Language.settings.defaultLangCode == "EN")
+        if (!AppFacade.Instance.GetDataManager().PlayerData.MapDailyGuidIsShowed && AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel >= Const.DailyUnlockLevel && Language.settings.defaultLangCode == "EN")
         {
             MapDailyGuid.SetActive(true);
             CPlayerPrefs.SetInt("MapDailyGuid", 1);

@@ -37,8 +37,8 @@ public class MapLevel : MapBaseLevel
         clickGo = true;
 
         Sound.instance.PlayButton(Sound.Button.Default);
-        levelData.CurrentWorld = Location.number / 5;
-        levelData.CurrentSubWorld = Location.number % 5;
+        levelData.CurrentWorld = Location.number / Const.NUM_SUBWORLD;
+        levelData.CurrentSubWorld = Location.number % Const.NUM_SUBWORLD;
         levelData.CurrentLevel = IndexInLocation;
         levelData.gameMode = LevelData.GameMode.Classic;
         AppFacade.Instance.GetSceneLoadManager().LoadScene("PlayScene");

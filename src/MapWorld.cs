@@ -131,7 +131,7 @@ public class MapWorld : AdjustUI
 		var worldCount = worldInfo.GetWorldCount();
 		// Every world is read as five sub-worlds, so index equals worldIndex * 5 + subWorldIndex;
 		// OnEnable, ShowNextLocation and ChangeBackground reverse this with / 5 and % 5.
-		var subWorldCount = 5;
+		var subWorldCount = Const.NUM_SUBWORLD;
 		var index = 0;
 		for (int worldIndex = 0; worldIndex < worldCount; worldIndex++)
 		{
@@ -365,7 +365,7 @@ public class MapWorld : AdjustUI
 			MapLocation mapLocation = newLocation.gameObject.GetComponent<MapLocation>();
 			mapLocation.number = existLocationIndex;
 			// Same / 5 and % 5 pairing as in Awake.
-			mapLocation.subWordInfo = worldInfo.GetSubWorldByIndex(existLocationIndex / 5, existLocationIndex % 5);
+			mapLocation.subWordInfo = worldInfo.GetSubWorldByIndex(existLocationIndex / Const.NUM_SUBWORLD, existLocationIndex % Const.NUM_SUBWORLD);
 
 
 			// Only y changes, which puts the camera on the location's unlock level; x and z keep
@@ -600,7 +600,7 @@ public class MapWorld : AdjustUI
 
 			location = newLocation.GetComponent<MapLocation>();
 			location.number = number;
-			location.subWordInfo = worldInfo.GetSubWorldByIndex(number / 5, number % 5);
+			location.subWordInfo = worldInfo.GetSubWorldByIndex(number / Const.NUM_SUBWORLD, number % Const.NUM_SUBWORLD);
 			var offset = location.previousLocationConnector.position - mapLocation.nextLocationConnector.position;
 			newLocation.position -= offset;
 		}
@@ -630,7 +630,7 @@ public class MapWorld : AdjustUI
 
 			location = newLocation.GetComponent<MapLocation>();
 			location.number = number;
-			location.subWordInfo = worldInfo.GetSubWorldByIndex(number / 5, number % 5);
+			location.subWordInfo = worldInfo.GetSubWorldByIndex(number / Const.NUM_SUBWORLD, number % Const.NUM_SUBWORLD);
 			newLocation.localScale = Vector3.one;
 			var offset = location.nextLocationConnector.position - newLocation.position;
 			newLocation.position -= offset;
@@ -644,11 +644,11 @@ public class MapWorld : AdjustUI
 		// suffix. Keys use one-based world and sub-world numbers, so number 7 gives 2_3 or 2_3_b.
 		if (locationLevelNumber[mapLocation.number] > AppFacade.Instance.GetDataManager().LevelData.UnlockedMapLevel)
 		{
-			EventDispatcher.TriggerEvent(GlobalEvents.BackgroundChanged, string.Format("{0}_{1}_b", mapLocation.number/5 + 1, mapLocation.number%5 + 1), (Action)null);
+			EventDispatcher.TriggerEvent(GlobalEvents.BackgroundChanged, string.Format("{0}_{1}_b", mapLocation.number/Const.NUM_SUBWORLD + 1, mapLocation.number%Const.NUM_SUBWORLD + 1), (Action)null);
 		}
 		else
 		{
-			EventDispatcher.TriggerEvent(GlobalEvents.BackgroundChanged, string.Format("{0}_{1}", mapLocation.number/5 + 1, mapLocation.number%5 + 1), (Action)null); 
+			EventDispatcher.TriggerEvent(GlobalEvents.BackgroundChanged, string.Format("{0}_{1}", mapLocation.number/Const.NUM_SUBWORLD + 1, mapLocation.number%Const.NUM_SUBWORLD + 1), (Action)null); 
 		}
 		EventDispatcher.TriggerEvent(GlobalEvents.SubWorldChanged, mapLocation.subWordInfo);
 

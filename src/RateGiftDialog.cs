@@ -26,7 +26,7 @@ public class RateGiftDialog : Dialog {
 
 	public override void RefreshData() {
 		base.RefreshData();
-		giftCoins = 25;
+		giftCoins = Const.RATE_REWARD;
 		giftCoins = dialogData.coin;
 
 		description.text = string.Format("<size=40>X</size>{0}", giftCoins);

@@ -44,7 +44,7 @@ public class SliderData
         // When the map daily guide has not been shown yet, the unlocked level is 31 or higher and
         // the language code is EN, nothing else is shown on this pass.
         if (!AppFacade.Instance.GetDataManager().PlayerData.MapDailyGuidIsShowed &&
-            AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel >= 31 &&
+            AppFacade.Instance.GetDataManager().LevelData.CurrentAbsUnlockLevel >= Const.DailyUnlockLevel &&
             Language.settings.defaultLangCode == "EN")
         {
             return;

@@ -89,7 +89,7 @@ using Newtonsoft.Json;using UnityEngine;
                 // Beyond the first world and sub-world, each sub-world holds 18 levels after 12
                 // opening levels, with five sub-worlds per world. For world 1, sub-world 2, level
                 // 3 that gives (5+2-1)*18+12+3+1 = 124.
-                return (UnLockedWorld * 5 + UnlockedSubWorld - 1) * 18 + 12 + UnlockedLevel + 1;
+                return (UnLockedWorld * Const.NUM_SUBWORLD + UnlockedSubWorld - 1) * Const.NUM_LEVEL + Const.NUM_FIRSTLEVEL + UnlockedLevel + 1;
             }
         }
 

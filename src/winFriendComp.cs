@@ -98,7 +98,7 @@ public class winFriendComp : MonoBehaviour
 
     /// <summary>
     /// Each time header moves another 200 units past startX (10 units early), that is one step.
-    /// Every card pulses, and the card at firstIndex % 4 is refilled or hidden for slot arrayIndex
+    /// Every card pulses, and the card at firstIndex % cardCount is refilled or hidden for slot arrayIndex
     /// and moved to the far right. With 5 friends and ranks 4 to 2, the steps hide card 0, then
     /// show friend[4] as rank 1, then hide card 2, while the self rank goes 4, 3, 2.
     /// </summary>
@@ -110,7 +110,7 @@ public class winFriendComp : MonoBehaviour
             {
                 winInfoList[i].ScaleAni();
             }
-            infoCardIndex = firstIndex % 4;
+            infoCardIndex = firstIndex % cardCount;
             // Length - arrayIndex + 2 falls by one each step and equals _endRank on the last step,
             // given four cards.
             selfInfo.SetNo(indexArray.Length - arrayIndex + 2);

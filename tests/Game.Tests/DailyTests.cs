@@ -22,7 +22,7 @@ namespace Game.Tests
         {
             DataManager data = StartToHome();
             data.LevelData.UnlockedSubWorld = 2;
-            Assert.Equal(31, data.LevelData.CurrentAbsUnlockLevel);
+            Assert.Equal(Const.DailyUnlockLevel, data.LevelData.CurrentAbsUnlockLevel);
             Click("Canvas/Play");
             GameObject.Find("MapActivityCanvas").SendMessage("Go");
             Engine.RunFrames(120);
