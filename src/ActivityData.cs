@@ -236,7 +236,7 @@ public class ActivityItemData
     {
         // Set when any entry is added, which triggers a single save of all activity data; existing
         // entries are left untouched.
-        bool equal = false;
+        bool added = false;
         if (SelfProgress == null)
         {
             SelfProgress = new ActivitysProgress();
@@ -246,10 +246,10 @@ public class ActivityItemData
             if (!SelfProgress.GearDictionary.ContainsKey(this.gearItems[i].gearType))
             {
                 SelfProgress.GearDictionary.Add(this.gearItems[i].gearType, new ActivityItemNativeData());
-                equal = true;
+                added = true;
             }
         }
-        if (equal)
+        if (added)
         {
             AppFacade.Instance.GetDataManager().CurrentActivityData.SaveActivityData();
         }

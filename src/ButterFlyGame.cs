@@ -500,10 +500,10 @@ public class ButterFlyGame : BaseGame
     /// </summary>
     public override void NewFindCellOperation(List<Cell> cells)
     {
-        // tmp is the nesting depth of this call: 0 for a word the player found, higher when a
+        // callDepth is the nesting depth of this call: 0 for a word the player found, higher when a
         // triggered item reveals cells and re-enters here. Only depth 0 starts the balance stage
         // below.
-        int tmp = depthCount;
+        int callDepth = depthCount;
         depthCount++;
         foreach (Cell cell in cells)
         {
@@ -517,7 +517,7 @@ public class ButterFlyGame : BaseGame
             {
                 // Stamping the depth lets ItemBalanceStage balance only the items triggered by the
                 // player's own word; deeper items are handled by the chain that triggered them.
-                cell.itemEntity.triggeredDepth = tmp;
+                cell.itemEntity.triggeredDepth = callDepth;
                 cell.itemEntity.Triggered();
             }
         }
@@ -546,7 +546,7 @@ public class ButterFlyGame : BaseGame
         }
         // Only the outermost call moves into BalancePeriod; nested calls would otherwise re-enter
         // the balance stage while it is already running.
-        if (tmp == 0 && itemSpawnContainer.GetTriggeredItemCount() > 0)
+        if (callDepth == 0 && itemSpawnContainer.GetTriggeredItemCount() > 0)
             ChangePeriod(ButterflyGamePeriod.BalancePeriod);
     }
 

@@ -123,10 +123,10 @@ public class ButterflySubworld : MonoBehaviour
 	{
 		int unlockedLevel = AppFacade.Instance.GetDataManager().LevelData.GetButterflyUnlockLevel(subWorldIndex);
 
-		var ks = AppFacade.Instance.GetDataManager ().LevelData.butterflyModeQuitType;
+		var quitType = AppFacade.Instance.GetDataManager ().LevelData.butterflyModeQuitType;
 		// After a win, unlockedLevel already points past the finished level, so unlockedLevel-1 is
 		// the button the butterfly leaves from.
-		if (ks == LevelData.ButterflyModeQuitType.Win) {
+		if (quitType == LevelData.ButterflyModeQuitType.Win) {
 			
 			butterFly.FlyMoveDuration = 2.5f;
 			ButterflyGiftBox box = GetToOpenBox();

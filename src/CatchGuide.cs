@@ -360,16 +360,16 @@ public class CatchGuide : NoviceGuide
         // before the sequence holds them, then it is switched back on.
         DOTween.defaultAutoPlay = AutoPlay.None;
         OneTurnSequence = DOTween.Sequence();
-        var appendCallback01 = Hand.GetComponent<CanvasGroup>().DOFade(1f, .5f).SetDelay(.05f);
-        var appendCallback02 = Hand.transform.DOPath(waypoints, 3f, PathType.Linear);
-        var appendCallback03 = Hand.GetComponent<CanvasGroup>().DOFade(0f, .5f);
+        var handFadeIn = Hand.GetComponent<CanvasGroup>().DOFade(1f, .5f).SetDelay(.05f);
+        var handMove = Hand.transform.DOPath(waypoints, 3f, PathType.Linear);
+        var handFadeOut = Hand.GetComponent<CanvasGroup>().DOFade(0f, .5f);
         DOTween.defaultAutoPlay = AutoPlay.All;
         // The sequence loops forever, so OnComplete does not fire and OnKill is what restores
         // auto-play; OnStart puts the hand on the first tile before the first fade.
         OneTurnSequence
-            .Append(appendCallback01)
-            .Append(appendCallback02)
-            .Append(appendCallback03)
+            .Append(handFadeIn)
+            .Append(handMove)
+            .Append(handFadeOut)
             .Play()
             .SetLoops(-1)
             .OnStart(() => { Hand.transform.position = waypoints[0]; }).OnComplete(() =>

@@ -108,11 +108,11 @@ public class ChapterPanel : MonoBehaviour
             int lineNum = Mathf.CeilToInt(num / 5f);
             maxUnfoldHeight = 220f * lineNum;
 
-            var mape = transform.Find("Viewport");
-            mape.GetComponent<RectTransform>().sizeDelta = new Vector2(mape.GetComponent<RectTransform>().sizeDelta.x, 0f);
-            mask = mape as RectTransform;
+            var viewport = transform.Find("Viewport");
+            viewport.GetComponent<RectTransform>().sizeDelta = new Vector2(viewport.GetComponent<RectTransform>().sizeDelta.x, 0f);
+            mask = viewport as RectTransform;
 
-            var levelGroup = mape.Find("LevelGroup");
+            var levelGroup = viewport.Find("LevelGroup");
             var levelCell = Resources.Load<GameObject>("Map/LevelPoint");
             for (int i = 0; i < num; i++)
             {

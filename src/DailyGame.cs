@@ -230,8 +230,8 @@ public class DailyGame : BaseGame {
         base.CheckComplete();
         // The level counts as complete once no word is left with hasFind false; an empty word list
         // also passes.
-        var hasFindWord = wordList.Find(x => { return x.hasFind == false; });
-        if (hasFindWord == null) {
+        var unfoundWord = wordList.Find(x => { return x.hasFind == false; });
+        if (unfoundWord == null) {
             GameComplete();
         }
     }

@@ -480,11 +480,11 @@ public class DailySignController : MonoBehaviour
     //click claim按钮
     public void OnClaimClicked(DailySignItem item)
     {
-        DateTime UTCNow, curDate;
+        DateTime availableStart, curDate;
         curDate = System.DateTime.Now;
-        UTCNow = DailySignController.GetDailySignAvalibleStartDateTime();
+        availableStart = DailySignController.GetDailySignAvalibleStartDateTime();
         //校验时间切换
-        if (curDate > UTCNow)
+        if (curDate > availableStart)
         {
             try
             {

@@ -40,10 +40,10 @@ public class EventPanelItem : MonoBehaviour
     bool clicked = false;
 
 
-    public void SetInfo(EventItem eventitem, Action<string> itemName)
+    public void SetInfo(EventItem eventitem, Action<string> addNew)
     {
         this.eventitem = eventitem;
-        this.addNew = itemName;
+        this.addNew = addNew;
 
         des.text = eventitem.DES;
         ButtonDes.text = eventitem.ButtonText;

@@ -207,7 +207,7 @@ public class GloFriendsPanel : MonoBehaviour
     {
         // Seconds left until the reset, then decremented by one each tick instead of being
         // recomputed from a clock, so it drifts if frames stall.
-        var time = GetDayofWeek();
+        var time = GetWeekResetTime();
         TimeSpan distanceTimeSpan = time - timeNow;
         TimeSpan secondSpan = new TimeSpan(0, 0, 0, 1);
         string timestring = string.Empty;
@@ -322,7 +322,7 @@ public class GloFriendsPanel : MonoBehaviour
             Destroy(child.GetChild(0).gameObject);
         }
     }
-    private DateTime GetDayofWeek()
+    private DateTime GetWeekResetTime()
     {
         // Reset time is the week start refersTime plus 604800 s (7 × 24 × 3600), i.e. one week
         // later.

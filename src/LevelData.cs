@@ -128,17 +128,17 @@ public class LevelData : IData
         // above.
         if (UPlayerPrefs.HasKey("new_unlocked_world"))
         {
-            var aa=UPlayerPrefs.GetInt("new_unlocked_world");
+            _ = UPlayerPrefs.GetInt("new_unlocked_world");
         }
         
         if (UPlayerPrefs.HasKey("new_unlocked_sub_world"))
         {
-            var aa=UPlayerPrefs.GetInt("new_unlocked_sub_world");
+            _ = UPlayerPrefs.GetInt("new_unlocked_sub_world");
         }
         
         if (UPlayerPrefs.HasKey("new_unlocked_level"))
         {
-            var aa=UPlayerPrefs.GetInt("new_unlocked_level");
+            _ = UPlayerPrefs.GetInt("new_unlocked_level");
         }
     }
 

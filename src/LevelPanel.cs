@@ -138,13 +138,13 @@ public class LevelPanel : ActivityPanel {
     /// <returns></returns>
     List<ActivityItemGearData> GetAllGearHight()
     {
-        float du = LastDisplayProgress;
+        float lastProgress = LastDisplayProgress;
 
         for (int i = 0; i < ItemData.gearItems.Count; i++)
         {
             // Only tiers in (LastDisplayProgress, progress] are counted; e.g. last 5, now 12 with
             // gears 5, 10, 15 gives only 10.
-            if (ItemData.gearItems[i].gear > du && ItemData.gearItems[i].gear <= progress)
+            if (ItemData.gearItems[i].gear > lastProgress && ItemData.gearItems[i].gear <= progress)
             {
                 gearTargetList.Add(ItemData.gearItems[i]);
 

@@ -71,7 +71,7 @@ public class LocalInfo
     /// <returns></returns>
     public bool GetTimeWeekHasLogin(DateTime time)
     {
-        var bo = false;
+        var hasLogin = false;
         // Checks only the five most recent login days.
         for(int i=0;i<5;i++)
         {
@@ -79,10 +79,10 @@ public class LocalInfo
             {
                 DateTime day;
                 if (DateTime.TryParse(loginday[loginday.Count - 1 - i], out day) && GetBoolSameWeek(day, time))
-                    bo = true;
+                    hasLogin = true;
             }
         }
-        return bo; ;
+        return hasLogin; ;
     }
 
     private bool GetBoolSameWeek(DateTime dtmS, DateTime dtmE)

@@ -142,15 +142,15 @@ public class RankData
 
         // The passed data is used only while no ScoreRankData is held. Once one is held, it takes
         // priority over the argument.
-        ScoreRankData calrefer;
+        ScoreRankData rankData;
         if (this.ScoreRankData == null && scoreRankData != null)
         {
-            calrefer = scoreRankData;
+            rankData = scoreRankData;
             SubWeeks(scoreRankData);
         }
         else if (this.ScoreRankData != null)
         {
-            calrefer = this.ScoreRankData;
+            rankData = this.ScoreRankData;
             SubWeeks();
         }
         else
@@ -171,15 +171,15 @@ public class RankData
         }
         // The year is written into the key, but the check matches only the refersTime part, so the
         // same refersTime read in a different calendar year is still found.
-        if (GetedRewardTime.Contains(string.Format("_{0}|", calrefer.data.refersTime))==false)
+        if (GetedRewardTime.Contains(string.Format("_{0}|", rankData.data.refersTime))==false)
         {
             BetaLog.Log.Info("需要给上周的奖励");
             // The week is marked as handled before the login check. If the player did not log in
             // that week, the reward is skipped for good and not deferred.
-            GetedRewardTime = GetedRewardTime + string.Format("{0}_{1}", DateTime.Today.Year, calrefer.data.refersTime) + "|";
-            if (AppFacade.Instance.GetDataManager().Localinfo.GetTimeWeekHasLogin(CUtils.UnixToDateTime(calrefer.data.refersTime + string.Empty)))
+            GetedRewardTime = GetedRewardTime + string.Format("{0}_{1}", DateTime.Today.Year, rankData.data.refersTime) + "|";
+            if (AppFacade.Instance.GetDataManager().Localinfo.GetTimeWeekHasLogin(CUtils.UnixToDateTime(rankData.data.refersTime + string.Empty)))
             {
-                GiveGifts(calrefer.data.lastWeekRanking);
+                GiveGifts(rankData.data.lastWeekRanking);
                 
             }
 
@@ -406,25 +406,25 @@ public class RankData
     /// </summary>
     public void SubWeeks(ScoreRankData scoreRankData = null)
     {
-        ScoreRankData calrefer;
+        ScoreRankData rankData;
         if (scoreRankData != null)
         {
-            calrefer = scoreRankData;
+            rankData = scoreRankData;
         }
         else
         {
-            calrefer = this.ScoreRankData;
+            rankData = this.ScoreRankData;
         }
         if (string.IsNullOrEmpty(RefreshTime))
         {
-            RefreshTime = calrefer.data.refersTime+"";
+            RefreshTime = rankData.data.refersTime+"";
             Currentweek = 1;
             AppFacade.Instance.GetDataManager().RankData.PreviousScore = AppFacade.Instance.GetDataManager().ScoreData.All_PlayerScore + string.Empty;
         }
-        else if (RefreshTime != calrefer.data.refersTime + "")
+        else if (RefreshTime != rankData.data.refersTime + "")
         {
             Currentweek++;
-            RefreshTime = calrefer.data.refersTime + "";
+            RefreshTime = rankData.data.refersTime + "";
         }
 
     }

@@ -152,9 +152,9 @@ public class RankInfoCard : MonoBehaviour
         // call does not call SetSelf again.
         if (gameObject.name != "self")
         {
-            RankInfoCard y = selfTransform.GetComponent<RankInfoCard>();
+            RankInfoCard selfCard = selfTransform.GetComponent<RankInfoCard>();
 
-            y.SetCardInfo(url, rankNum, name, score, false, fbid, allid, selfTransform);
+            selfCard.SetCardInfo(url, rankNum, name, score, false, fbid, allid, selfTransform);
         }
     }
 
@@ -172,8 +172,8 @@ public class RankInfoCard : MonoBehaviour
         if (!PlayerCanSend)
         {
             sendIds = CUtils.GetSendFriend();
-            string[] ssre2 = sendIds.Split('!');
-            string sendtime = ssre2[0].ToString();
+            string[] timeAndIds = sendIds.Split('!');
+            string sendtime = timeAndIds[0].ToString();
             DateTime.TryParse(sendtime, out DateTime oldDate2);
             // The stored value is split on '!', and the toast shows the time left until six hours
             // after the first part. With 2 h 30 min left, TimeSpan prints "02:30:00.1234567" and

@@ -73,8 +73,8 @@ public class RankPanel : BasePanel, IFBListener
     {
         sendIds = CUtils.GetSendFriend();
 
-        string[] ssre2 = sendIds.Split('!');
-        string sendtime = ssre2[0].ToString();
+        string[] timeAndIds = sendIds.Split('!');
+        string sendtime = timeAndIds[0].ToString();
         DateTime.TryParse(sendtime, out olDateTime);
         DateTime newDateTime = DateTime.Now.AddHours(-6);
         // If the stored time is older than six hours ago, the window resets: the store is
@@ -87,7 +87,7 @@ public class RankPanel : BasePanel, IFBListener
         }
         else
         {
-            sendIds = ssre2[1];
+            sendIds = timeAndIds[1];
         }
     }
 

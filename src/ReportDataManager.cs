@@ -874,17 +874,17 @@ public class ReportDataManager : MonoBehaviour
             FacebookLanguage = "EN";
         }
 
-        int aaa = CPlayerPrefs.GetInt("Player_Languages_info_word");
+        int languageType = CPlayerPrefs.GetInt("Player_Languages_info_word");
         string language = string.Empty;
-        if (aaa == 1)
+        if (languageType == 1)
         {
             language = "FR";
         }
-        else if (aaa == 2)
+        else if (languageType == 2)
         {
             language = "DE";
         }
-        else if (aaa == 0)
+        else if (languageType == 0)
         {
             language = "EN";
         }
@@ -2811,8 +2811,8 @@ public class ReportDataManager : MonoBehaviour
     public static void PiggybankBuySuccess(IapItem item)
     {
         int coin = int.Parse(item.piggybanklimitcoins);
-        int curcion = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
-        string state = curcion < coin ? "empty" : "full";
+        int currentPiggyBankCoins = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
+        string state = currentPiggyBankCoins < coin ? "empty" : "full";
 
         int popuptimes = AppFacade.Instance.GetDataManager().PiggyBankData.Popuptimes;
 

@@ -527,8 +527,8 @@ public class ResourceManager : SafeCoroutineBehaviour {
                     if (!bundles.ContainsKey (abname)) {
                         bundles.Add (abname, assetBundle);
                 }
-                string[] aeb = assetBundle.GetAllAssetNames();
-                foreach(string item in aeb)
+                string[] assetNames = assetBundle.GetAllAssetNames();
+                foreach(string item in assetNames)
                 {
                     Log.Info("aname---- "+item);
                 }

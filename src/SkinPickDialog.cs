@@ -112,8 +112,8 @@ public class SkinPickDialog : Dialog
             return;
         }       
 
-        var queteList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eEpic);
-        var vipeList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eRate);
+        var epicList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eEpic);
+        var rateList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eRate);
         var normalList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eCommon);
 
         // Clear only schedules destruction, so the old rows stay until the end of the frame
@@ -123,8 +123,8 @@ public class SkinPickDialog : Dialog
         var go1 = GameObject.Instantiate(DefalutItemObj, ContentTrans);
         var itemBase1 = go1.GetComponent<SkinDefaultItem>();        
 
-        ShowSkinList(queteList);
-        ShowSkinList(vipeList);
+        ShowSkinList(epicList);
+        ShowSkinList(rateList);
         ShowSkinList(normalList);
     }
 
@@ -146,13 +146,13 @@ public class SkinPickDialog : Dialog
             return;
         }
 
-        var queteList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eEpic);
-        var vipeList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eRate);
+        var epicList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eEpic);
+        var rateList = m_ResouresManifest.GetSkinListByQuality(SKinResourcesQuality.eRate);
       
         Clear();
 
-        ShowSkinList(queteList);
-        ShowSkinList(vipeList);        
+        ShowSkinList(epicList);
+        ShowSkinList(rateList);        
     }
 
     public void ShowCommonSkinList(bool isOn)

@@ -31,16 +31,16 @@ public class WorldsPanel : BasePanel
     }
     IEnumerator Build()
     {
-        ClassicWordLib worldInfo = AppFacade.Instance.GetDataManager().WordData.wordLib;
-        if (!worldInfo)
+        ClassicWordLib wordLib = AppFacade.Instance.GetDataManager().WordData.wordLib;
+        if (!wordLib)
         {
             yield break;
         }
 
 
-        for (var i = 0; i < worldInfo.GetWorldCount(); i++)
+        for (var i = 0; i < wordLib.GetWorldCount(); i++)
         {
-            var info = worldInfo.GetWorldByIndex(i);
+            var info = wordLib.GetWorldByIndex(i);
             // A missing world, instance or card component ends the whole build, so later worlds
             // get no card.
             if (info == null)
