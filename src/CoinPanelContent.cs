@@ -15,7 +15,7 @@ public class CoinPanelContent : MonoBehaviour
     private ActivityItemGearData itemData;
     private Dictionary<int, ActivityItemNativeData> activityItemNativeDatas;
 
-    private CoinsPanel combPanel;
+    private CoinsPanel coinsPanel;
     private ActivityItemNativeData selfNativeData;
 
     public Transform rewardContent;
@@ -40,12 +40,12 @@ public class CoinPanelContent : MonoBehaviour
         DialogController.instance.ShowDialog(DialogType.Shop);
     }
     
-    public void SetNecessaryElement(CoinsPanel combPanel,ActivityItemGearData itemData,
+    public void SetNecessaryElement(CoinsPanel coinsPanel,ActivityItemGearData itemData,
         Dictionary<int, ActivityItemNativeData> activityItemNativeDatas,
         bool hasButtonChangeAninator)
     {
         this.itemData = itemData;
-        this.combPanel = combPanel;
+        this.coinsPanel = coinsPanel;
         this.activityItemNativeDatas = activityItemNativeDatas;
         this.hasButtonChangeAninator = hasButtonChangeAninator;
         
@@ -57,11 +57,11 @@ public class CoinPanelContent : MonoBehaviour
         StartCoroutine(SetButtonState());
     }
     
-    public void ChangeButtonState(int gearType)
+    public void ChangeButtonState(int gear)
     {
         // Compares against gear, the target amount, while GetSelfNativeData looks the record up by
         // gearType.
-        if (itemData.gear == gearType)
+        if (itemData.gear == gear)
         {
             if (selfNativeData.rewarded)
             {
@@ -92,7 +92,7 @@ public class CoinPanelContent : MonoBehaviour
         // the matching count is shown as the item's text.
         if (itemData.gearReward1 != -1)
         {
-            GameObject imageItem = Instantiate(combPanel.ActivityGiftItmes[itemData.gearReward1]);
+            GameObject imageItem = Instantiate(coinsPanel.ActivityGiftItmes[itemData.gearReward1]);
             
             yield return imageItem;
             imageItem.transform.SetParent(rewardContent, false);
@@ -102,7 +102,7 @@ public class CoinPanelContent : MonoBehaviour
 
         if (itemData.gearReward2 != -1)
         {
-            GameObject imageItem = Instantiate(combPanel.ActivityGiftItmes[itemData.gearReward2]);
+            GameObject imageItem = Instantiate(coinsPanel.ActivityGiftItmes[itemData.gearReward2]);
             yield return imageItem;
             imageItem.transform.SetParent(rewardContent, false);
             imageItem.GetComponent<GiftItem>().SetText(itemData.gearReward2Num + "", false);

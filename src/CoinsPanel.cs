@@ -247,11 +247,11 @@ public class CoinsPanel : ActivityPanel
             item = Instantiate(ActivityItmes);
             yield return item;
             item.transform.SetParent(ActivityItmes_content, false);
-            var combPanel = item.GetComponent<CoinPanelContent>();
-            CoinPanelContentList.Add(combPanel);
+            var coinPanelContent = item.GetComponent<CoinPanelContent>();
+            CoinPanelContentList.Add(coinPanelContent);
             // The last flag is true for tiers above the last displayed progress, so those rows are
             // built as not yet reached.
-            combPanel.SetNecessaryElement(this, gearItems[i],ItemData.GetActivitysProgress().GearDictionary, LastDisplayProgress < gearItems[i].gear);
+            coinPanelContent.SetNecessaryElement(this, gearItems[i],ItemData.GetActivitysProgress().GearDictionary, LastDisplayProgress < gearItems[i].gear);
         }
     }
     void SubProgressHight()

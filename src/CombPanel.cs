@@ -17,7 +17,7 @@ public class CombPanel : ActivityPanel
     public GameObject effects;
     public List<ActivityGiftData> giftList = new List<ActivityGiftData>();
     ActivityItemData ItemData;
-    private List<CombPanelContent> CoinPanelContentList = new List<CombPanelContent>();
+    private List<CombPanelContent> CombPanelContentList = new List<CombPanelContent>();
     public UnityEngine.GameObject[] Comb_imageItem;
 
     public UnityEngine.GameObject[] Gift_Item; //礼物盒奖励道具 
@@ -96,28 +96,28 @@ public class CombPanel : ActivityPanel
     /// </summary>
     public void IncreaseAndGiveGifts()
     {
-        for (int i = 0; i < CoinPanelContentList.Count; i++)
+        for (int i = 0; i < CombPanelContentList.Count; i++)
         {
             // Boxes are reset before advancing, so each step starts from a clean display state.
-            CoinPanelContentList[i].SetResetState();
+            CombPanelContentList[i].SetResetState();
         }
         if (activityItemGearDatas.Count == 0)
         {
-            for (int i = 0; i < CoinPanelContentList.Count; i++)
+            for (int i = 0; i < CombPanelContentList.Count; i++)
             {
-                if (CoinPanelContentList[i].gameObject)
+                if (CombPanelContentList[i].gameObject)
                 {
-                    CoinPanelContentList[i].IncreaseAndShowDialog();
+                    CombPanelContentList[i].IncreaseAndShowDialog();
                 }
             }
         }
         else
         {
-            for (int i = 0; i < CoinPanelContentList.Count; i++)
+            for (int i = 0; i < CombPanelContentList.Count; i++)
             {
-                if (CoinPanelContentList[i].gameObject)
+                if (CombPanelContentList[i].gameObject)
                 {
-                    var moveBottom = CoinPanelContentList[i].IncreaseAndShowDialog(activityItemGearDatas[0].gearType);
+                    var moveBottom = CombPanelContentList[i].IncreaseAndShowDialog(activityItemGearDatas[0].gearType);
                     if (moveBottom)
                     {
                         StartCoroutine(DoMoveBottom(i));
@@ -165,29 +165,29 @@ public class CombPanel : ActivityPanel
     /// </summary>
     public void IncreaseAndGiveGiftsAndClose()
     {
-        for (int i = 0; i < CoinPanelContentList.Count; i++)
+        for (int i = 0; i < CombPanelContentList.Count; i++)
         {
-            CoinPanelContentList[i].SetResetState();
+            CombPanelContentList[i].SetResetState();
         }
 
         if (activityItemGearDatas.Count == 0)
         {
-            for (int i = 0; i < CoinPanelContentList.Count; i++)
+            for (int i = 0; i < CombPanelContentList.Count; i++)
             {
-                if (CoinPanelContentList[i].gameObject)
+                if (CombPanelContentList[i].gameObject)
                 {
-                    CoinPanelContentList[i].IncreaseAndShowDialog();
+                    CombPanelContentList[i].IncreaseAndShowDialog();
                 }
             }
             StartCoroutine(ClosePanel());
         }
         else
         {
-            for (int i = 0; i < CoinPanelContentList.Count; i++)
+            for (int i = 0; i < CombPanelContentList.Count; i++)
             {
-                if (CoinPanelContentList[i].gameObject)
+                if (CombPanelContentList[i].gameObject)
                 {
-                    var moveBottom = CoinPanelContentList[i].IncreaseAndShowDialog(activityItemGearDatas[0].gearType);
+                    var moveBottom = CombPanelContentList[i].IncreaseAndShowDialog(activityItemGearDatas[0].gearType);
                     if (moveBottom)
                     {
                         StartCoroutine(DoMoveBottom(i));
@@ -223,13 +223,13 @@ public class CombPanel : ActivityPanel
             item = Instantiate(Comb_imageItem_content);
             yield return item;
             item.transform.SetParent(CombPanelContent, false);
-            CombPanelContent combPanel = item.GetComponent<CombPanelContent>();
-            CoinPanelContentList.Add(combPanel);
-            combPanel.SetNecessaryElement(this, itemGearList[i], ItemData.GetActivitysProgress().GearDictionary);
+            CombPanelContent combPanelContent = item.GetComponent<CombPanelContent>();
+            CombPanelContentList.Add(combPanelContent);
+            combPanelContent.SetNecessaryElement(this, itemGearList[i], ItemData.GetActivitysProgress().GearDictionary);
         }
-        for (int i = 0; i < CoinPanelContentList.Count; i++)
+        for (int i = 0; i < CombPanelContentList.Count; i++)
         {
-            CoinPanelContentList[i].SetResetState();
+            CombPanelContentList[i].SetResetState();
         }
         // Waits until the boxes have been laid out before granting rewards and animating.
         yield return new WaitForEndOfFrame();

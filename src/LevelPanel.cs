@@ -60,7 +60,7 @@ public class LevelPanel : ActivityPanel {
     /// <summary>
     /// 横向活动Item列表
     /// </summary>
-    private List<LevelPanelContent> CoinPanelContentList = new List<LevelPanelContent>();
+    private List<LevelPanelContent> LevelPanelContentList = new List<LevelPanelContent>();
 
     private int progress;
 
@@ -266,9 +266,9 @@ public class LevelPanel : ActivityPanel {
     /// </summary>
     void FlushButtonStates(int gear)
     {
-        for (int i = 0; i < CoinPanelContentList.Count; i++)
+        for (int i = 0; i < LevelPanelContentList.Count; i++)
         {
-            CoinPanelContentList[i].ChangeButtonState(gear);
+            LevelPanelContentList[i].ChangeButtonState(gear);
         }
     }
 
@@ -350,9 +350,9 @@ public class LevelPanel : ActivityPanel {
             item = Instantiate(ActivityItmes);
             yield return item;
             item.transform.SetParent(ActivityItmes_content, false);
-            LevelPanelContent combPanel = item.GetComponent<LevelPanelContent>();
-            CoinPanelContentList.Add(combPanel);
-            combPanel.SetNecessaryElement(this, gearItems[i], ItemData.GetActivitysProgress().GearDictionary, LastDisplayProgress < gearItems[i].gear);
+            LevelPanelContent levelPanelContent = item.GetComponent<LevelPanelContent>();
+            LevelPanelContentList.Add(levelPanelContent);
+            levelPanelContent.SetNecessaryElement(this, gearItems[i], ItemData.GetActivitysProgress().GearDictionary, LastDisplayProgress < gearItems[i].gear);
         }
     }
     public void ClickDes()

@@ -17,7 +17,7 @@ public class LevelPanelContent : MonoBehaviour
 
     private Dictionary<int, ActivityItemNativeData> activityItemNativeDatas;
 
-    private LevelPanel combPanel;
+    private LevelPanel levelPanel;
 
     public GameObject RewardedGameObject;
     public GameObject Getbutton;
@@ -62,10 +62,10 @@ public class LevelPanelContent : MonoBehaviour
         AppFacade.Instance.GetDataManager().LevelData.gameMode = LevelData.GameMode.Classic;
         AppFacade.Instance.GetSceneLoadManager().LoadScene("PlayScene");
     }
-    public void SetNecessaryElement(LevelPanel combPanel, ActivityItemGearData itemData, Dictionary<int, ActivityItemNativeData> activityItemNativeDatas, bool hanButtonAnim)
+    public void SetNecessaryElement(LevelPanel levelPanel, ActivityItemGearData itemData, Dictionary<int, ActivityItemNativeData> activityItemNativeDatas, bool hanButtonAnim)
     {
         this.itemData = itemData;
-        this.combPanel = combPanel;
+        this.levelPanel = levelPanel;
         this.activityItemNativeDatas = activityItemNativeDatas;
         this.hanButtonAnim = hanButtonAnim;
         selfNativeData = GetSelfNativeData();
@@ -75,10 +75,10 @@ public class LevelPanelContent : MonoBehaviour
         // Here gear is the level to reach, shown with an "lv" suffix.
         gearText.text = itemData.gear + "lv";
     }
-    public void ChangeButtonState(int gearType)
+    public void ChangeButtonState(int gear)
     {
-        // Matches on gear (the level number), not gearType, despite the parameter name.
-        if (this.itemData.gear == gearType)
+        // Matches on gear (the level number), not gearType.
+        if (this.itemData.gear == gear)
         {
             if (selfNativeData.rewarded)
             {
@@ -113,7 +113,7 @@ public class LevelPanelContent : MonoBehaviour
     {
         if (itemData.gearReward1 != -1)
         {
-            GameObject imageItem = Instantiate(combPanel.ActivityGiftItmes[itemData.gearReward1]);
+            GameObject imageItem = Instantiate(levelPanel.ActivityGiftItmes[itemData.gearReward1]);
             yield return imageItem;
             imageItem.transform.SetParent(rewardContent, false);
             imageItem.GetComponent<GiftItem>().SetText(this.itemData.gearReward1Num.ToString(), false);
@@ -122,7 +122,7 @@ public class LevelPanelContent : MonoBehaviour
         if (itemData.gearReward2 != -1)
         {
             Log.Info("level奖励" + itemData.gearReward2, null);
-            GameObject imageItem = Instantiate(combPanel.ActivityGiftItmes[itemData.gearReward2]);
+            GameObject imageItem = Instantiate(levelPanel.ActivityGiftItmes[itemData.gearReward2]);
             yield return imageItem;
             imageItem.transform.SetParent(rewardContent, false);
             imageItem.GetComponent<GiftItem>().SetText(this.itemData.gearReward2Num.ToString(), false);
