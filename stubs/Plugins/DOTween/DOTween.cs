@@ -245,9 +245,9 @@ namespace DG.Tweening
 
         internal static int Kill(object target, bool complete)
         {
-            Tween[] killed = tweens.FindAll(t => t.active && ReferenceEquals(t.target, target)).ToArray();
+            List<Tween> killed = tweens.FindAll(t => t.active && ReferenceEquals(t.target, target));
             foreach (Tween t in killed) t.DoKill(complete);
-            return killed.Length;
+            return killed.Count;
         }
 
         static void Update()
