@@ -590,7 +590,7 @@ public class BQAnalyReport
         form.AddField("row", _json.ToString());
         Log.Info("BQ王小明 FBBaseData" + _json.ToString());
 
-        AppFacade.Instance.GetDownloadManager().PostForm("http://analytics.example/words/insertbq/FbBaseData", form, (string text, Dictionary<string, string> responseHeaders) =>
+        AppFacade.Instance.GetDownloadManager().PostForm("https://analytics.example/words/insertbq/FbBaseData", form, (string text, Dictionary<string, string> responseHeaders) =>
         {
             Log.Info("BQ王小明bigquery FBbaseData result " + text);
             AppFacade.Instance.GetDataManager().PlayerData.FaqReportFbbaseDataFBId = id;

@@ -106,14 +106,15 @@ public class SkinResouresManifest
     void OnLocalCallback(string text, System.Collections.Generic.Dictionary<string, string> responseHeaders) {
         // Drops a leading U+FEFF byte order mark (65279) so the parser starts at the first real
         // character.
-        if(text[0] == 65279)
+        if(text.Length > 0 && text[0] == 65279)
         {
             text = text.Substring(1 , text.Length - 1);
         }
-        SkinResouresManifest mainfest = null;
+        SkinResouresManifest mainfest = new SkinResouresManifest();
         XUtils.ReadFromString(ref mainfest, text);  
         // There is no success flag here, unlike Load: this instance takes whatever the parse
-        // produced, and the callback receives the parsed manifest rather than this one.
+        // produced (an empty manifest when the text does not parse), and the callback receives
+        // the parsed manifest rather than this one.
         Version = mainfest.Version;
         Data = mainfest.Data;
 

@@ -44,9 +44,7 @@ public class DailyRewardWinDialog : Dialog
 
 	private void readSignCount()
 	{
-		System.IO.StreamReader file =
-			new System.IO.StreamReader(Application.dataPath + "/Resources/Data/dailyreward.json");
-		string strReadJson = file.ReadToEnd();
+		string strReadJson = Resources.Load<TextAsset>("Data/dailyreward").text;
 		jd = LitJson.JsonMapper.ToObject(strReadJson);
 		// The table (GDData's too) holds each reward as the text of its [id, count] list.
 		for (int i = 0; i < jd.Count; i++) jd[i]["reward"] = LitJson.JsonMapper.ToObject(jd[i]["reward"].ToString());

@@ -245,13 +245,13 @@ public class DictionaryDialog : Dialog
     {
         loadingTran.gameObject.SetActive(false);
 
-        // A body that cannot be parsed falls back to an empty list, so every page shows the
-        // apology text rather than staying blank.
+        // A body that cannot be parsed, or that holds no data, falls back to an empty list, so
+        // every page shows the apology text rather than staying blank.
         List<CrossyServerDicWord> crossyObjs = null;
         try
         {
             CrossyServerDicData data = JsonConvert.DeserializeObject<CrossyServerDicData>(str);
-            crossyObjs = data.Data;
+            crossyObjs = data.Data ?? new List<CrossyServerDicWord>();
         }
         catch (Exception)
         {
@@ -336,10 +336,10 @@ class DictionaryNetwork
             var state = new Dictionary<string, object>();
             state["request"] = req;
             state["postData"] = sb.ToString();
-            req.BeginGetRequestStream(RequestCallback, state);
-            // selfRequest is set only after BeginGetRequestStream returns, so if that call throws,
-            // OnError runs and IsSending stays false.
+            // selfRequest is set before the callbacks can clear it; if BeginGetRequestStream throws,
+            // OnError clears it and IsSending stays false.
             selfRequest = req;
+            req.BeginGetRequestStream(RequestCallback, state);
         }
         catch (Exception ex)
         {

@@ -225,9 +225,12 @@ public class DownLoadManager : MonoBehaviour
             }
             else
             {
-                // If the download fails, the code falls back to whatever copy is on disk, and
-                // errorCallback is never called on this path.
-                LoadFromLocal(callback, localPath, width, height);
+                // If the download fails, the code falls back to whatever copy is on disk;
+                // errorCallback is called only when there is none that loads.
+                if (!LoadFromLocal(callback, localPath, width, height) && errorCallback != null)
+                {
+                    errorCallback(www.error);
+                }
             }
             if (www != null)
             {

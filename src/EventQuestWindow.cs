@@ -90,11 +90,10 @@ public class EventQuestWindow : MonoBehaviour
     {
         for (int i = 0; i < transform.childCount; i++)
         {
-            // Only the last child's tween is kept, so each kill finishes only the previous child's
-            // move before the next starts.
+            // Once a move has run, each child's earlier move is finished before its new one starts.
             if (tween != null)
             {
-                tween.Kill(true);
+                transform.GetChild(i).DOKill(true);
             }
             tween = transform.GetChild(i).DOLocalMoveX(inOut ? 0 : 30, inOut ? 0.8f : 0.1f);
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -23,10 +24,10 @@ public class GatherData
         // bytes access throws.
         TextAsset ui = Resources.Load<TextAsset>("Data/shopdecoration");
         TextAsset up = Resources.Load<TextAsset>("Data/collectionmaterial");
-        // An empty asset yields empty tables instead of a parse failure. JsonUtility does not fill
-        // Dictionary fields, so parsed tables keep their empty dictionaries.
-        bigItem = ui.bytes.Length == 0 ? new BigItem() : JsonUtility.FromJson<BigItem>(ui.text);
-        littleItem = up.bytes.Length == 0 ? new LittleItem() : JsonUtility.FromJson<LittleItem>(up.text);
+        // An empty asset yields empty tables instead of a parse failure. The tables are read with
+        // Json.NET, which fills their Dictionary fields.
+        bigItem = ui.bytes.Length == 0 ? new BigItem() : JsonConvert.DeserializeObject<BigItem>(ui.text);
+        littleItem = up.bytes.Length == 0 ? new LittleItem() : JsonConvert.DeserializeObject<LittleItem>(up.text);
     }
     
 

@@ -37,7 +37,7 @@ public class GiftDialog : Dialog
     }
 
     /// <summary>
-    /// Blocks back key and close buttons until Claim has run.
+    /// Blocks back key and close buttons until Claim's coins are credited.
     /// </summary>
     public override void Close()
     {
@@ -52,7 +52,6 @@ public class GiftDialog : Dialog
     {
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.ReadyAddCoin);
         claimButton.SetActive(false);
-        haveClaim = true;
         AdsOnSaleIconCtrl.instance.TriggerRubyAni();
         StartCoroutine(ClaimCoroutine());
     }
@@ -81,9 +80,9 @@ public class GiftDialog : Dialog
         }
 
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.AddCoinFinished);
-        // Credited after the animation; leaving the dialog before the coroutine ends skips the
-        // credit.
+        // Credited after the animation; the dialog can be closed only from here on.
         AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(giftCoins);
+        haveClaim = true;
         Close();
     }
 }

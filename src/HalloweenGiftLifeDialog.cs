@@ -31,14 +31,14 @@ public class HalloweenGiftLifeDialog : Dialog
                 isRewardLife = false;
                 // A true flag still shows the life panel, but isRewardLife stays false, so the
                 // claim only cuts the timer.
-                rewardTime = AppFacade.Instance.GetAdManager().GetButterFlyRewardTime(showTimes - 1);
+                rewardTime = AppFacade.Instance.GetAdManager().GetHalloweenRewardTime(showTimes - 1);
                 partLife.SetActive(true);
                 partTime.SetActive(false);
             }
             else
             {
                 isRewardLife = false;
-                rewardTime = AppFacade.Instance.GetAdManager().GetButterFlyRewardTime(showTimes - 1);
+                rewardTime = AppFacade.Instance.GetAdManager().GetHalloweenRewardTime(showTimes - 1);
                 partLife.SetActive(false);
                 partTime.SetActive(true);
                 timeText.SetText(string.Format("-{0} minutes", rewardTime));

@@ -118,9 +118,7 @@ public class LocalHalloweenData
         if(playedLevel >= 5 && (turn+1) < bainfo.levelGropuIndex.Length)
         {
             turn++;
-            // Writing the field directly skips a second save; the turn setter above has already
-            // saved.
-            m_playedLevel = 0;
+            playedLevel = 0;
         }
     }
     /// <summary>

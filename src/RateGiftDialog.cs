@@ -1,8 +1,8 @@
 /*
  * Shows a coin gift. On claim it flies five coin sprites to the balance icon, then credits the
- * coins and closes. RefreshData reads the amount from the dialog data, and Claim sets haveClaim
- * and starts ClaimCoroutine. Close is ignored until haveClaim is set, so the dialog can't be
- * dismissed without taking the gift.
+ * coins and closes. RefreshData reads the amount from the dialog data, and Claim starts
+ * ClaimCoroutine, which sets haveClaim once the coins are credited. Close is ignored until then,
+ * so the dialog can't be dismissed without taking the gift.
  */
 using System.Collections;
 using DG.Tweening;
@@ -44,7 +44,6 @@ public class RateGiftDialog : Dialog {
 	public void Claim() {
 		// Hiding the button first stops a second tap from starting another claim.
 		claimButton.SetActive(false);
-		haveClaim = true;
 		AdsOnSaleIconCtrl.instance.TriggerRubyAni();
 		StartCoroutine(ClaimCoroutine());
 	}
@@ -81,7 +80,7 @@ public class RateGiftDialog : Dialog {
 
 		AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(giftCoins);
 		AppFacade.Instance.GetDataManager().PropStatisticsData.AddReward(PropStatisticsData.RewardLocation.rate, 0, 0, 0, giftCoins, false, 0, 0, string.Empty, string.Empty, string.Empty);
-		// haveClaim is already true here, so this Close goes through.
+		haveClaim = true;
 		Close();
 	}
 	

@@ -509,9 +509,13 @@ public class ResourceManager : SafeCoroutineBehaviour {
             UnityWebRequest request = UnityWebRequest.GetAssetBundle (uri, version, 0);
             request.disposeDownloadHandlerOnDispose = true;
             AsyncOperation async = request.Send ();
+            // Each report is the bytes received since the previous one, so the reports add up.
+            ulong reported = 0;
             while (async.isDone == false) {
                 if(progressCallBack != null) {
-                    progressCallBack (request.downloadedBytes);
+                    ulong downloaded = request.downloadedBytes;
+                    progressCallBack (downloaded - reported);
+                    reported = downloaded;
                 }
                 yield return null;
             }
@@ -533,7 +537,7 @@ public class ResourceManager : SafeCoroutineBehaviour {
                     Log.Info("aname---- "+item);
                 }
                 if (progressCallBack != null) {
-                    progressCallBack (request.downloadedBytes);
+                    progressCallBack (request.downloadedBytes - reported);
                 }
                 if (callBack != null) {
                     callBack (assetBundle);

@@ -138,6 +138,10 @@ namespace Game.Tests
             Assert.Equal("CARE", dialog.titleText.text);
             UnityEngine.UI.Text definition = dialog.mainPage.content.GetChild(0).GetComponent<UnityEngine.UI.Text>();
             Assert.True(SpinWait.SpinUntil(() => { Engine.Step(); return definition.text.Contains("1.(verb)to feel concern"); }, 5000));
+
+            // A reply without data, as an error answers, shows the apology.
+            dialog.gameObject.SendMessage("OnSuccess", "{\"Code\":500}");
+            Assert.StartsWith("\nSorry", definition.text);
         }
 
         [Fact]

@@ -152,7 +152,11 @@ namespace Game.Tests
                 console.ClickCommond();
                 Engine.RunFrames(30);
             }
-            Click("MapSidebar/EventQuestWindow/eventwindow", 90);
+            Click("MapSidebar/EventQuestWindow/eventwindow", 1);
+            // The window's parts slide aside together: the first is still on its way.
+            Transform window = GameObject.Find("MapSidebar/EventQuestWindow").transform;
+            Assert.InRange(window.GetChild(0).localPosition.x, 1f, 29f);
+            Engine.RunFrames(89);
             const string level = "MapSidebar/SlideCase/EventPanel(Clone)/Content/EventItem(Clone)";
             Assert.Equal("0/1", Text(level + "/ProgressText"));
             // Given for a day (its CD, in minutes), counted down on the clock.

@@ -92,7 +92,9 @@ namespace Game.Tests
             Click("rate(Clone)/Star5", 30);
             Assert.All(Shown<RateDialog>().toggles, t => Assert.True(t.isOn));
             Send("rate(Clone)", "OnClickRate");
-            Send("RateGiftDialog(Clone)", "Claim");
+            Send("RateGiftDialog(Clone)", "Claim", frames: 0);
+            // A close tapped while the coins fly waits for their credit.
+            Send("RateGiftDialog(Clone)", "Close");
             Assert.Equal(balance + 25, Data.CurrencyData.CurrentBalance);
 
             MonoSingleton<StaticUI>.Instance.settingPanel.OnClickRate();

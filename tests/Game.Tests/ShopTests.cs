@@ -191,7 +191,10 @@ namespace Game.Tests
             Engine.RunFrames(60);
             Object.FindObjectOfType<RewardVideoDialog>().PlayBtnClick();
             Engine.RunFrames(60);
-            Object.FindObjectOfType<GiftDialog>().Claim();
+            GiftDialog gift = Object.FindObjectOfType<GiftDialog>();
+            gift.Claim();
+            // A close tapped while the coins fly waits for their credit.
+            gift.Close();
             Engine.RunFrames(60);
             Assert.Equal(balance + 25, data.CurrencyData.CurrentBalance);
 
