@@ -110,8 +110,9 @@ public class DailyRewardWinDialog : Dialog
 		{
 			ButtonOk.onClick.AddListener(delegate
 			{
-				// The dialog closes before the reward is granted. If no entry matched, integralId
-				// is 0 and nothing is granted.
+				// The dialog closes before the reward is granted, and a second tap while it closes
+				// grants nothing. If no entry matched, integralId is 0 and nothing is granted.
+				ButtonOk.interactable = false;
 				Close();
 				DialogController.instance.CloseCurrentDialog();
 				//名利=30101，闪电提示=30201，定位提示=30301，多重提示=30401

@@ -124,6 +124,8 @@ public class DictionaryDialog : Dialog
 
         pageIndex = 0;
         ChangeBtnStatus();
+        // A swipe turns the page too; the title and the buttons follow it.
+        mainPage.OnPageChanged = i => { pageIndex = i; ChangeBtnStatus(); };
 
         network = new DictionaryNetwork(OnSuccess, OnError);
         network.Send(words);

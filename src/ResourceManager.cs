@@ -271,7 +271,7 @@ public class ResourceManager : SafeCoroutineBehaviour {
     /// Downloads the listed bundles one at a time into Unity's version-keyed cache. sizeArray needs
     /// an entry for each name in abname. Progress is reported as a running byte total across the
     /// whole batch. Three timeouts end the batch early, and callBack then receives whether every
-    /// completed download succeeded.
+    /// download succeeded; a timed-out one counts as failed.
     /// </summary>
     public IEnumerator CacheAssetBundleAsync(string url, 
         string[] abname, 
@@ -324,7 +324,7 @@ public class ResourceManager : SafeCoroutineBehaviour {
                 })));
             // Only timeouts raise errorNum. A request error clears isDone and the batch continues,
             // while a timed-out bundle never calls the completion callback and so leaves isDone
-            // unchanged.
+            // unchanged; it is counted as failed through errorNum at the end.
             if(errorNum >= 3)
             {
                 if (errorCallback != null)
@@ -338,7 +338,7 @@ public class ResourceManager : SafeCoroutineBehaviour {
         }
         if(callBack != null)
         {
-            callBack(isDone);
+            callBack(isDone && errorNum == 0);
         }
         
     }

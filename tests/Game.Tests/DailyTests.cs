@@ -44,6 +44,8 @@ namespace Game.Tests
             int count = int.Parse(win.signCountText.text.TrimStart('×'));
             bool coins = win.signCountImage.sprite == win.Sprites[0];
             EventSystem.Click(win.ButtonOk.gameObject);
+            // A second tap while the dialog closes gives nothing more.
+            EventSystem.Click(win.ButtonOk.gameObject);
             Assert.Equal(balance + (coins ? count : 0), data.CurrencyData.CurrentBalance);
             Assert.Equal(hints + (coins ? 0 : count), data.SkillData.NormalHintRemainCount);
 

@@ -151,11 +151,17 @@ namespace Game.Tests
             StartToHome();
 
             DictionaryDialog dialog = GD.ShowDialog<DictionaryDialog>("Game/DictionaryDialog");
-            dialog.SetWords(new[] { "CAFÉ" }, 0);
+            dialog.SetWords(new[] { "CAFÉ", "CARE" }, 0);
 
             string log = Path.Combine(dataPath, "server", "requests.log");
             Assert.True(SpinWait.SpinUntil(() => { Engine.Step(); return File.Exists(log) && File.ReadAllText(log).Contains("searchvs"); }, 5000));
-            Assert.Contains("&word=CAFÉ", File.ReadAllText(log));
+            Assert.Contains("&word=CAFÉ,CARE", File.ReadAllText(log));
+
+            // A swipe to the left turns to the next word, whose title shows.
+            Engine.RunFrames(30);
+            EventSystem.Drag(dialog.mainPage.gameObject, new Vector2(400, 0), new Vector2(300, 0), new Vector2(0, 0));
+            Assert.Equal("CARE", dialog.titleText.text);
+            Assert.Equal("2/2", dialog.pageText.text);
         }
 
         [Fact]
